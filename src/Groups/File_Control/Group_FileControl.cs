@@ -1,0 +1,572 @@
+using CommunicationLibrary.Communication.APIextensions.FSIO_Client.FSIOitems;
+using CommunicationLibrary.Communication.PacketLayer.Commands.CommandSet.LightSource;
+using CommunicationLibrary.Communication.Utils;
+using GrowLight_SW_Multi.Constants_Data;
+using GrowLight_SW_Multi.Lights.File_Data.TreeView_Data;
+using GrowLight_SW_Multi.Lights.Files.Config_File;
+using GrowLight_SW_Multi.Lights.Files.GroupLastSetting_File;
+using GrowLight_SW_Multi.Lights.ListAutomation_Data;
+using GrowLight_SW_Multi.Lights.Light_Data;
+using GrowLight_SW_Multi.Properties;
+using GrowLight_SW_Multi.Utils;
+using GrowLight_SW_Multi.Utils.Files;
+using GrowLight_SW_Multi.Utils.Report;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using GrowLight_SW_Multi.Utils.enums;
+
+namespace GrowLight_SW_Multi.Groups.File_Control
+{
+    /// <summary>
+    /// Builds binary light configuration files from group schedules, and saves or loads the last
+    /// group settings as XML in the app settings and in a config file.
+    /// </summary>
+    public static class Group_FileControl
+    {
+        /// <summary>
+        /// Builds a single all-zero configuration for a group: 20 schedule headers with 8 channels
+        /// each, all flags, times, ramps and levels set to 0.
+        /// </summary>
+        public static Files CreateEmptytestFile()
+        {
+            file_lcf_v1_t test_file = new file_lcf_v1_t();
+            List<byte> BinFile = new List<byte>();
+            Files files = new Files();
+            FSIOfileItem file_info = new FSIOfileItem();
+            SlaveLight light = new SlaveLight();
+            light.isGroup = true;
+            if (light == null)
+            {
+                return new Files();
+            }
+
+            // Create File Flag
+            test_file.FileVersion = 1;
+            test_file.Mode = 0;
+            test_file.Flag = 1;
+            test_file.LightGuid = new byte[] { 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff };
+            byte index = 0;
+            // The index starts at 0, so this always raises it to Master_Index.
+            if (index < Constants_Data.Byte_Numbers.Master_Index)
+            {
+                index = Constants_Data.Byte_Numbers.Master_Index;
+            }
+
+            test_file.LightIndex = index;
+            for (int i = 0; i < 20; i++)
+            {
+                test_file.ChannelHeader[i].ItemFlag = 0;
+                test_file.ChannelHeader[i].TimeStamp = 0;
+                test_file.ChannelHeader[i].Ramp = 0;
+                for (int j = 0; j < 8; j++)
+                {
+                    test_file.ChannelHeader[i].ChannelData[j].ChannelIndex = (byte)j;
+                    test_file.ChannelHeader[i].ChannelData[j].PWM = 0;
+                    test_file.ChannelHeader[i].ChannelData[j].DAC = 0;
+                }
+            }
+
+            //create Bin
+            BinFile = Config_file_struct.ToBinary(test_file);
+            files.File.Add(new fileItem()
+            {
+                FileName = "",
+                file = file_info,
+                BFileData = BinFile,
+                FileData = test_file,
+                lightData = light,
+            });
+            return files;
+        }
+
+        /// <summary>
+        /// Builds one binary configuration file per automatic schedule of the group. Any exception
+        /// yields an empty Files object, so callers cannot tell a failure from a group without
+        /// schedules.
+        /// </summary>
+        public static Files CreateGroupAutomaticFile(GroupSetting dayFile)
+        {
+            try
+            {
+                // A single file struct is reused for every schedule, so headers beyond a shorter
+                // schedule keep values from the previous one, and every fileItem refers to the
+                // same FileData object.
+                file_lcf_v1_t test_file = new file_lcf_v1_t();
+                List<byte> BinFile = new List<byte>();
+                Files files = new Files();
+                FSIOfileItem file_info = new FSIOfileItem();
+
+                try
+                {
+                    foreach (var item in dayFile.AutomaticData)
+                    {
+                        SlaveLight light = new SlaveLight();
+                        light.isGroup = true;
+                        light.DaySetting_Items.DaySetting_Setting = item.DaySetting_Setting;
+                        if (light == null)
+                        {
+                            return new Files();
+                        }
+
+                        // Create File Flag
+                        test_file.FileVersion = 1;
+                        // Mode byte 1 means automatic and 0 covers every other LightMode.
+                        if (dayFile.Mode == LightMode.Automatic)
+                        {
+                            test_file.Mode = 1;
+                        }
+                        else
+                        {
+                            test_file.Mode = 0;
+                        }
+
+                        test_file.Flag = 1;
+                        // Starting from 255, the index is raised only when Master_Index is larger
+                        // than 255.
+                        byte index = 255;
+                        if (index < Constants_Data.Byte_Numbers.Master_Index)
+                        {
+                            index = Constants_Data.Byte_Numbers.Master_Index;
+                        }
+
+                        test_file.LightIndex = index;
+                        // Writes one header per schedule step; a schedule with more steps than the
+                        // struct's header array throws and is caught below.
+                        for (int i = 0; i < light.DaySetting_Items.DaySetting_Setting.Count; i++)
+                        {
+                            test_file.ChannelHeader[i].ItemFlag = light.DaySetting_Items.DaySetting_Setting[i].ItemFlag;
+                            // The step is stored as Unix seconds of its time on the fixed date, so
+                            // only the time of day differs between steps.
+                            test_file.ChannelHeader[i].TimeStamp = light.DaySetting_Items.DaySetting_Setting[i].TimeStamp.Value.ToSecondsSinceUnixEpoch();
+                            test_file.ChannelHeader[i].Ramp = light.DaySetting_Items.DaySetting_Setting[i].Ramp;
+                            for (int j = 0; j < light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting.Count; j++)
+                            {
+                                test_file.ChannelHeader[i].ChannelData[j].ChannelIndex = light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting[j].ChannelIndex;
+                                test_file.ChannelHeader[i].ChannelData[j].PWM = light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting[j].PWM_UNumber;
+                                test_file.ChannelHeader[i].ChannelData[j].DAC = light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting[j].DAC_UNumber;
+                            }
+                        }
+
+                        //create Bin
+                        BinFile = Config_file_struct.ToBinary(test_file);
+                        files.File.Add(new fileItem()
+                        {
+                            FileName = dayFile.Name,
+                            file = file_info,
+                            BFileData = BinFile,
+                            FileData = test_file,
+                            lightData = light,
+                        });
+                    }
+
+                    return files;
+                }
+                catch (Exception e)
+                {
+                    MessageBox.Show(e.ToString());
+                    return new Files();
+                }
+            }
+            catch (Exception ex)
+            {
+                ReportBugControl.WriteBug(new Utils.Report.Error()
+                {
+                    Time = DateTime.Now,
+                    Ex = ex.ToString()
+                });
+                return new Files();
+            }
+        }
+
+        /// <summary>
+        /// Collects the schedule of each file's light in file order; any exception gives an empty
+        /// list.
+        /// </summary>
+        public static List<DaySetting_Data> SaveGroupAutomaticFile(List<fileItem> fileData)
+        {
+            try
+            {
+                List<DaySetting_Data> data = new List<DaySetting_Data>();
+
+                foreach (var item in fileData)
+                {
+                    data.Add(item.lightData.DaySetting_Items);
+                }
+
+                return data;
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.ToString());
+                ReportBugControl.WriteBug(new Utils.Report.Error()
+                {
+                    Time = DateTime.Now,
+                    Ex = e.ToString()
+                });
+                return new List<DaySetting_Data>();
+            }
+        }
+
+        /// <summary>
+        /// Writes the XML to the app settings first and then to the config file, so the settings
+        /// keep the XML even when the file write fails. A null config is ignored.
+        /// </summary>
+        public static void SafeGroupSettings(GroupLastSetting_Config groupSetting)
+        {
+            try
+            {
+                
+                if (groupSetting == null)
+                {
+                    return;
+                }
+
+                string groupConfig = XML_WriterReader<GroupLastSetting_Config>.ToXml(groupSetting);
+                Settings.Default.ConfigFile = groupConfig;
+                Settings.Default.Save();
+                SaveConfigFile(groupConfig);
+
+            }
+            catch (Exception e)
+            {
+                ReportBugControl.WriteBug(new Utils.Report.Error()
+                {
+                    Time = DateTime.Now,
+                    Ex = e.ToString()
+                });
+                return;
+            }
+
+        }
+
+        /// <summary>
+        /// Rebuilds the last-setting config. Groups matched by name and file path take their data
+        /// from the old controls. Unmatched groups use the new controls while the old list is
+        /// grouped, and otherwise the old config file is reused as a whole.
+        /// </summary>
+        public static GroupLastSetting_Config CreateModifyGroupControlConfigFile(StartMode mode, string defaultPath, List<MasterLight> newGroupControl, List<MasterLight> oldGroupControl, GroupLastSetting_Config oldConfigFile)
+        {
+            try
+            {
+                GroupLastSetting_Config config = new GroupLastSetting_Config();
+                config.ConfigStartMode = mode;
+                config.DefaultPath = defaultPath;
+                foreach (var item1 in newGroupControl)
+                {
+                    if (item1.isGroup)
+                    {
+                        bool newGroup = false;
+                        List<Channel_Data> Opd = null;
+                        List<DaySetting_Data> automaticData = null;
+
+                        foreach (var item2 in oldGroupControl)
+                        {
+                            // When several old entries match, the last one wins.
+                            if (item2.Name == item1.Name && item2.FilePath == item1.FilePath)
+                            {
+                                newGroup = true;
+                                if (item2.GroupControl != null)
+                                {
+                                    Opd = new List<Channel_Data>();
+                                    foreach (var item4 in item2.GroupControl.LightOutputData_Manual)
+                                    {
+                                        Opd.Add(new Channel_Data()
+                                        {
+                                            ChannelIndex = item4.OutputIndex,
+                                            DAC = item4.DAC.ToString(),
+                                            PWM = item4.PWM.ToString(),
+                                        });
+                                    }
+
+                                    automaticData = new List<DaySetting_Data>();
+                                    foreach (var item3 in item2.Files.Files_Data)
+                                    {
+                                        // Each pass overwrites the list, so only the last
+                                        // Files_Data entry is kept.
+                                        automaticData = SaveGroupAutomaticFile(item3.File);
+                                    }
+                                }
+                            }
+                        }
+
+                        if (newGroup == true)
+                        {
+                            config.Groups_Settings.Add(new GroupSetting()
+                            {
+                                Name = item1.Name,
+                                Mode = item1.Mode,
+                                Connect = item1.AutomaticConnect,
+                                ManualData = Opd,
+                                AutomaticData = automaticData,
+                            });
+                        }
+                        else if (newGroup == false && TestGroup.IsGrouped(oldGroupControl))
+                        {
+                            List<Channel_Data> opd = new List<Channel_Data>();
+                            foreach (var item in item1.GroupControl.LightOutputData_Manual)
+                            {
+                                opd.Add(new Channel_Data()
+                                {
+                                    ChannelIndex = item.OutputIndex,
+                                    DAC = item.DAC.ToString(),
+                                    PWM = item.PWM.ToString(),
+                                });
+                            }
+
+                            List<DaySetting_Data> automaticData2 = new List<DaySetting_Data>();
+                            foreach (var item5 in item1.Files.Files_Data)
+                            {
+                                automaticData2 = SaveGroupAutomaticFile(item5.File);
+                            }
+
+                            config.Groups_Settings.Add(new GroupSetting()
+                            {
+                                Name = item1.Name,
+                                Mode = item1.Mode,
+                                Connect = item1.AutomaticConnect,
+                                ManualData = opd,
+                                AutomaticData = automaticData2,
+                            });
+                        }
+                        else
+                        {
+                            // Replaces the config being built, so groups already added are lost
+                            // and oldConfigFile itself is changed.
+                            config = oldConfigFile;
+                            config.ConfigStartMode = mode;
+                            config.DefaultPath = defaultPath;
+                        }
+                    }
+                }
+                return config;
+            }
+            catch (Exception e)
+            {
+                ReportBugControl.WriteBug(new Utils.Report.Error()
+                {
+                    Time = DateTime.Now,
+                    Ex = e.ToString()
+                });
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Same as CreateConfigFile, except Connect comes from the light's current connection state
+        /// instead of AutomaticConnect, and a null list throws and is reported.
+        /// </summary>
+        public static GroupLastSetting_Config CreateModifyConfigFile(StartMode mode, string defaultPath, List<MasterLight> GroupControl)
+        {
+            try
+            {
+                List<Channel_Data> Opd = null;
+                List<DaySetting_Data> automaticData = null;
+                GroupLastSetting_Config config = new GroupLastSetting_Config();
+                config.ConfigStartMode = mode;
+                config.DefaultPath = defaultPath;
+                foreach (var item1 in GroupControl)
+                {
+                    if (item1.isGroup)
+                    {
+                        Opd = new List<Channel_Data>();
+                        foreach (var item4 in item1.GroupControl.LightOutputData_Manual)
+                        {
+                            Opd.Add(new Channel_Data()
+                            {
+                                ChannelIndex = item4.OutputIndex,
+                                DAC = item4.DAC.ToString(),
+                                PWM = item4.PWM.ToString(),
+                            });
+                        }
+
+                        automaticData = new List<DaySetting_Data>();
+                        foreach (var item3 in item1.Files.Files_Data)
+                        {
+                            // Each pass overwrites the list, so only the last Files_Data entry
+                            // counts.
+                            automaticData = SaveGroupAutomaticFile(item3.File);
+                        }
+
+                        config.Groups_Settings.Add(new GroupSetting()
+                        {
+                            Name = item1.Name,
+                            Mode = item1.Mode,
+                            Connect = item1.isConnected,
+                            ManualData = Opd,
+                            AutomaticData = automaticData,
+                        });
+                    }
+                }
+                return config;
+            }
+            catch (Exception e)
+            {
+                ReportBugControl.WriteBug(new Utils.Report.Error()
+                {
+                    Time = DateTime.Now,
+                    Ex = e.ToString()
+                });
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Builds a fresh config from the given groups; a null list gives a config with only start
+        /// mode and default path set.
+        /// </summary>
+        public static GroupLastSetting_Config CreateConfigFile(StartMode mode, string defaultPath, List<MasterLight> GroupControl)
+        {
+            try
+            {
+                List<Channel_Data> Opd = null;
+                List<DaySetting_Data> automaticData = null;
+                GroupLastSetting_Config config = new GroupLastSetting_Config();
+                config.ConfigStartMode = mode;
+                config.DefaultPath = defaultPath;
+
+                if (GroupControl != null)
+                {
+                    foreach (var item1 in GroupControl)
+                    {
+                        if (item1.isGroup)
+                        {
+                            Opd = new List<Channel_Data>();
+                            foreach (var item4 in item1.GroupControl.LightOutputData_Manual)
+                            {
+                                Opd.Add(new Channel_Data()
+                                {
+                                    ChannelIndex = item4.OutputIndex,
+                                    DAC = item4.DAC.ToString(),
+                                    PWM = item4.PWM.ToString(),
+                                });
+                            }
+
+                            automaticData = new List<DaySetting_Data>();
+                            foreach (var item3 in item1.Files.Files_Data)
+                            {
+                                automaticData = SaveGroupAutomaticFile(item3.File);
+                            }
+
+                            config.Groups_Settings.Add(new GroupSetting()
+                            {
+                                Name = item1.Name,
+                                Mode = item1.Mode,
+                                Connect = item1.AutomaticConnect,
+                                ManualData = Opd,
+                                AutomaticData = automaticData,
+                            });
+                        }
+                    }
+                }
+                return config;
+            }
+            catch (Exception e)
+            {
+                ReportBugControl.WriteBug(new Utils.Report.Error()
+                {
+                    Time = DateTime.Now,
+                    Ex = e.ToString()
+                });
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Loads from the app settings when present, and otherwise from the config file, which is
+        /// then copied into the settings. Returns null when neither source exists or when loading
+        /// fails.
+        /// </summary>
+        public static GroupLastSetting_Config LoadGroupSettings()
+        {
+            try
+            {
+                if (Settings.Default.ConfigFile == null || Settings.Default.ConfigFile == string.Empty)
+                {
+                    if (!File_Controls.FileExist(Strings.LightDrop_Configuration_Directory, Strings.Light_Config_file))
+                    {
+                        return null;
+                    }
+                }
+
+                GroupLastSetting_Config config = new GroupLastSetting_Config();
+                // A null setting with an existing file gets here and is not equal to string.Empty,
+                // so FromXml is called with null.
+                if (Settings.Default.ConfigFile != string.Empty)
+                {
+                    GroupLastSetting_Config config1 = XML_WriterReader<GroupLastSetting_Config>.FromXml(Settings.Default.ConfigFile);
+
+                    foreach (var item in config1.Groups_Settings)
+                    {
+                        foreach (var item2 in item.AutomaticData)
+                        {
+                            foreach (var item3 in item2.DaySetting_Setting)
+                            {
+                                // Deserializing calls the ChannelDataSetting setter with 8 default
+                                // channels, and the XML entries are then added after them, so the
+                                // first 8 are dropped to keep only the saved ones. This throws if
+                                // fewer than 8 are present.
+                                item3.ChannelDataSetting.RemoveRange(0, 8);
+                            }
+                        }
+                    }
+
+                    config = config1;
+
+                }
+                else
+                {
+                    if (File_Controls.FileExist(Strings.LightDrop_Configuration_Directory, Strings.Light_Config_file))
+                    {
+                        string configFile = File_Controls.ReadFile(Strings.LightDrop_Configuration_Directory, Strings.Light_Config_file);
+                        GroupLastSetting_Config configOld = XML_WriterReader<GroupLastSetting_Config>.FromXml(configFile);
+                        foreach (var item in configOld.Groups_Settings)
+                        {
+                            foreach (var item2 in item.AutomaticData)
+                            {
+                                foreach (var item3 in item2.DaySetting_Setting)
+                                {
+                                    item3.ChannelDataSetting.RemoveRange(0, 8);
+                                }
+                            }
+                        }
+
+                        config = configOld;
+
+                        Settings.Default.ConfigFile = configFile;
+                        Settings.Default.Save();
+                    }
+                }
+                return config;
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.ToString());
+                ReportBugControl.WriteBug(new Utils.Report.Error()
+                {
+                    Time = DateTime.Now,
+                    Ex = e.ToString()
+                });
+                return null;
+            }
+        }
+
+        static void SaveConfigFile(string configFile)
+        {
+            try{
+                // File.Delete does nothing when the file is missing, but it throws if the
+                // directory is missing, which skips the write.
+                System.IO.File.Delete(Strings.LightDrop_Configuration_Directory + "\\" + Strings.Light_Config_file);
+                File_Controls.WriteFile(Strings.LightDrop_Configuration_Directory, Strings.Light_Config_file, configFile);
+            }
+            catch(Exception e){
+                ReportBugControl.WriteBug(new Utils.Report.Error()
+                {
+                    Time = DateTime.Now,
+                    Ex = e.ToString()
+                });
+                return;
+            }
+        }
+    }
+}

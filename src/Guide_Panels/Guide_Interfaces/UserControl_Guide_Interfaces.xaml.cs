@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Net.NetworkInformation;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Markup;
+using GrowLight_SW_Multi.Constants_Data;
+
+
+namespace GrowLight_SW_Multi.Guide_Panels.Guide_Interfaces
+{
+    /// <summary>
+    /// This is a user control <c>UserControl_Guide_Interfaces</c> class.
+    /// Contain the interface setting <c>Ethernet_Settings</c>.
+    /// This <c>UserControl_Guide_Interfaces</c> class is extender of <c>UserControl</c>, in project are definition to user_controls.
+    /// </summary>
+    public partial class UserControl_Guide_Interfaces : UserControl
+    {
+        /// <summary>
+        /// Location for editaion of network adapters settings.
+        /// </summary>
+        public Menu_Items.Ethernet_Settings.Ethernet_Setting_Data EthernetData;
+
+        /// <summary>
+        /// Constructor <c>UserControl_Guide_Interfaces</c> it create instanc of this class.
+        /// </summary>
+        public UserControl_Guide_Interfaces()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Constructor for create control panel with last saved settings.
+        /// </summary>
+        /// <param name="lang">Chose language setting.</param>
+        /// <param name="address">Saved names of network adapters.</param>
+        /// <param name="find">Saved search settings of network adapters.</param>
+        public UserControl_Guide_Interfaces(string lang, StringCollection address, StringCollection find)
+        {
+            InitializeComponent();
+            // The language is merged before the list is filled, so the item templates can resolve
+            // their texts.
+            SetLanguageDictionary(lang);
+
+            // Null collections become empty ones, so the loops below need no null checks.
+            if (address == null)
+            {
+                address = new StringCollection();
+            }
+            if (find == null)
+            {
+                find = new StringCollection();
+            }
+
+            EthernetData = new Menu_Items.Ethernet_Settings.Ethernet_Setting_Data();
+            EthernetData.Setting_Info = new List<Menu_Items.Ethernet_Settings.Ethernet_Setting_Item_Info>();
+            // The find collection is read with the same index, so it must hold at least as many
+            // entries as address, or find[i] throws.
+            for (int i = 0; i < address.Count; i++)
+            {
+                bool showAdapter = Booleans.Not_Find_Adapter;
+                // Only an exact match with Strings.Searching_On_Adress turns searching on, and any
+                // other value means off.
+                if (find[i] == Strings.Searching_On_Adress)
+                {
+                    showAdapter = Booleans.Find_Adapter;
+                }
+                EthernetData.Setting_Info.Add(new Menu_Items.Ethernet_Settings.Ethernet_Setting_Item_Info() { Name = address[i], Find = showAdapter });
+            }
+
+            // Finding network adapters.
+            CommunicationLibrary.Communication.Utils.NetworkingUtils.GetLocalIPv4();
+            // Only Wi-Fi and Ethernet adapters are listed, so loopback, tunnel and other interface
+            // types never appear.
+            NetworkInterface.GetAllNetworkInterfaces();
+            foreach (NetworkInterface nIface in NetworkInterface.GetAllNetworkInterfaces())
+            {
+                if (nIface.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 ||
+                    nIface.NetworkInterfaceType == NetworkInterfaceType.Ethernet)
+                {
+                    // Saved adapters come first in the list, and a live adapter is added only when
+                    // no saved name equals its Description.
+                    if (address.Count != Int_Numbers.List_has_zero_item)
+                    {
+                        bool find_adapter = Booleans.Not_Find_Adapter;
+                        for (int i = 0; i < address.Count; i++)
+                        {
+                            // The match is exact and case-sensitive on Description, so a renamed
+                            // adapter shows up twice: once saved and once live.
+                            if (address[i] == nIface.Description)
+                            {
+                                find_adapter = Booleans.Find_Adapter;
+                                break;
+                            }
+                        }
+                        if (!find_adapter)
+                        {
+                            // Newly found adapters are added with Find left false, so searching on
+                            // them stays off until the user enables it.
+                            EthernetData.Setting_Info.Add(new Menu_Items.Ethernet_Settings.Ethernet_Setting_Item_Info() { Name = nIface.Description });
+                        }
+                    }
+                    else
+                    {
+                        EthernetData.Setting_Info.Add(new Menu_Items.Ethernet_Settings.Ethernet_Setting_Item_Info() { Name = nIface.Description });
+                    }
+                }
+            }
+
+            // Items are copied into the ListView, so later changes to Setting_Info do not show
+            // without another copy.
+            foreach (Menu_Items.Ethernet_Settings.Ethernet_Setting_Item_Info item in EthernetData.Setting_Info)
+            {
+                this.lvFindEthernetAddress.Items.Add(item);
+            }
+        }
+
+
+        /// <summary>
+        /// Method for set language settings.
+        /// </summary>
+        /// <param name="lang">Control screen language.</param>
+        public virtual void SetLanguageDictionary(string lang)
+        {
+            ResourceDictionary dict = new ResourceDictionary();
+
+            if (lang != null)
+            {
+                switch (lang)
+                {
+                    case "en-US":
+                        dict.Source = new Uri("Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                        break;
+                    case "cs-CZ":
+                        dict.Source = new Uri("Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
+                        break;
+
+                    default:
+                        dict.Source = new Uri("Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                        break;
+                }
+            }
+            else
+            {
+                dict.Source = new Uri("Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
+            }
+            this.Resources.MergedDictionaries.Add(dict);
+        }
+    }
+}
+
+
+namespace GrowLight_SW_Multi.Menu_Items.Ethernet_Settings
+{
+    /// <summary>
+    /// This is an ethernet settings data class.
+    /// Extendee for List.
+    /// </summary>
+    public class Ethernet_Setting_Data
+    {
+        /// <summary>
+        /// Data for setting viev, location for create list view.
+        /// </summary>
+        public List<Ethernet_Setting_Item_Info> Setting_Info { get; set; }
+    }
+
+
+    /// <summary>
+    /// This is an setting data class.
+    /// Extendee for list view.
+    /// Containt the data for row in list view.
+    /// </summary>
+    public class Ethernet_Setting_Item_Info
+    {
+        /// <summary>
+        /// Name of network adapter.
+        /// </summary>
+        public string Name { get; set; } = "";
+
+        /// <summary>
+        /// Searching on this adapter is allowed.
+        /// </summary>
+        public bool Find { get; set; }
+    }
+}

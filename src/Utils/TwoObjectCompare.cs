@@ -1,0 +1,90 @@
+using GrowLight_SW_Multi.Lights.Light_Data;
+using System;
+using System.Collections.Generic;
+
+namespace GrowLight_SW_Multi.Utils
+{
+    public static class TwoObjectCompare
+    {
+        public static class CompareObject
+        {
+            /// <summary>
+            /// Compares two objects property by property. List properties are equal when they have
+            /// the same count and each item of the first list matches an item of the second, in any
+            /// order. Nested items are compared with this same method. Other properties are
+            /// compared with Equals, so a null value in e1 throws NullReferenceException.
+            /// </summary>
+            public static bool Compare<T>(T e1, T e2)
+            {
+                bool isEqual = true;
+                bool isFind = false;
+
+                foreach (var property in e1.GetType().GetProperties())
+                {
+                    var property2 = e2.GetType().GetProperty(property.Name);
+
+                    // Only List<T> is recognised by its type name; other collections go to Equals
+                    // and compare by reference.
+                    if (property.PropertyType.Name.Equals("List`1"))
+                    {
+                        dynamic count_income_member_for_e1 = property.GetValue(e1, null);
+                        dynamic count_income_member_for_e2 = property2.GetValue(e2, null);
+
+                        int count_e1 = count_income_member_for_e1.Count;
+                        int count_e2 = count_income_member_for_e2.Count;
+
+                        if (count_e1 == count_e2)
+                        {
+                            // member count of list property is equal
+
+                            int i1 = count_income_member_for_e1.Count - 1;
+
+                            // Walks backwards because matched items are removed from e2's list
+                            // during the loop.
+                            for (; i1 > -1; i1--)
+                            {
+                                isFind = false;
+
+
+                                int i2 = count_income_member_for_e2.Count - 1;
+                                for (; i2 > -1; i2--)
+                                {
+                                    
+                                    dynamic mbmr_e1 = ((dynamic)(count_income_member_for_e1))[i1];
+                                    dynamic mbmr_e2 = ((dynamic)(count_income_member_for_e2))[i2];
+
+                                    isFind = CompareObject.Compare(mbmr_e1, mbmr_e2);
+                                    if (isFind)
+                                    {
+                                        // Removing the match stops one e2 item from matching two
+                                        // e1 items, e.g. [A,A] against [A,B] fails. The removal
+                                        // changes e2's real list.
+                                        count_income_member_for_e2.Remove(mbmr_e2);
+                                        i2 = -1; //break;
+                                        isFind = true;
+                                    }
+
+                                    // The last candidate failed, so this e1 item has no match.
+                                    if (!isFind && i2 == 0)
+                                        return false; //break
+                                }
+                            }
+                        }
+                        else
+                            return false; //break
+                    }
+                    else
+                    {
+                        if (!((property.GetValue(e1, null)).Equals(property2.GetValue(e2, null))))
+                        {
+                            isEqual = false;
+                            return isEqual; //break
+                        }
+                    }
+                }
+
+                return isEqual;
+            }
+        }
+    }
+}

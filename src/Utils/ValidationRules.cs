@@ -1,0 +1,185 @@
+using System;
+using System.Linq;
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Data;
+using System.Text.RegularExpressions;
+using System.Globalization;
+
+namespace GrowLight_SW_Multi.Utils
+{
+    class ValidationRules
+    {
+    }
+
+    /// <summary>
+    /// Checks On Number
+    /// </summary>
+    public class CheckDouble : ValidationRule
+    {
+        public string ErrorMessage { get; set; }
+
+        /// <summary>
+        /// Accepts any number with '.' or ',' as the decimal separator, and treats empty text as 0.
+        /// </summary>
+        public override ValidationResult Validate(Object value, CultureInfo cultureInfo)
+        {
+            try
+            {
+                //test value on empty
+                if (value.ToString() == string.Empty)
+                {
+                    value = "0";
+                }
+
+                //Change , on .
+                value = value.ToString().Replace(',', '.');
+
+                // Text ending in a separator, such as "12.", is refused until a digit follows.
+                if (value.ToString().Substring(value.ToString().LastIndexOf('.') + 1).Length == 0 ||
+                    value.ToString().Substring(value.ToString().LastIndexOf(',') + 1).Length == 0)
+                {
+                    throw new Exception();
+                }
+
+                double double_test;
+
+                if (double.TryParse(value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out double_test))
+                {
+                    return new ValidationResult(true, "Valid number");
+                }
+                else
+                {
+                    throw new Exception();
+                }
+            }
+            catch
+            {
+                // Every failure gives the same localised message from application resources.
+                string myResourceString = (string)Application.Current.Resources["__ErrorNumber"];
+                return new ValidationResult(false, myResourceString);
+            }
+        }
+
+    }
+    
+    /// <summary>
+    /// Checks On Time
+    /// </summary>
+    public class CheckDate : ValidationRule
+    {
+        public string ErrorMessage { get; set; }
+
+        public override ValidationResult Validate(Object value, CultureInfo cultureInfo)
+        {
+            try
+            {
+                Convert.ToDateTime(value.ToString());
+                return new ValidationResult(true, "Valid Time");
+            }
+            catch
+            {
+                string myResourceString = (string)Application.Current.Resources["__ErrorTime"];
+                return new ValidationResult(false, myResourceString);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Checks On Separator
+    /// </summary>
+    class CheckDateSeparator : ValidationRule
+    {
+        public string ErrorMessage { get; set; } = "Invalid Separator";
+
+        public override ValidationResult Validate(Object value, CultureInfo cultureInfo)
+        {
+            var validationResult = new ValidationResult(true, null);
+            // Time text must have exactly two colons, as in hh:mm:ss.
+            if (Regex.Matches(Regex.Escape(value.ToString()), ":").Count != 2)
+            {
+                validationResult = new ValidationResult(false, ErrorMessage);
+            }
+            return validationResult;
+        }
+    }
+
+    /// <summary>
+    /// Checks Symbol On Format
+    /// </summary>
+    class CheckDateRange : ValidationRule
+    {
+        public int MinimumLength { get; set; } = -1;
+        public int MaximumLength { get; set; } = -1;
+        private string _errorMessage;
+        public string ErrorMessage
+        {
+            get { return _errorMessage; }
+            set
+            {
+                string errorMessage = value.Replace("\\n", Environment.NewLine);
+                _errorMessage = errorMessage;
+            }
+        }
+
+        public override ValidationResult Validate(Object value, CultureInfo cultureInfo)
+        {
+            var validationResult = new ValidationResult(true, null);
+            var valueAsString = (value ?? string.Empty).ToString();
+            // A MinimumLength or MaximumLength of -1 turns that bound off.
+            if ((valueAsString.Length < MinimumLength) || ((MaximumLength > 0) && (valueAsString.Length > MaximumLength)))
+            {
+                string myResourceString = ((string)Application.Current.Resources["__ErrorFormat"]).Replace("\\n", Environment.NewLine);
+                validationResult = new ValidationResult(false, myResourceString);
+            }
+            return validationResult;
+        }
+    }
+
+    class DateConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+
+            return System.Convert.ToDateTime(value);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+
+            if (value == null)
+            {
+                throw new Exception("Please Enter Date in DD/MM/YYYY format");
+            }
+
+            // Expects fixed positions "HH:mm:ss"; text shorter than 8 characters makes Substring
+            // throw, which the catch handles.
+            int hours_12 = 0, munute_12 = 0, second_12 = 0;
+            string strValue = value.ToString();
+
+            try
+            {
+                int.TryParse(strValue.Substring(0, 2), out hours_12);
+                int.TryParse(strValue.Substring(3, 2), out munute_12);
+                int.TryParse(strValue.Substring(6, 2), out second_12);
+
+                // Only the time part counts; the date is fixed. Hours over 23 or minutes over 59
+                // make the constructor throw.
+                var date_temp = new DateTime(2000, 1, 1, hours_12, munute_12, second_12);
+                System.Convert.ToDateTime(date_temp.ToString("HH:mm:ss"));
+
+                return new DateTime(2000, 1, 1, hours_12, munute_12, second_12);
+
+            }
+            catch
+            {
+                // Returns the exception object as the value instead of throwing it.
+                return new Exception("Please Enter Date in DD/MM/YYYY format");
+            }
+        }
+    }
+}

@@ -1,5 +1,3 @@
-using DLLReferenceController;
-using OfflineLightSetting;
 using System.Net.NetworkInformation;
 using System.Resources;
 using System.Windows;
@@ -10,18 +8,7 @@ using System.Windows.Threading;
 using Syncfusion.UI.Xaml.Charts;
 using GrowLight_SW_Multi.UserControls;
 
-using Multi_LightControl_Engine;
-using ALBEVO_DebugWindow;
-using ResourceDLL;
 
-using UtilsLibrary;
-using GrowLight_SW_Multi.FanAngleFolder;
-using GrowLight_SW_Multi.UserControls.LightSettingContent;
-using ALBEVO_SpectrumViewer_WPF;
-using GrowLight_SW_Multi.Windows;
-using GrowLight_SW_Multi.WindowsSWUpdate;
-using ALBEVO_3Below_Recommended_Dialog;
-using tcpClientKeep;
 
 namespace GrowLight_SW_Multi
 {

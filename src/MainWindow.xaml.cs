@@ -1,11 +1,207 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using GrowLight_SW_Multi.Constants_Data;
+using GrowLight_SW_Multi.Groups.File_Control;
+using GrowLight_SW_Multi.Guide_Panels.Guide_Panel;
+using GrowLight_SW_Multi.License.Application_Devices;
+using GrowLight_SW_Multi.License.Application_Spectrums;
+using GrowLight_SW_Multi.License.License_Utils;
 using GrowLight_SW_Multi.Lights;
+using GrowLight_SW_Multi.Lights.Light_Data;
+using GrowLight_SW_Multi.Menu_Items.Ethernet_Settings;
+using GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel;
+using GrowLight_SW_Multi.Properties;
+using GrowLight_SW_Multi.Utils.enums;
+using GrowLight_SW_Multi.Utils.Report;
+using GrowLight_SW_Multi.Utils.Update;
+using GrowLight_SW_Multi.Utils.Updater;
 
 namespace GrowLight_SW_Multi
 {
     public partial class MainWindow : Window
     {
+        /// <summary>
+        /// Language of the window and of every dialog it opens.
+        /// </summary>
+        public string basicLang = Enum_String_Languages.en_US;
+        /// <summary>
+        /// Spectrums and light types the licence enables; License_Control fills both.
+        /// </summary>
+        public List<Spectrums> spectrums = new List<Spectrums>();
+        public List<Devices> devices = new List<Devices>();
+        /// <summary>
+        /// The groups of lights the window works on: the connected light(s) in single mode, the
+        /// groups in multi mode.
+        /// </summary>
+        public List<MasterLight> GroupControl = new List<MasterLight>();
+        private Updater_Control updater = null;
+
+        /// <summary>
+        /// Loads the layout, fills every named field of MainWindow.2.xaml.cs from it and wires the
+        /// handlers once.
+        /// </summary>
+        public MainWindow()
+        {
+            Title = "GrowLight";
+            Width = 1280;
+            Height = 800;
+            if (!string.IsNullOrEmpty(Settings.Default.DefaultLanguage))
+            {
+                basicLang = Settings.Default.DefaultLanguage;
+            }
+            FrameworkElement layout = (FrameworkElement)Application.LoadComponent(new Uri("/GrowLight_SW_Multi;component/MainWindow_Layout.xaml", UriKind.Relative));
+            Content = layout;
+            foreach (FieldInfo field in typeof(MainWindow).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            {
+                object element = layout.FindName(field.Name);
+                if (element != null && field.FieldType.IsInstanceOfType(element))
+                {
+                    field.SetValue(this, element);
+                }
+            }
+            SetLanguageDictionary(basicLang);
+            ConnectNamedElements();
+            Connect_Manual();
+            Connect_Automatic();
+            Connect_GroupSetting();
+            Connect_Offline();
+        }
+
+        /// <summary>
+        /// Replaces the window's language dictionary, and the application's one that the
+        /// validation rules read, so every text bound to it changes.
+        /// </summary>
+        public void SetLanguageDictionary(string lang)
+        {
+            ResourceDictionary dict = new ResourceDictionary();
+            switch (lang)
+            {
+                case Enum_String_Languages.cs_CZ:
+                    dict.Source = new Uri("Language/MainWindow_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
+                    break;
+                default:
+                    dict.Source = new Uri("Language/MainWindow_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                    break;
+            }
+            Resources.MergedDictionaries.Clear();
+            Resources.MergedDictionaries.Add(dict);
+            Application.Current.Resources.MergedDictionaries.Clear();
+            Application.Current.Resources.MergedDictionaries.Add(dict);
+        }
+
+        /// <summary>
+        /// Checks the licence; without a valid one the window closes. On the first start the
+        /// guide asks for the start mode, the interfaces and the groups, and in multi mode the
+        /// saved groups are restored.
+        /// </summary>
+        private void Main_Loaded(object sender, RoutedEventArgs e)
+        {
+            bool firstStart = Group_FileControl.LoadGroupSettings() == null;
+            try
+            {
+                License_Control.CheckLicense(this);
+            }
+            catch (Exception ex)
+            {
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
+                Close();
+                return;
+            }
+            // Only a verified licence sets a licence type; without one the window is closing.
+            if (License_Control.LicenseType == LicenseTypes.NO)
+                return;
+            try
+            {
+                if (firstStart)
+                {
+                    new Guide_GUI(basicLang, this) { Owner = this }.ShowDialog();
+                }
+                if (License_Control.OperationMode == StartMode.MULTI)
+                {
+                    RestoreGroups();
+                }
+            }
+            catch (Exception ex)
+            {
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
+            }
+        }
+
+        /// <summary>
+        /// Keeps the groups' last settings for the next start and stops every group engine.
+        /// </summary>
+        private void Main_Closing(object sender, CancelEventArgs e)
+        {
+            try
+            {
+                if (License_Control.LicenseType == LicenseTypes.NO)
+                    return;
+                SaveLastGroupSettings();
+                foreach (MasterLight group in GroupControl)
+                {
+                    group.StopEngine();
+                }
+            }
+            catch (Exception ex)
+            {
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
+            }
+        }
+
+        private void SaveLastGroupSettings()
+        {
+            var saved = Group_FileControl.LoadGroupSettings();
+            string path = saved != null ? saved.DefaultPath : Settings.Default.Default_DirectoryPath;
+            Group_FileControl.SafeGroupSettings(Group_FileControl.CreateModifyConfigFile(License_Control.OperationMode, path, GroupControl));
+        }
+
+        private void Main_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            // The group tree and the group list take a fifth of the window.
+            gridMaster.Width = new GridLength(e.NewSize.Width / 5);
+            tabItemGridColumn0.Width = new GridLength(e.NewSize.Width / 5);
+        }
+
+        private void Menu_Language_Click(object sender, RoutedEventArgs e)
+        {
+            basicLang = sender == Menu_Czech ? Enum_String_Languages.cs_CZ : Enum_String_Languages.en_US;
+            Settings.Default.DefaultLanguage = basicLang;
+            Settings.Default.Save();
+            SetLanguageDictionary(basicLang);
+        }
+
+        private void Menu_Interfaces_Ethernet_Setting_Click(object sender, RoutedEventArgs e)
+        {
+            new Ethernet_Setting_GUI(basicLang, Settings.Default.Ethernet_Address, Settings.Default.Ethernet_Address_Find) { Owner = this }.ShowDialog();
+        }
+
+        private void Menu_setting_Click(object sender, RoutedEventArgs e)
+        {
+            new Group_Setting_GUI(basicLang, License_Control.LicenseType, Group_FileControl.LoadGroupSettings(), this) { Owner = this }.ShowDialog();
+        }
+
+        /// <summary>
+        /// The software update tab shows the change log and the update progress.
+        /// </summary>
+        private void tab_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Selection changes of the lists and tabs inside bubble up here too.
+            if (e.OriginalSource != tab || tab.SelectedItem != tab_web)
+                return;
+            lvUpdateLog.ItemsSource = Update_Control.ReadUpdate();
+            if (updater == null)
+            {
+                updater = new Updater_Control(Resources);
+                pbUpdater.SetBinding(System.Windows.Controls.Primitives.RangeBase.ValueProperty, new Binding("ProgressPercent") { Source = updater });
+                tbStatus.SetBinding(TextBlock.TextProperty, new Binding("ProgressText") { Source = updater });
+            }
+        }
+
         #region -Function Declaration
         /// <summary>
         /// Checks whether changing one channel's setting keeps the total drawn power within max,
@@ -687,7 +883,7 @@ namespace GrowLight_SW_Multi
         /// from the controls. index is an int, and there is no online or offline choice.
         /// </summary>
         private bool Check_GUI_Data_and_Sum_automatic(int index, int number, double value_pwm,
-            double value_dac, double max, out float current, List<double> channelPower, bool pwm_value, List<Light_Data.Channel_Data> channel)
+            double value_dac, double max, out float current, List<double> channelPower, bool pwm_value, List<Lights.Light_Data.Channel_Data> channel)
         {
             // Without per-channel power nothing can be totalled, so this reports within budget
             // with a current of 0.

@@ -2,7 +2,6 @@ using GrowLight_SW_Multi.Constants_Data;
 using GrowLight_SW_Multi.Lights;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using GrowLight_SW_Multi.Utils.Report;
-using GrowLight_SW_Multi.Utils.Tree;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -5,7 +5,7 @@ using System.IO;
 using System.Xml.Serialization;
 using CommunicationLibrary.Communication.MultiDeviceControl;
 using GrowLight_SW_Multi.Lights.Light_Data;
-using UtilsLibrary;
+using GrowLight_SW_Multi.Utils;
 using GrowLight_SW_Multi.Constants_Data;
 using GrowLight_SW_Multi.Groups.Config;
 
@@ -231,7 +231,7 @@ namespace GrowLight_SW_Multi.Group_Settings.Group_Control_Setting
                             {
                                 Quit = Booleans.Not_Continue_Save_To_Master;
                                 removeGroupID.Add(oneGroup);
-                                removeLightID.Add(oneLight.treeViewIndex);
+                                removeLightID.Add(oneGroup.SlaveLights.IndexOf(oneLight));
                             }
                             else
                             {
@@ -244,8 +244,8 @@ namespace GrowLight_SW_Multi.Group_Settings.Group_Control_Setting
                 // while being enumerated.
                 for (var i = 0; i < removeGroupID.Count; i++)
                 {
-                    // Indexes GroupControl by GroupNumber and the list by treeViewIndex, so both
-                    // must match the list positions for the right light to go.
+                    // Indexes GroupControl by GroupNumber, so it must match the group's list position;
+                    // the light goes by its place in its group.
                     if (GroupControl[removeGroupID[i].GroupNumber].SlaveLights != null && GroupControl[removeGroupID[i].GroupNumber].SlaveLights.Count >= removeLightID[i])
                     {
                         GroupControl[removeGroupID[i].GroupNumber].SlaveLights.RemoveAt(removeLightID[i]);

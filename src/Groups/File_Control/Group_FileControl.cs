@@ -555,7 +555,8 @@ namespace GrowLight_SW_Multi.Groups.File_Control
         {
             try{
                 // File.Delete does nothing when the file is missing, but it throws if the
-                // directory is missing, which skips the write.
+                // directory is missing, so the directory is made first.
+                File_Controls.CreateDirectory(Strings.LightDrop_Configuration_Directory);
                 System.IO.File.Delete(Strings.LightDrop_Configuration_Directory + "\\" + Strings.Light_Config_file);
                 File_Controls.WriteFile(Strings.LightDrop_Configuration_Directory, Strings.Light_Config_file, configFile);
             }

@@ -10,7 +10,7 @@ using System.IO;
 using GrowLight_SW_Multi.Constants_Data;
 using CommunicationLibrary.Communication.MultiDeviceControl;
 using GrowLight_SW_Multi.Group_Settings.Group_Control_Setting;
-using CommunicationLibrary.Communication.PacketLayer.Commands.CommandSet;
+using LightSource = CommunicationLibrary.Communication.PacketLayer.Commands.CommandSet.LightSource;
 using CommunicationLibrary.Communication.Interface;
 
 namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
@@ -70,7 +70,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
             this.lvGroupSettingView.ItemsSource = GroupControl;
             if (configFile != null)
             {
-                if (configFile.ConfigStartMode == Lights.Files.GroupLastSetting_File.GroupLastSetting_Config.StartupMode.SingleMode)
+                if (configFile.ConfigStartMode == Utils.enums.StartMode.SINGLE)
                 {
                     // Index 0 is single mode and index 1 is multi mode, matching
                     // cbSelectAfterStartMode_SelectionChanged.
@@ -101,7 +101,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                             {
                                 // AutomaticMode mirrors Mode as 0 for single and 1 for multi, the
                                 // same index the per-group combo box uses.
-                                if (groupSettings.Mode == LightSource.LightMode.SingleMode)
+                                if (groupSettings.Mode == LightSource.LightMode.FullPower)
                                 {
                                     masterLight.Mode = groupSettings.Mode;
                                     masterLight.AutomaticMode = 0;
@@ -162,7 +162,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
             this.lvGroupSettingView.ItemsSource = GroupControl;
             if (configFile != null)
             {
-                if (configFile.ConfigStartMode == Lights.Files.GroupLastSetting_File.GroupLastSetting_Config.StartupMode.SingleMode)
+                if (configFile.ConfigStartMode == Utils.enums.StartMode.SINGLE)
                 {
                     this.cbSelectAfterStartMode.SelectedIndex = 0;
                 }
@@ -191,7 +191,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                             {
                                 // AutomaticMode stays 0 for single and 1 for multi, in step with
                                 // Mode.
-                                if (groupSettings.Mode == LightSource.LightMode.SingleMode)
+                                if (groupSettings.Mode == LightSource.LightMode.FullPower)
                                 {
                                     masterLight.Mode = groupSettings.Mode;
                                     masterLight.AutomaticMode = 0;
@@ -329,13 +329,13 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
             // kept equal to the index.
             if (cbo.SelectedIndex == 0)
             {
-                dataContext.Mode = LightSource.LightMode.SingleMode;
+                dataContext.Mode = LightSource.LightMode.FullPower;
                 dataContext.AutomaticMode = 0;
 
             }
             else
             {
-                dataContext.Mode = LightSource.LightMode.MultiMode;
+                dataContext.Mode = LightSource.LightMode.DimmMode;
                 dataContext.AutomaticMode = 1;
             }
         }
@@ -456,7 +456,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                 // AutomaticMode is set from each group's Mode: 0 for single, 1 for multi.
                 foreach (MasterLight item in GroupControl)
                 {
-                    if (item.Mode == LightSource.LightMode.SingleMode)
+                    if (item.Mode == LightSource.LightMode.FullPower)
                     {
                         item.AutomaticMode = 0;
                     }
@@ -484,19 +484,19 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                 switch (lang)
                 {
                     case "en-US":
-                        dict.Source = new Uri("Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                        dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
                         break;
                     case "cs-CZ":
-                        dict.Source = new Uri("Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
+                        dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
                         break;
                     default:
-                        dict.Source = new Uri("Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                        dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
                         break;
                 }
             }
             else
             {
-                dict.Source = new Uri("Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
             }
             this.Resources.MergedDictionaries.Add(dict);
         }

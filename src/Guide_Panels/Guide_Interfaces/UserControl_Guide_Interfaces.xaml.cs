@@ -131,20 +131,20 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Interfaces
                 switch (lang)
                 {
                     case "en-US":
-                        dict.Source = new Uri("Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                        dict.Source = new Uri("Menu_Items/Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
                         break;
                     case "cs-CZ":
-                        dict.Source = new Uri("Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
+                        dict.Source = new Uri("Menu_Items/Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
                         break;
 
                     default:
-                        dict.Source = new Uri("Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                        dict.Source = new Uri("Menu_Items/Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
                         break;
                 }
             }
             else
             {
-                dict.Source = new Uri("Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                dict.Source = new Uri("Menu_Items/Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
             }
             this.Resources.MergedDictionaries.Add(dict);
         }

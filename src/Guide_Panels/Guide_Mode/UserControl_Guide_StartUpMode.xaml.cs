@@ -34,7 +34,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Mode
             if (configFile != null)
             {
                 // Any mode other than SingleMode is shown as multi mode.
-                if (configFile.ConfigStartMode == Lights.Files.GroupLastSetting_File.GroupLastSetting_Config.StartupMode.SingleMode)
+                if (configFile.ConfigStartMode == Utils.enums.StartMode.SINGLE)
                 {
                     this.rbtnSingleMode.IsChecked = true;
                     this.rbtnMultiMode.IsChecked = false;
@@ -65,19 +65,19 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Mode
                 switch (lang)
                 {
                     case "en-US":
-                        dict.Source = new Uri("Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                        dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
                         break;
                     case "cs-CZ":
-                        dict.Source = new Uri("Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
+                        dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
                         break;
                     default:
-                        dict.Source = new Uri("Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                        dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
                         break;
                 }
             }
             else
             {
-                dict.Source = new Uri("Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
+                dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
             }
             // Each call adds one more merged dictionary, and a later one overrides keys of an
             // earlier one.

@@ -1,4 +1,3 @@
-using GrowLight_SW_Multi.Controls.ThemeChangers;
 using GrowLight_SW_Multi.Guide_Panels.Guide_Group;
 using GrowLight_SW_Multi.Guide_Panels.Guide_Interfaces;
 using GrowLight_SW_Multi.Guide_Panels.Guide_Mode;
@@ -7,19 +6,16 @@ using GrowLight_SW_Multi.Lights.Files.GroupLastSetting_File;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using GrowLight_SW_Multi.Menu_Items.Ethernet_Settings;
 using GrowLight_SW_Multi.Utils.bytes;
-using MultiLightControl.MasterLightControl.File_Control;
 using Forms = System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using GrowLight_SW_Multi.Language;
 using GrowLight_SW_Multi.Guide_Panels.Guide_Panel.Guide_Data;
 using System.Collections.Specialized;
 using GrowLight_SW_Multi.Utils.enums;
 using System.Windows.Media.Animation;
-using GrowLight_SW_Multi.Guide_Panels.Guide_Usb_Back;
 
 namespace GrowLight_SW_Multi.Guide_Panels.Guide_Panel
 {

@@ -1,13 +1,6 @@
 using System.Collections.ObjectModel;
 using Syncfusion.UI.Xaml.Charts;
-using GrowLight_SW_Multi.Schedule_And_Events;
-using GrowLight_SW_Multi.Lights.Custom;
-using GrowLight_SW_Multi.Lights.Channel;
-using GrowLight_SW_Multi.Application_Specifications;
 using GrowLight_SW_Multi.Groups.Config;
-using GrowLight_SW_Multi.User_Management;
-using GrowLight_SW_Multi.Application_Tray_Commands;
-using GrowLight_SW_Multi.Application_Viewer_Power_Preview;
 using GrowLight_SW_Multi.Lights.Graph_Data;
 
 namespace GrowLight_SW_Multi.License.Application_Spectrums

@@ -15,7 +15,6 @@ using GrowLight_SW_Multi.License.Application_Devices;
 using GrowLight_SW_Multi.License.Application_Spectrums;
 using GrowLight_SW_Multi.License.Verify;
 using GrowLight_SW_Multi.Lights.Files.GroupLastSetting_File;
-using GrowLight_SW_Multi.Resources;
 using GrowLight_SW_Multi.Utils.enums;
 using GrowLight_SW_Multi.Utils.Report;
 using LicenseCoreLibrary_Activation;
@@ -108,7 +107,7 @@ namespace GrowLight_SW_Multi.License.License_Utils
             {
                 if (File.Exists(LightDrop_License_Directory + Path.DirectorySeparatorChar + "License" + Path.DirectorySeparatorChar + Light_License_file))
                 {
-                    license = (LicenseBasic)LicenseVerify.ShowLicense(AppName, typeof(LicenseBasic), typeof(object), File.ReadAllText("C:\\Users\\Public\\Ellarix\\License" + Path.DirectorySeparatorChar + "license.lic"), secure, _certPubicKeyData, out status, out verify);
+                    license = (LicenseBasic)LicenseVerify.ShowLicense(AppName, typeof(LicenseBasic), typeof(object), File.ReadAllText(LightDrop_License_Directory + Path.DirectorySeparatorChar + "License" + Path.DirectorySeparatorChar + Light_License_file), secure, _certPubicKeyData, out status, out verify);
                 }
                 else
                 {
@@ -761,7 +760,7 @@ namespace GrowLight_SW_Multi.License.License_Utils
 
             // The resource is deserialised as XML into a Graph_Serie of XY points. Callers cast
             // the result with "as", so a different type becomes null and is skipped.
-            return CommunicationLibrary.Communication.Utils.XML.XML_WriterReader<Graph_Data.Graph_Serie<Graph_Data.XY>>.FromXml(resource_xml);
+            return Utils.XML_WriterReader<Graph_Data.Graph_Serie<Graph_Data.XY>>.FromXml(resource_xml);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using GrowLight_SW_Multi.Constants_Data;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls;
@@ -172,6 +173,39 @@ namespace GrowLight_SW_Multi.Menu_Items.Ethernet_Settings
                     break;
             }
             this.Resources.MergedDictionaries.Add(setLg);
+        }
+
+        /// <summary>
+        /// Writes the listed adapters back into the settings, names and find flags in pairs, then
+        /// closes the window.
+        /// </summary>
+        private void btnSaveFind_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                // Plain address strings (parameterless constructor) are skipped.
+                List<Ethernet_Setting_Item_Info> items = lvFindEthernetAddress.Items.OfType<Ethernet_Setting_Item_Info>().ToList();
+
+                // The stored lists are rebuilt from scratch so removed adapters do not stay saved.
+                Properties.Settings.Default.Ethernet_Address = new StringCollection();
+                Properties.Settings.Default.Ethernet_Address_Find = new StringCollection();
+                foreach (Ethernet_Setting_Item_Info item in items)
+                {
+                    Properties.Settings.Default.Ethernet_Address.Add(item.Name);
+                    Properties.Settings.Default.Ethernet_Address_Find.Add(item.Find.ToString());
+                }
+                Properties.Settings.Default.Save();
+            }
+            catch (Exception ex)
+            {
+                Utils.Report.ReportBugControl.WriteBug(new Utils.Report.Error { Time = DateTime.Now, Ex = ex.ToString() });
+            }
+            this.Close();
+        }
+
+        private void btnCloseFind_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
         }
     }
 }

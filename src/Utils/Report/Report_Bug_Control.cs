@@ -26,7 +26,7 @@ namespace GrowLight_SW_Multi.Utils.Report
 
                 bugsRead.Add(bug);
 
-               return  UtilsLibrary.XML_WriterReader<List<Error>>.ToXml(bugsRead);
+               return  XML_WriterReader<List<Error>>.ToXml(bugsRead);
 
             }
             catch
@@ -68,7 +68,7 @@ namespace GrowLight_SW_Multi.Utils.Report
                 // An empty or missing file gives null, not an empty list.
                 if (readString != string.Empty && readString != null)
                 {
-                    bugsRead = UtilsLibrary.XML_WriterReader<List<Error>>.FromXml(readString);
+                    bugsRead = XML_WriterReader<List<Error>>.FromXml(readString);
                 }
 
                 return bugsRead;

@@ -16,7 +16,7 @@ namespace GrowLight_SW_Multi.Utils.Update
                 //Read resources
                 if (Resources.Report_Update != null)
                 {
-                    bugsRead = UtilsLibrary.XML_WriterReader<List<Update>>.FromXml(Resources.Report_Update);
+                    bugsRead = XML_WriterReader<List<Update>>.FromXml(Resources.Report_Update);
                 }
                 return bugsRead;
             }

@@ -1,6 +1,5 @@
 using GrowLight_SW_Multi.Lights.Files.GroupLastSetting_File;
 using GrowLight_SW_Multi.Menu_Items.Ethernet_Settings;
-using MultiLightControl.DeviceInterface;
 
 namespace GrowLight_SW_Multi.Guide_Panels.Guide_Panel.Guide_Data
 {

@@ -1,5 +1,4 @@
 using CommunicationLibrary.Communication.Utils.CRC;
-using CommunicationLibrary.Communication.Utils.Helper;
 using CommunicationLibrary.Communication.Utils.Variables;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using GrowLight_SW_Multi.Groups.Config;
 using System;
 using System.Collections.Generic;
-using CommunicationLibrary.Communication.Utils.XML;
+using GrowLight_SW_Multi.Utils;
 using System.Xml.Serialization;
 
 

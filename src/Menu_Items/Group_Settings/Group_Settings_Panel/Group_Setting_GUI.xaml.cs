@@ -71,7 +71,7 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
             if (configFile != null)
             {
                 // Any start mode other than SINGLE, including BOTH, shows the Multi layout.
-                if (configFile.ConfigStartMode == LicenseTypes.SINGLE)
+                if (configFile.ConfigStartMode == Utils.enums.StartMode.SINGLE)
                 {
                     this.cbSelectAfterStartMode.SelectedIndex = 0;
                     this.SetGUIToSingle();
@@ -181,7 +181,7 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
                 {
                     this.cbSelectAfterStartMode.IsEnabled = true;
 
-                    if (configFile.ConfigStartMode == LicenseTypes.SINGLE)
+                    if (configFile.ConfigStartMode == Utils.enums.StartMode.SINGLE)
                     {
                         this.cbSelectAfterStartMode.SelectedIndex = 0;
                         this.SetGUIToSingle();
@@ -437,6 +437,32 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
 
         private void btnCloseSetting_Click(object sender, RoutedEventArgs e)
         {
+            this.Close();
+        }
+
+        /// <summary>
+        /// Saves the start mode, the group folder and each group's mode and connect flag into the
+        /// last-setting config, then closes the window.
+        /// </summary>
+        private void btnSaveSetting_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Utils.enums.StartMode mode = this.cbSelectAfterStartMode.SelectedIndex == 0 ? Utils.enums.StartMode.SINGLE : Utils.enums.StartMode.MULTI;
+
+                Properties.Settings.Default.Default_DirectoryPath = this.tbDirectoryPath.Text;
+                Properties.Settings.Default.Save();
+
+                GroupLastSetting_Config config = Groups.File_Control.Group_FileControl.CreateConfigFile(mode, this.tbDirectoryPath.Text, GroupControl);
+                if (config != null)
+                {
+                    Groups.File_Control.Group_FileControl.SafeGroupSettings(config);
+                }
+            }
+            catch (Exception ex)
+            {
+                Utils.Report.ReportBugControl.WriteBug(new Utils.Report.Error { Time = DateTime.Now, Ex = ex.ToString() });
+            }
             this.Close();
         }
 

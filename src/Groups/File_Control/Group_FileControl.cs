@@ -89,9 +89,8 @@ namespace GrowLight_SW_Multi.Groups.File_Control
         {
             try
             {
-                // A single file struct is reused for every schedule, so headers beyond a shorter
-                // schedule keep values from the previous one, and every fileItem refers to the
-                // same FileData object.
+                // Each schedule gets a fresh file struct, so no header carries over from the
+                // previous one and every fileItem has its own FileData object.
                 file_lcf_v1_t test_file = new file_lcf_v1_t();
                 List<byte> BinFile = new List<byte>();
                 Files files = new Files();
@@ -101,6 +100,7 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                 {
                     foreach (var item in dayFile.AutomaticData)
                     {
+                        test_file = new file_lcf_v1_t();
                         SlaveLight light = new SlaveLight();
                         light.isGroup = true;
                         light.DaySetting_Items.DaySetting_Setting = item.DaySetting_Setting;

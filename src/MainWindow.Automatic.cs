@@ -1,11 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using System.Windows.Input;
 using CommunicationLibrary.Communication.APIextensions.FSIO_Client.FSIOitems;
 using CommunicationLibrary.Communication.PacketLayer.Commands.CommandSet.LightSource;
@@ -22,8 +19,6 @@ using GrowLight_SW_Multi.Lights.Light_Data;
 using GrowLight_SW_Multi.Lights.ListAutomation_Data;
 using GrowLight_SW_Multi.Utils.enums;
 using GrowLight_SW_Multi.Utils.Report;
-using Microsoft.Win32;
-using Syncfusion.UI.Xaml.Charts;
 
 namespace GrowLight_SW_Multi
 {
@@ -36,11 +31,6 @@ namespace GrowLight_SW_Multi
         /// Suffix of the schedule file written to the lights.
         /// </summary>
         private const string LightFileSuffix = ".lcf";
-        /// <summary>
-        /// Time of day of a step in a day-setting file.
-        /// </summary>
-        private const string DayFileTimeFormat = "HH:mm:ss";
-        private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0);
 
         /// <summary>
         /// The group and the light whose schedule (DaySetting_Items) the Automatic tab edits.
@@ -58,22 +48,19 @@ namespace GrowLight_SW_Multi
         /// </summary>
         private void Connect_Automatic()
         {
-            tab.SelectionChanged += tab_Automatic_Selected;
             // The channel cells commit explicitly, once the value is checked against the budget.
             Channels_List_View.AddHandler(UIElement.LostFocusEvent,
                 new RoutedEventHandler(Channels_List_View_LostFocus));
         }
 
         /// <summary>
-        /// Entering the tab shows the groups; in single mode the one group's lights are shown at once.
+        /// Entering the tab (tab_SelectionChanged) shows the groups; in single mode the one group's lights
+        /// are shown at once.
         /// </summary>
-        private void tab_Automatic_Selected(object sender, SelectionChangedEventArgs e)
+        private void ShowAutomaticGroups()
         {
             try
             {
-                // Selection changes of the lists and tabs inside bubble up here too.
-                if (e.OriginalSource != tab || tab.SelectedItem != tab_Automatic)
-                    return;
                 Show(lvGroupsFile, GroupControl);
                 if (License_Control.OperationMode == StartMode.SINGLE && GroupControl.Count > 0)
                 {
@@ -131,24 +118,9 @@ namespace GrowLight_SW_Multi
                     || automaticLight == null)
                     return;
                 int count = GroupType.GetGroupValues(automaticLight.SlaveType);
-                Graph_DaySetting graph = new Graph_DaySetting(count);
-                List<DaySetting_Item_Data> steps = automaticLight.DaySetting_Items.DaySetting_Setting
-                    .OrderBy(step => step.TimeStamp.Value.TimeOfDay).ToList();
-                Chart_LightSetting.SuspendSeriesNotification();
-                Chart_LightSetting.Series.Clear();
-                for (int i = 0; i < count; i++)
-                {
-                    Graph_DaySetting_Channel_info channel = graph.DaySetting_Channel[i];
-                    channel.Name = (i + 1).ToString();
-                    channel.PWM_serie = DayLine(channel.PWM, Enum_String_Graph_Series_Type.PWM + " " + channel.Name,
-                        steps, step => step.ChannelDataSetting[i].PWM_Percent_number);
-                    channel.DAC_serie = DayLine(channel.DAC, Enum_String_Graph_Series_Type.DAC + " " + channel.Name,
-                        steps, step => step.ChannelDataSetting[i].DAC_Percent_number);
-                    Chart_LightSetting.Series.Add(channel.PWM_serie);
-                    Chart_LightSetting.Series.Add(channel.DAC_serie);
-                }
-                Chart_LightSetting.ResumeSeriesNotification();
-                automaticLight.Graphs.DaySetting_graph = graph;
+                automaticLight.Graphs.DaySetting_graph = new Graph_DaySetting(count);
+                FillDayChart(Chart_LightSetting, automaticLight.Graphs.DaySetting_graph,
+                    automaticLight.DaySetting_Items, count);
             }
             catch (Exception ex)
             {
@@ -160,16 +132,9 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                if (NoLightSelected())
-                    return;
-                List<DaySetting_Item_Data> steps = automaticLight.DaySetting_Items.DaySetting_Setting;
-                if (steps.Count >= Int_Numbers.Max_Count_of_List)
-                {
-                    ShowMessage("__Msg_Max_Steps", Int_Numbers.Max_Count_of_List);
-                    return;
-                }
-                steps.Add(new DaySetting_Item_Data(automaticLight.SlaveType));
-                ShowSchedule(automaticLight);
+                if (!NoLightSelected())
+                    AddStep(automaticLight.DaySetting_Items, Channels_List_View,
+                        new DaySetting_Item_Data(automaticLight.SlaveType));
             }
             catch (Exception ex)
             {
@@ -181,7 +146,8 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                RemoveSelectedSteps();
+                if (!NoLightSelected())
+                    RemoveStepsSelectedIn(automaticLight.DaySetting_Items, Channels_List_View, Channels_List_View);
             }
             catch (Exception ex)
             {
@@ -199,10 +165,9 @@ namespace GrowLight_SW_Multi
             {
                 if (NoLightSelected() || NotConnected())
                     return;
-                // Index 0 is ManualMode, 1 AutomaticMode.
-                LightMode mode = cbSettingMode.SelectedIndex == 1 ? LightMode.Automatic : LightMode.Manual;
-                GroupSetting setting = ToGroupSetting(automaticGroup.Name, automaticLight.SlaveType, mode,
-                    automaticLight.DaySetting_Items);
+                LightMode mode = SelectedMode(cbSettingMode);
+                GroupSetting setting = DaySetting_Convert.ToGroupSetting(automaticGroup.Name, automaticLight.SlaveType,
+                    mode, automaticLight.DaySetting_Items);
                 Files files = Group_FileControl.CreateGroupAutomaticFile(setting);
                 foreach (fileItem item in files.File)
                 {
@@ -221,7 +186,7 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// Reads the schedule files of the group's lights back into the light's schedule.
+        /// Reads the schedule files (LightFileSuffix) of the group's lights back into the light's schedule.
         /// </summary>
         private void btnLoadFromMaster_Click(object sender, RoutedEventArgs e)
         {
@@ -230,7 +195,8 @@ namespace GrowLight_SW_Multi
                 if (NoLightSelected() || NotConnected())
                     return;
                 Files files = new Files();
-                foreach (FSIOfileItem file in automaticGroup.GroupControl.ReadFiles())
+                foreach (FSIOfileItem file in automaticGroup.GroupControl.ReadFiles()
+                    .Where(file => file.FileName.EndsWith(LightFileSuffix)))
                 {
                     file_lcf_v1_t data;
                     try
@@ -243,7 +209,8 @@ namespace GrowLight_SW_Multi
                         ShowMessage("__Msg_File_Error");
                         continue;
                     }
-                    automaticLight.DaySetting_Items.DaySetting_Setting = FromLightFile(data, automaticLight.SlaveType);
+                    automaticLight.DaySetting_Items.DaySetting_Setting =
+                        DaySetting_Convert.FromLightFile(data, automaticLight.SlaveType);
                     cbSettingMode.SelectedIndex = data.Mode == (byte)file_lcf_v1_t.LightMode.Automatic ? 1 : 0;
                     files.File.Add(new fileItem(file)
                     {
@@ -269,17 +236,10 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                if (NoLightSelected())
-                    return;
-                SaveFileDialog dialog = new SaveFileDialog()
-                {
-                    Filter = (string)Resources["__Filter_DaySetting"],
-                    DefaultExt = Enum_String_File_Suffix.Day_Content_Suffix
-                };
-                if (dialog.ShowDialog(this) != true)
-                    return;
-                DaySetting_FileStruct_v2 file = ToDayFile(automaticLight.DaySetting_Items, automaticLight.SlaveType);
-                System.IO.File.WriteAllText(dialog.FileName, DaySetting_FileStruct_v2.ToXml(file));
+                if (!NoLightSelected())
+                    SaveXmlFile("__Filter_DaySetting", Enum_String_File_Suffix.Day_Content_Suffix,
+                        DaySetting_FileStruct_v2.ToXml(DaySetting_Convert.ToDayFile(automaticLight.DaySetting_Items,
+                            automaticLight.SlaveType, SelectedMode(cbSettingMode))));
             }
             catch (Exception ex)
             {
@@ -296,21 +256,16 @@ namespace GrowLight_SW_Multi
             {
                 if (NoLightSelected())
                     return;
-                OpenFileDialog dialog = new OpenFileDialog()
-                {
-                    Filter = (string)Resources["__Filter_DaySetting"],
-                    DefaultExt = Enum_String_File_Suffix.Day_Content_Suffix
-                };
-                if (dialog.ShowDialog(this) != true)
+                DaySetting_FileStruct_v2 file = OpenXmlFile("__Filter_DaySetting",
+                    Enum_String_File_Suffix.Day_Content_Suffix, DaySetting_FileStruct_v2.FromXML);
+                if (file == null)
                     return;
-                string xml = System.IO.File.ReadAllText(dialog.FileName);
-                DaySetting_FileStruct_v2 file = DaySetting_FileStruct_v2.FromXML(xml);
                 if (file.Type != automaticLight.SlaveType)
                 {
                     ShowMessage("__Msg_Wrong_Light_Type");
                     return;
                 }
-                automaticLight.DaySetting_Items.DaySetting_Setting = FromDayFile(file);
+                automaticLight.DaySetting_Items.DaySetting_Setting = DaySetting_Convert.FromDayFile(file);
                 ShowSchedule(automaticLight);
             }
             catch (Exception ex)
@@ -326,11 +281,8 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                if (NoLightSelected())
-                    return;
-                automaticLight.DaySetting_Items.DaySetting_Setting
-                    .Sort((a, b) => a.TimeStamp.Value.TimeOfDay.CompareTo(b.TimeStamp.Value.TimeOfDay));
-                ShowSchedule(automaticLight);
+                if (!NoLightSelected())
+                    SortSteps(automaticLight.DaySetting_Items, Channels_List_View);
             }
             catch (Exception ex)
             {
@@ -354,10 +306,8 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                if (e.Key == Key.Delete)
-                {
-                    RemoveSelectedSteps();
-                }
+                if (e.Key == Key.Delete && !NoLightSelected())
+                    RemoveStepsSelectedIn(automaticLight.DaySetting_Items, Channels_List_View, Channels_List_View);
             }
             catch (Exception ex)
             {
@@ -390,51 +340,19 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// A PWM or DAC cell (Tag "PWM_i" / "DAC_i") left: the value is committed when the light's
-        /// power budget allows it, else the cell shows the old value again.
+        /// A PWM_i / DAC_i cell of a step left: checked against the light's power figures (no budget
+        /// without its configuration).
         /// </summary>
         private void Channels_List_View_LostFocus(object sender, RoutedEventArgs e)
         {
             try
             {
-                if (!(e.OriginalSource is TextBox box) || !(box.Tag is string tag)
-                    || !(box.DataContext is DaySetting_Item_Data step))
-                    return;
-                string[] cell = tag.Split('_');
-                bool pwm = cell[0] == Enum_String_Graph_Series_Type.PWM;
-                if (cell.Length != 2 || !(pwm || cell[0] == Enum_String_Graph_Series_Type.DAC))
-                    return;
-                int index = int.Parse(cell[1]);
-                BindingExpression binding = box.GetBindingExpression(TextBox.TextProperty);
-                string text = box.Text.Replace(',', '.');
-                if (!double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out double value))
+                if (e.OriginalSource is TextBox edited && IsStepChannelBox(edited))
                 {
-                    binding.UpdateTarget();
-                    return;
-                }
-                // The cell keeps 0 to 100 %, so that is what is checked.
-                value = Math.Max(0, Math.Min(100, value));
-                SlaveLight_File_Configuration config = automaticLight.LightInfo.LightFileConfiguration;
-                if (Check_GUI_Data_and_Sum_automatic(index, step.Channels, value, value,
-                    config == null ? 0 : config.TotalPower, out float current, config == null ? null : config.Power,
-                    pwm, step.ChannelDataSetting))
-                {
-                    binding.UpdateTarget();
-                    ShowMessage("__Msg_Over_Power", -current);
-                    return;
-                }
-                binding.UpdateSource();
-                if (pwm ? allChannelsPwm : allChannelsDac)
-                {
-                    Channel_Data edited = step.ChannelDataSetting[index];
-                    foreach (Channel_Data channel in step.ChannelDataSetting.Take(step.Channels))
-                    {
-                        if (pwm)
-                            channel.PWM_Percent = edited.PWM_Percent;
-                        else
-                            channel.DAC_Percent = edited.DAC_Percent;
-                    }
-                    Channels_List_View.Items.Refresh();
+                    SlaveLight_File_Configuration config = automaticLight.LightInfo.LightFileConfiguration;
+                    EditStepChannel(Channels_List_View, edited,
+                        ((string)edited.Tag).StartsWith("PWM_") ? allChannelsPwm : allChannelsDac,
+                        config == null ? null : config.Power, config == null ? 0 : config.TotalPower);
                 }
             }
             catch (Exception ex)
@@ -444,15 +362,6 @@ namespace GrowLight_SW_Multi
         }
 
         #region -Automatic helpers
-        /// <summary>
-        /// Shows items in a list and redraws it, as the lists shown are plain lists.
-        /// </summary>
-        private static void Show(ItemsControl control, IEnumerable items)
-        {
-            control.ItemsSource = items;
-            control.Items.Refresh();
-        }
-
         /// <summary>
         /// Shows the group's schedule files and its lights, the first light's schedule chosen.
         /// </summary>
@@ -480,18 +389,6 @@ namespace GrowLight_SW_Multi
                 FillLightConfiguration(light, automaticGroup);
             }
             Show(Channels_List_View, light == null ? null : light.DaySetting_Items.DaySetting_Setting);
-        }
-
-        private void RemoveSelectedSteps()
-        {
-            if (NoLightSelected())
-                return;
-            foreach (DaySetting_Item_Data step in Channels_List_View.SelectedItems.Cast<DaySetting_Item_Data>()
-                .ToList())
-            {
-                automaticLight.DaySetting_Items.DaySetting_Setting.Remove(step);
-            }
-            ShowSchedule(automaticLight);
         }
 
         /// <summary>
@@ -526,126 +423,6 @@ namespace GrowLight_SW_Multi
                 ShowMessage("__Msg_Not_Connected");
             }
             return !automaticGroup.isConnected;
-        }
-
-        private void ShowMessage(string key, params object[] args)
-        {
-            MessageBox.Show(string.Format((string)Resources[key], args));
-        }
-
-        /// <summary>
-        /// A line through one level of every step at its time of day; the points are kept in serie.
-        /// </summary>
-        private static FastLineSeries DayLine(Graph_Serie<TIMESPAN_Y> serie, string name,
-            List<DaySetting_Item_Data> steps, Func<DaySetting_Item_Data, double> level)
-        {
-            serie.Name = name;
-            foreach (DaySetting_Item_Data step in steps)
-            {
-                serie.Points.Add(new TIMESPAN_Y(step.TimeStamp.Value.TimeOfDay, level(step)));
-            }
-            return new FastLineSeries()
-            {
-                ItemsSource = serie.Points,
-                XBindingPath = "x",
-                YBindingPath = "y",
-                Label = name,
-                EnableAnimation = false,
-                AnimationDuration = new TimeSpan(0, 0, 0),
-                LegendIcon = ChartLegendIcon.Rectangle,
-                ListenPropertyChange = true
-            };
-        }
-        #endregion
-
-        #region -Schedule data
-        /// <summary>
-        /// The group setting a light's schedule file is built from: one schedule, its type and mode.
-        /// </summary>
-        private static GroupSetting ToGroupSetting(string name, LightChannelTypes_t type, LightMode mode,
-            DaySetting_Data schedule)
-        {
-            return new GroupSetting()
-            {
-                Name = name,
-                LightType = type,
-                Mode = mode,
-                AutomaticData = new List<DaySetting_Data>() { schedule }
-            };
-        }
-
-        /// <summary>
-        /// The steps of a schedule file read from a light; items flagged Not_used are no steps.
-        /// </summary>
-        private static List<DaySetting_Item_Data> FromLightFile(file_lcf_v1_t file, LightChannelTypes_t type)
-        {
-            return file.ChannelHeader
-                .Where(header => header.ItemFlag != (byte)file_lcf_v1_itemHeader_t.Item_Flag_Uses.Not_used)
-                .Select(header => NewStep(type, UnixEpoch.AddSeconds(header.TimeStamp), header.Ramp, header.ItemFlag,
-                    header.ChannelData.Select(channel => new DaySetting_Item_Channel_Data()
-                    {
-                        OutputIndex = channel.ChannelIndex,
-                        ValuePwm = channel.PWM.ToString(),
-                        ValueDac = channel.DAC.ToString()
-                    })))
-                .ToList();
-        }
-
-        /// <summary>
-        /// A day-setting file of the schedule: per step its ramp (as ItemState), time of day and the
-        /// raw PWM and DAC of every channel.
-        /// </summary>
-        private static DaySetting_FileStruct_v2 ToDayFile(DaySetting_Data schedule, LightChannelTypes_t type)
-        {
-            return new DaySetting_FileStruct_v2()
-            {
-                Type = type,
-                Item = schedule.DaySetting_Setting.Select(step => new DaySetting_SaveItem_Data()
-                {
-                    ItemState = step.Ramp == (byte)DaySetting_Item_Data.Ramp_State_t.Ramp_Lin
-                        ? DaySetting_Item_Data.String_Ramp_Lin_t : DaySetting_Item_Data.String_Ramp_Skip_t,
-                    TimeStamp = step.TimeStamp.Value.ToString(DayFileTimeFormat, CultureInfo.InvariantCulture),
-                    Channel = step.ChannelDataSetting.Select(channel => new DaySetting_Item_Channel_Data()
-                    {
-                        OutputIndex = channel.ChannelIndex,
-                        ValuePwm = channel.PWM,
-                        ValueDac = channel.DAC
-                    }).ToList()
-                }).ToList()
-            };
-        }
-
-        /// <summary>
-        /// The steps of a day-setting file, as steps of the file's light type.
-        /// </summary>
-        private static List<DaySetting_Item_Data> FromDayFile(DaySetting_FileStruct_v2 file)
-        {
-            return file.Item.Select(item => NewStep(file.Type,
-                    DateTime.ParseExact(item.TimeStamp, DayFileTimeFormat, CultureInfo.InvariantCulture),
-                    (byte)(item.ItemState == DaySetting_Item_Data.String_Ramp_Lin_t
-                        ? DaySetting_Item_Data.Ramp_State_t.Ramp_Lin : DaySetting_Item_Data.Ramp_State_t.Ramp_Skip),
-                    (byte)file_lcf_v1_itemHeader_t.Item_Flag_Uses.Periodic_daily_event, item.Channel))
-                .ToList();
-        }
-
-        /// <summary>
-        /// A step of the light type at the time of day, its channels set from raw PWM and DAC values.
-        /// </summary>
-        private static DaySetting_Item_Data NewStep(LightChannelTypes_t type, DateTime time, byte ramp, byte flag,
-            IEnumerable<DaySetting_Item_Channel_Data> channels)
-        {
-            DaySetting_Item_Data step = new DaySetting_Item_Data(type)
-            {
-                TimeStamp = time,
-                Ramp = ramp,
-                ItemFlag = flag
-            };
-            foreach (DaySetting_Item_Channel_Data channel in channels)
-            {
-                step.ChannelDataSetting[channel.OutputIndex].PWM = channel.ValuePwm;
-                step.ChannelDataSetting[channel.OutputIndex].DAC = channel.ValueDac;
-            }
-            return step;
         }
         #endregion
     }

@@ -461,6 +461,7 @@ namespace GrowLight_SW_Multi
         private static void RestoreGroupSetting(MasterLight group, GroupSetting setting)
         {
             group.Mode = setting.Mode;
+            group.GroupControl.Lightmode = setting.Mode;
             // The mode combo index, as the guide keeps it: 0 full power, 1 any other mode.
             group.AutomaticMode = setting.Mode == LightMode.FullPower ? 0 : 1;
             group.AutomaticConnect = setting.Connect;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Globalization;
 using System.IO.Ports;
 using System.Linq;
 using System.Net;
@@ -20,6 +19,7 @@ using GrowLight_SW_Multi.License.License_Utils;
 using GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig;
 using GrowLight_SW_Multi.Lights.Files.GrowLightSet_File;
 using GrowLight_SW_Multi.Lights.Light_Data;
+using GrowLight_SW_Multi.Lights.ListAutomation_Data;
 using GrowLight_SW_Multi.Properties;
 using GrowLight_SW_Multi.UserControls;
 using GrowLight_SW_Multi.Utils.enums;
@@ -260,7 +260,7 @@ namespace GrowLight_SW_Multi
                         Name = leds[c.ChannelIndex],
                     }).ToList(),
                 };
-                SaveOfflineFile("__Filter_Content", Enum_String_File_Suffix.Item_Content_Suffix,
+                SaveXmlFile("__Filter_Content", Enum_String_File_Suffix.Item_Content_Suffix,
                     GrowLightSetFile_Channel.ToXml(file));
             }
             catch (Exception ex)
@@ -279,7 +279,7 @@ namespace GrowLight_SW_Multi
             {
                 if (NoManualLightSelected())
                     return;
-                GrowLightSetFile_Channel file = OpenOfflineFile("__Filter_Content",
+                GrowLightSetFile_Channel file = OpenXmlFile("__Filter_Content",
                     Enum_String_File_Suffix.Item_Content_Suffix, GrowLightSetFile_Channel.FromXML);
                 if (file == null)
                     return;
@@ -399,18 +399,16 @@ namespace GrowLight_SW_Multi
             try
             {
                 UserControl_Offset_Slider offset = (UserControl_Offset_Slider)sender;
-                double highest = offset.GetMaxValue_percent();
-                if (d_value == highest || NoManualLightSelected())
+                if (d_value == offset.GetMaxValue_percent() || NoManualLightSelected())
                     return;
                 bool pwm = offset == PWM_Offset;
-                foreach (Channel_Data channel in selectedLight.Control_Channels.Channel)
-                {
-                    double level = pwm ? channel.PWM_Percent_number : channel.DAC_Percent_number;
-                    bool kept = SetLevel(channel.ChannelIndex, pwm, highest == 0 ? d_value : level * d_value / highest);
-                    ShowChannel(channel.ChannelIndex);
-                    if (!kept)
-                        break;
-                }
+                ScaleChannels(selectedLight.Control_Channels.Channel, pwm, offset.GetMaxValue_percent(), d_value,
+                    (index, level) =>
+                    {
+                        bool kept = SetLevel(index, pwm, level);
+                        ShowChannel(index);
+                        return kept;
+                    });
                 ShowOffsets();
                 ShowOffsetChart();
             }
@@ -524,18 +522,10 @@ namespace GrowLight_SW_Multi
         /// </summary>
         private bool SetLevel(int index, bool pwm, double percent)
         {
-            if (Check_GUI_Data_and_Sum(index.ToString(), selectedLight.NumberOfChannels, percent, percent,
-                ManualConfiguration.TotalPower, out float current, ManualConfiguration.Power, pwm, true))
-            {
-                ShowMessage("__Msg_Over_Power", -current);
+            if (!SetChannelLevel(selectedLight.Control_Channels.Channel, index, selectedLight.NumberOfChannels, pwm,
+                percent, ManualConfiguration, true))
                 return false;
-            }
             Channel_Data channel = selectedLight.Control_Channels.Channel[index];
-            string text = percent.ToString(CultureInfo.InvariantCulture);
-            if (pwm)
-                channel.PWM_Percent = text;
-            else
-                channel.DAC_Percent = text;
             List<LightOutputChannel> outputs = ManualOutputs(selectedGroup);
             outputs.RemoveAll(output => output.OutputIndex == index);
             outputs.Add(new LightOutputChannel() { OutputIndex = channel.ChannelIndex, PWM = channel.PWM_UNumber,
@@ -624,37 +614,22 @@ namespace GrowLight_SW_Multi
             slider.Light_slider.GetBindingExpression(RangeBase.ValueProperty).UpdateTarget();
         }
 
-        /// <summary>
-        /// Power of each channel (PWM % * DAC % * its power / 10000) and their total.
-        /// </summary>
         private void ShowPower()
         {
-            double total = 0;
-            for (int i = 0; i < channelPowers.Length; i++)
-            {
-                Channel_Data channel = ManualChannel(i);
-                double power = channel == null ? 0 : ChannelPower(channel, ManualConfiguration.Power[i]);
-                channelPowers[i].Content = power.ToString("0.##");
-                total += power;
-            }
-            lbTotalPower.Content = total.ToString("0.##");
+            if (selectedLight == null)
+                ShowPower(channelPowers, lbTotalPower, null, null, 0);
+            else
+                ShowPower(channelPowers, lbTotalPower, selectedLight.Control_Channels.Channel, ManualConfiguration.Power,
+                    selectedLight.NumberOfChannels);
         }
 
         /// <summary>
-        /// Each offset shows (and keeps as the base of its scaling) the highest level of its kind.
+        /// The tab's offsets show the highest levels of the selected light's channels.
         /// </summary>
         private void ShowOffsets()
         {
-            List<Channel_Data> channels = selectedLight == null
-                ? new List<Channel_Data>() : selectedLight.Control_Channels.Channel;
-            ShowOffset(PWM_Offset, channels.Select(c => c.PWM_UNumber).DefaultIfEmpty().Max());
-            ShowOffset(DAC_Offset, channels.Select(c => c.DAC_UNumber).DefaultIfEmpty().Max());
-        }
-
-        private static void ShowOffset(UserControl_Offset_Slider offset, ushort highest)
-        {
-            offset.SetMaxValue_percent(highest);
-            offset.Percent = offset.GetMaxValue_percent().ToString(CultureInfo.InvariantCulture);
+            ShowOffsets(PWM_Offset, DAC_Offset, selectedLight == null
+                ? new List<Channel_Data>() : selectedLight.Control_Channels.Channel);
         }
 
         /// <summary>

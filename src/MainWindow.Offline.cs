@@ -1,21 +1,13 @@
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using System.Windows.Media;
-using Microsoft.Win32;
-using Syncfusion.UI.Xaml.Charts;
 using CommunicationLibrary.Communication.PacketLayer.Commands.CommandSet.LightSource;
 using GrowLight_SW_Multi.Constants_Data;
 using GrowLight_SW_Multi.Groups.Config;
-using GrowLight_SW_Multi.License.Application_Spectrums;
-using GrowLight_SW_Multi.License.License_Utils;
 using GrowLight_SW_Multi.Lights.Files.DaySetting_File;
 using GrowLight_SW_Multi.Lights.Files.GrowLightSet_File;
 using GrowLight_SW_Multi.Lights.Graph_Data;
@@ -106,6 +98,7 @@ namespace GrowLight_SW_Multi
                     step.Channels = channelsOff;
                 Channels_List_View_off.Items.Refresh();
                 ShowOfflinePower();
+                ShowOfflineOffsets();
             }
             catch (Exception ex)
             {
@@ -120,23 +113,13 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                bool pwm = pwmOff.Contains(sender);
-                int index = Array.IndexOf(pwm ? pwmOff : dacOff, sender);
-                double value = e.BusinessObject_value;
-                if (Check_GUI_Data_and_Sum(index.ToString(), channelsOff, value, value, offConfig.TotalPower,
-                    out float current, offConfig.Power, pwm, false))
-                {
-                    MessageBox.Show(string.Format((string)Resources["__Msg_Over_Power"], -current));
-                    return;
-                }
+                UserControl_LightControl_Slider slider = (UserControl_LightControl_Slider)sender;
+                bool pwm = pwmOff.Contains(slider);
                 // The slider stores the value only when write is set while it reports the change.
-                ((UserControl_LightControl_Slider)sender).TextBoxData.write = true;
-                string text = value.ToString(CultureInfo.InvariantCulture);
-                if (pwm)
-                    offChannels.Channel[index].PWM_Percent = text;
-                else
-                    offChannels.Channel[index].DAC_Percent = text;
-                ShowOfflinePower();
+                slider.TextBoxData.write = SetChannelLevel(offChannels.Channel, Array.IndexOf(pwm ? pwmOff : dacOff,
+                    slider), channelsOff, pwm, e.BusinessObject_value, offConfig, false);
+                if (slider.TextBoxData.write)
+                    ShowOfflinePower();
             }
             catch (Exception ex)
             {
@@ -145,19 +128,20 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// The offset sets the PWM (or DAC) of every channel shown, channel by channel, up to the first one
-        /// the power budget refuses.
+        /// As the Manual tab's offset: it shows the highest PWM (DAC) of the channels shown; moved, it scales
+        /// them so the highest gets its value, up to the first channel the power budget refuses.
         /// </summary>
         private void Offline_Offset_OnValueChanged(object sender, double d_value, string s_value, ushort u_value)
         {
             try
             {
-                UserControl_LightControl_Slider[] sliders = sender == PWM_Offset_off ? pwmOff : dacOff;
-                for (int i = 0; i < channelsOff; i++)
-                {
-                    if (!SetOfflineSlider(sliders[i], d_value))
-                        break;
-                }
+                UserControl_Offset_Slider offset = (UserControl_Offset_Slider)sender;
+                if (d_value == offset.GetMaxValue_percent())
+                    return;
+                bool pwm = offset == PWM_Offset_off;
+                ScaleChannels(offChannels.Channel.Take(channelsOff), pwm, offset.GetMaxValue_percent(), d_value,
+                    (index, level) => SetOfflineSlider((pwm ? pwmOff : dacOff)[index], level));
+                ShowOfflineOffsets();
             }
             catch (Exception ex)
             {
@@ -202,7 +186,7 @@ namespace GrowLight_SW_Multi
                         Name = offConfig.LED_Configuration[i]
                     });
                 }
-                SaveOfflineFile("__Filter_Content", Enum_String_File_Suffix.Item_Content_Suffix,
+                SaveXmlFile("__Filter_Content", Enum_String_File_Suffix.Item_Content_Suffix,
                     GrowLightSetFile_Channel.ToXml(file));
             }
             catch (Exception ex)
@@ -219,7 +203,7 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                GrowLightSetFile_Channel file = OpenOfflineFile("__Filter_Content",
+                GrowLightSetFile_Channel file = OpenXmlFile("__Filter_Content",
                     Enum_String_File_Suffix.Item_Content_Suffix, GrowLightSetFile_Channel.FromXML);
                 if (file == null)
                     return;
@@ -236,6 +220,7 @@ namespace GrowLight_SW_Multi
                     offConfig.LED_Configuration[output.OutputIndex] = output.Name;
                     ledOff[output.OutputIndex].Content = output.Name;
                 }
+                ShowOfflineOffsets();
             }
             catch (Exception ex)
             {
@@ -261,7 +246,7 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                AddStep(offSchedule, Channels_List_View_off, channelsOff);
+                AddStep(offSchedule, Channels_List_View_off, new DaySetting_Item_Data(channelsOff));
             }
             catch (Exception ex)
             {
@@ -288,9 +273,9 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                LightMode mode = cbSettingMode_off.SelectedIndex == 1 ? LightMode.Automatic : LightMode.Manual;
-                SaveOfflineFile("__Filter_DaySetting", Enum_String_File_Suffix.Day_Content_Suffix,
-                    DaySetting_FileStruct_v2.ToXml(ScheduleToFile(offSchedule, OfflineLightType(), mode)));
+                SaveXmlFile("__Filter_DaySetting", Enum_String_File_Suffix.Day_Content_Suffix,
+                    DaySetting_FileStruct_v2.ToXml(DaySetting_Convert.ToDayFile(offSchedule, OfflineLightType(),
+                        SelectedMode(cbSettingMode_off))));
             }
             catch (Exception ex)
             {
@@ -305,13 +290,16 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                DaySetting_FileStruct_v2 file = OpenOfflineFile("__Filter_DaySetting",
+                DaySetting_FileStruct_v2 file = OpenXmlFile("__Filter_DaySetting",
                     Enum_String_File_Suffix.Day_Content_Suffix, DaySetting_FileStruct_v2.FromXML);
                 if (file == null)
                     return;
                 int channels = TakeOfflineType(file.Type,
                     file.Item.Count > 0 ? file.Item[0].Channel.Count : channelsOff);
-                offSchedule = ScheduleFromFile(file, channels);
+                offSchedule = new DaySetting_Data()
+                {
+                    DaySetting_Setting = DaySetting_Convert.FromDayFile(file, channels)
+                };
                 Channels_List_View_off.ItemsSource = offSchedule.DaySetting_Setting;
                 if (!string.IsNullOrEmpty(file.LightMode))
                     cbSettingMode_off.SelectedIndex = file.LightMode == LightMode.Automatic.ToString() ? 1 : 0;
@@ -326,8 +314,7 @@ namespace GrowLight_SW_Multi
         {
             try
             {
-                offSchedule.DaySetting_Setting.Sort((a, b) => StepTimeOfDay(a).CompareTo(StepTimeOfDay(b)));
-                Channels_List_View_off.Items.Refresh();
+                SortSteps(offSchedule, Channels_List_View_off);
             }
             catch (Exception ex)
             {
@@ -400,11 +387,12 @@ namespace GrowLight_SW_Multi
 
         #region -Offline helpers
         /// <summary>
-        /// Puts a value on an _off slider as the user would: Offline_Slider_UserValueChanged checks it
-        /// against the power budget. True when the slider kept it.
+        /// Puts a value (to 2 decimals, as the slider keeps it) on an _off slider as the user would:
+        /// Offline_Slider_UserValueChanged checks it against the power budget. True when the slider kept it.
         /// </summary>
         private bool SetOfflineSlider(UserControl_LightControl_Slider slider, double percent)
         {
+            percent = Math.Round(percent, 2);
             slider.TextBoxData.Percent = percent.ToString(CultureInfo.InvariantCulture);
             slider.Light_slider.GetBindingExpression(RangeBase.ValueProperty).UpdateTarget();
             slider.Light_slider_textbox.GetBindingExpression(TextBox.TextProperty).UpdateTarget();
@@ -416,16 +404,14 @@ namespace GrowLight_SW_Multi
         /// </summary>
         private void ShowOfflinePower()
         {
-            double total = 0;
-            for (int i = 0; i < powerOff.Length; i++)
-            {
-                double power = ChannelPower(offChannels.Channel[i], offConfig.Power[i]);
-                powerOff[i].Content = power.ToString("0.##");
-                total += i < channelsOff ? power : 0;
-            }
-            lbTotalPower_off.Content = total.ToString("0.##");
+            ShowPower(powerOff, lbTotalPower_off, offChannels.Channel, offConfig.Power, channelsOff);
             FillOffsetChart(Chart_LightSetting_vis_off, offGraphs.Offset_graph, offChannels.Channel, offConfig.Power,
                 channelsOff);
+        }
+
+        private void ShowOfflineOffsets()
+        {
+            ShowOffsets(PWM_Offset_off, DAC_Offset_off, offChannels.Channel.Take(channelsOff));
         }
 
         /// <summary>
@@ -449,262 +435,6 @@ namespace GrowLight_SW_Multi
             return Enum.GetValues(typeof(LightChannelTypes_t)).Cast<LightChannelTypes_t>().Prepend(offLightType)
                 .Where(type => GroupType.GetGroupValues(type) == channelsOff)
                 .DefaultIfEmpty(LightChannelTypes_t.G_UNKNOW).First();
-        }
-
-        /// <summary>
-        /// Asks for a file and reads it with fromXml; null when cancelled, or unreadable (then it says so).
-        /// </summary>
-        private T OpenOfflineFile<T>(string filterKey, string suffix, Func<string, T> fromXml) where T : class
-        {
-            OpenFileDialog dialog = new OpenFileDialog() { Filter = (string)Resources[filterKey], DefaultExt = suffix };
-            if (dialog.ShowDialog(this) != true)
-                return null;
-            try
-            {
-                return fromXml(File.ReadAllText(dialog.FileName));
-            }
-            catch (InvalidOperationException)
-            {
-                MessageBox.Show((string)Resources["__Msg_File_Error"]);
-                return null;
-            }
-        }
-
-        private void SaveOfflineFile(string filterKey, string suffix, string xml)
-        {
-            SaveFileDialog dialog = new SaveFileDialog() { Filter = (string)Resources[filterKey], DefaultExt = suffix };
-            if (dialog.ShowDialog(this) == true)
-                File.WriteAllText(dialog.FileName, xml);
-        }
-        #endregion
-
-        #region -Schedule and chart routines (data, list and chart as parameters)
-        private static double ChannelPower(Channel_Data channel, double power)
-        {
-            return channel.PWM_Percent_number * channel.DAC_Percent_number * power / 10000;
-        }
-
-        private static TimeSpan StepTimeOfDay(DaySetting_Item_Data step)
-        {
-            return new TimeSpan(step.Time._Hod, step.Time._Min, step.Time._Sec);
-        }
-
-        /// <summary>
-        /// Adds a step of the given channel count, up to Max_Count_of_List steps.
-        /// </summary>
-        private void AddStep(DaySetting_Data schedule, ListView list, int channels)
-        {
-            if (schedule.DaySetting_Setting.Count >= Int_Numbers.Max_Count_of_List)
-            {
-                MessageBox.Show(string.Format((string)Resources["__Msg_Max_Steps"], Int_Numbers.Max_Count_of_List));
-                return;
-            }
-            schedule.DaySetting_Setting.Add(new DaySetting_Item_Data(channels));
-            list.Items.Refresh();
-        }
-
-        /// <summary>
-        /// Removes from the schedule the steps selected in source; list shows the schedule.
-        /// </summary>
-        private static void RemoveStepsSelectedIn(DaySetting_Data schedule, ListView source, ListView list)
-        {
-            foreach (DaySetting_Item_Data step in source.SelectedItems.OfType<DaySetting_Item_Data>().ToList())
-                schedule.DaySetting_Setting.Remove(step);
-            list.Items.Refresh();
-        }
-
-        private static bool IsStepChannelBox(TextBox box)
-        {
-            return box.Tag is string tag && (tag.StartsWith("PWM_") || tag.StartsWith("DAC_"));
-        }
-
-        /// <summary>
-        /// The PWM_i / DAC_i TextBoxes below parent in the visual tree (a schedule row), in channel order.
-        /// </summary>
-        private static IEnumerable<TextBox> StepChannelBoxes(DependencyObject parent)
-        {
-            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
-            {
-                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
-                if (child is TextBox box && IsStepChannelBox(box))
-                    yield return box;
-                foreach (TextBox inner in StepChannelBoxes(child))
-                    yield return inner;
-            }
-        }
-
-        /// <summary>
-        /// Commits an edited PWM_i / DAC_i cell of a schedule row when the step stays within the power
-        /// budget, else reverts it and tells by how much it is over. With all, the value goes to that kind
-        /// of cell in every channel of the step, channel by channel up to the first one refused.
-        /// </summary>
-        private void EditStepChannel(ListView list, TextBox edited, bool all, List<double> power, float totalPower)
-        {
-            string kind = ((string)edited.Tag).Substring(0, 4);
-            bool pwm = kind == "PWM_";
-            DaySetting_Item_Data step = (DaySetting_Item_Data)edited.DataContext;
-            // Read as Channel_Data reads it: comma or dot, clamped to 0..100.
-            double value = new Channel_Data() { PWM_Percent = edited.Text }.PWM_Percent_number;
-            IEnumerable<TextBox> boxes = all
-                ? StepChannelBoxes(list.ItemContainerGenerator.ContainerFromItem(step))
-                    .Where(b => ((string)b.Tag).StartsWith(kind))
-                : new[] { edited };
-            foreach (TextBox box in boxes.ToList())
-            {
-                int index = int.Parse(((string)box.Tag).Substring(4));
-                if (Check_GUI_Data_and_Sum_automatic(index, step.Channels, value, value, totalPower, out float current,
-                    power, pwm, step.ChannelDataSetting))
-                {
-                    edited.GetBindingExpression(TextBox.TextProperty).UpdateTarget();
-                    MessageBox.Show(string.Format((string)Resources["__Msg_Over_Power"], -current));
-                    return;
-                }
-                box.Text = edited.Text;
-                box.GetBindingExpression(TextBox.TextProperty).UpdateSource();
-            }
-        }
-
-        /// <summary>
-        /// A schedule as a day settings file: per step its time (hh:mm:ss), its ramp as ItemState
-        /// ("Skip" / "Linear") and the raw PWM / DAC of its channels.
-        /// </summary>
-        private static DaySetting_FileStruct_v2 ScheduleToFile(DaySetting_Data schedule, LightChannelTypes_t type,
-            LightMode mode)
-        {
-            DaySetting_FileStruct_v2 file = new DaySetting_FileStruct_v2() { Type = type, LightMode = mode.ToString() };
-            foreach (DaySetting_Item_Data step in schedule.DaySetting_Setting)
-            {
-                DaySetting_SaveItem_Data saved = new DaySetting_SaveItem_Data()
-                {
-                    ItemState = step.Ramp == (byte)DaySetting_Item_Data.Ramp_State_t.Ramp_Skip
-                        ? DaySetting_Item_Data.String_Ramp_Skip_t : DaySetting_Item_Data.String_Ramp_Lin_t,
-                    TimeStamp = StepTimeOfDay(step).ToString()
-                };
-                for (int i = 0; i < step.Channels; i++)
-                {
-                    saved.Channel.Add(new DaySetting_Item_Channel_Data()
-                    {
-                        OutputIndex = (byte)i,
-                        ValuePwm = step.ChannelDataSetting[i].PWM,
-                        ValueDac = step.ChannelDataSetting[i].DAC
-                    });
-                }
-                file.Item.Add(saved);
-            }
-            return file;
-        }
-
-        /// <summary>
-        /// The schedule a day settings file holds (the reverse of ScheduleToFile), its steps of the given
-        /// channel count.
-        /// </summary>
-        private static DaySetting_Data ScheduleFromFile(DaySetting_FileStruct_v2 file, int channels)
-        {
-            DaySetting_Data schedule = new DaySetting_Data();
-            foreach (DaySetting_SaveItem_Data saved in file.Item)
-            {
-                DaySetting_Item_Data step = new DaySetting_Item_Data(channels)
-                {
-                    Ramp = (byte)(saved.ItemState == DaySetting_Item_Data.String_Ramp_Skip_t
-                        ? DaySetting_Item_Data.Ramp_State_t.Ramp_Skip : DaySetting_Item_Data.Ramp_State_t.Ramp_Lin),
-                    TimeStamp = new DateTime(2000, 1, 1)
-                        .Add(TimeSpan.Parse(saved.TimeStamp, CultureInfo.InvariantCulture))
-                };
-                foreach (DaySetting_Item_Channel_Data channel in saved.Channel)
-                {
-                    step.ChannelDataSetting[channel.OutputIndex].PWM = channel.ValuePwm;
-                    step.ChannelDataSetting[channel.OutputIndex].DAC = channel.ValueDac;
-                }
-                schedule.DaySetting_Setting.Add(step);
-            }
-            return schedule;
-        }
-
-        /// <summary>
-        /// Offset chart: per channel shown, a PWM [%], DAC [%] and POWER [W] column.
-        /// </summary>
-        private static void FillOffsetChart(SfChart chart, Graph_Offset graph, List<Channel_Data> channels,
-            List<double> power, int count)
-        {
-            graph.PWM.Points.Clear();
-            graph.DAC.Points.Clear();
-            graph.POWER.Points.Clear();
-            for (int i = 0; i < count; i++)
-            {
-                string name = (i + 1).ToString();
-                graph.PWM.Points.Add(new NAME_VALUE(name, channels[i].PWM_Percent_number));
-                graph.DAC.Points.Add(new NAME_VALUE(name, channels[i].DAC_Percent_number));
-                graph.POWER.Points.Add(new NAME_VALUE(name, ChannelPower(channels[i], power[i])));
-            }
-            graph.PWM_serie = ColumnSeries(graph.PWM, Enum_String_Graph_Series_Type.PWM);
-            graph.DAC_serie = ColumnSeries(graph.DAC, Enum_String_Graph_Series_Type.DAC);
-            graph.POWER_serie = ColumnSeries(graph.POWER, Enum_String_Graph_Series_Type.Power);
-            chart.SuspendSeriesNotification();
-            chart.Series.Clear();
-            foreach (ChartSeries series in new ChartSeries[] { graph.PWM_serie, graph.DAC_serie, graph.POWER_serie })
-                chart.Series.Add(series);
-            chart.ResumeSeriesNotification();
-        }
-
-        private static FastColumnBitmapSeries ColumnSeries(Graph_Serie<NAME_VALUE> serie, string label)
-        {
-            return new FastColumnBitmapSeries()
-            {
-                ItemsSource = serie.Points,
-                XBindingPath = "Name",
-                YBindingPath = "Value",
-                Label = label,
-                EnableAnimation = false,
-                LegendIcon = ChartLegendIcon.Rectangle
-            };
-        }
-
-        /// <summary>
-        /// Spectrum chart: the spectrums the licence enables, drawn with License_Control's helper.
-        /// </summary>
-        private void FillSpectrumChart(SfChart chart)
-        {
-            chart.Series.Clear();
-            foreach (Spectrums spectrum in spectrums.Where(s => s.Activeted))
-                License_Control.Put_DataToGraph_Spec(spectrum.Spectrum.Spectrum, ref chart);
-        }
-
-        /// <summary>
-        /// Schedule chart: per channel shown, a PWM and a DAC line [%] over the time of day.
-        /// </summary>
-        private static void FillDayChart(SfChart chart, Graph_DaySetting graph, DaySetting_Data schedule, int count)
-        {
-            List<DaySetting_Item_Data> steps = schedule.DaySetting_Setting.OrderBy(StepTimeOfDay).ToList();
-            chart.SuspendSeriesNotification();
-            chart.Series.Clear();
-            for (int i = 0; i < count; i++)
-            {
-                int channel = i;
-                Graph_DaySetting_Channel_info line = graph.DaySetting_Channel[i];
-                line.PWM_serie = ScheduleLine(line.PWM, steps, s => s.ChannelDataSetting[channel].PWM_Percent_number,
-                    Enum_String_Graph_Series_Type.PWM + " " + (i + 1));
-                line.DAC_serie = ScheduleLine(line.DAC, steps, s => s.ChannelDataSetting[channel].DAC_Percent_number,
-                    Enum_String_Graph_Series_Type.DAC + " " + (i + 1));
-                chart.Series.Add(line.PWM_serie);
-                chart.Series.Add(line.DAC_serie);
-            }
-            chart.ResumeSeriesNotification();
-        }
-
-        private static FastLineSeries ScheduleLine(Graph_Serie<TIMESPAN_Y> serie, List<DaySetting_Item_Data> steps,
-            Func<DaySetting_Item_Data, double> value, string label)
-        {
-            serie.Points = new ObservableCollection<TIMESPAN_Y>(
-                steps.Select(s => new TIMESPAN_Y(StepTimeOfDay(s), value(s))));
-            return new FastLineSeries()
-            {
-                ItemsSource = serie.Points,
-                XBindingPath = "x",
-                YBindingPath = "y",
-                Label = label,
-                EnableAnimation = false,
-                LegendIcon = ChartLegendIcon.Rectangle
-            };
         }
         #endregion
     }

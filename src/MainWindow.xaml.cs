@@ -1,25 +1,37 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Media;
+using CommunicationLibrary.Communication.PacketLayer.Commands.CommandSet.LightSource;
 using GrowLight_SW_Multi.Constants_Data;
 using GrowLight_SW_Multi.Groups.File_Control;
 using GrowLight_SW_Multi.Guide_Panels.Guide_Panel;
 using GrowLight_SW_Multi.License.Application_Devices;
 using GrowLight_SW_Multi.License.Application_Spectrums;
 using GrowLight_SW_Multi.License.License_Utils;
-using GrowLight_SW_Multi.Lights;
+using GrowLight_SW_Multi.Lights.Graph_Data;
 using GrowLight_SW_Multi.Lights.Light_Data;
+using GrowLight_SW_Multi.Lights.ListAutomation_Data;
 using GrowLight_SW_Multi.Menu_Items.Ethernet_Settings;
 using GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel;
 using GrowLight_SW_Multi.Properties;
+using GrowLight_SW_Multi.UserControls;
 using GrowLight_SW_Multi.Utils.enums;
 using GrowLight_SW_Multi.Utils.Report;
 using GrowLight_SW_Multi.Utils.Update;
 using GrowLight_SW_Multi.Utils.Updater;
+using Microsoft.Win32;
+using Syncfusion.UI.Xaml.Charts;
 
 namespace GrowLight_SW_Multi
 {
@@ -186,12 +198,16 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// The software update tab shows the change log and the update progress.
+        /// The Automatic tab shows the groups; the software update tab the change log and the update progress.
         /// </summary>
         private void tab_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Selection changes of the lists and tabs inside bubble up here too.
-            if (e.OriginalSource != tab || tab.SelectedItem != tab_web)
+            if (e.OriginalSource != tab)
+                return;
+            if (tab.SelectedItem == tab_Automatic)
+                ShowAutomaticGroups();
+            if (tab.SelectedItem != tab_web)
                 return;
             lvUpdateLog.ItemsSource = Update_Control.ReadUpdate();
             if (updater == null)
@@ -201,6 +217,307 @@ namespace GrowLight_SW_Multi
                 tbStatus.SetBinding(TextBlock.TextProperty, new Binding("ProgressText") { Source = updater });
             }
         }
+
+        #region -Shared helpers
+        /// <summary>
+        /// Tells the user the text of the resource key, filled with args.
+        /// </summary>
+        private void ShowMessage(string key, params object[] args)
+        {
+            MessageBox.Show(string.Format((string)Resources[key], args));
+        }
+
+        /// <summary>
+        /// Shows items in a list and redraws it, as the lists shown are plain lists.
+        /// </summary>
+        private static void Show(ItemsControl control, IEnumerable items)
+        {
+            control.ItemsSource = items;
+            control.Items.Refresh();
+        }
+
+        /// <summary>
+        /// The mode chosen in a mode combo: index 0 is ManualMode, 1 AutomaticMode.
+        /// </summary>
+        private static LightMode SelectedMode(Selector combo)
+        {
+            return combo.SelectedIndex == 1 ? LightMode.Automatic : LightMode.Manual;
+        }
+
+        /// <summary>
+        /// Asks for a file and reads it with fromXml; null when cancelled, or unreadable (then it says so).
+        /// </summary>
+        private T OpenXmlFile<T>(string filterKey, string suffix, Func<string, T> fromXml) where T : class
+        {
+            OpenFileDialog dialog = new OpenFileDialog() { Filter = (string)Resources[filterKey], DefaultExt = suffix };
+            if (dialog.ShowDialog(this) != true)
+                return null;
+            try
+            {
+                return fromXml(File.ReadAllText(dialog.FileName));
+            }
+            catch (InvalidOperationException)
+            {
+                ShowMessage("__Msg_File_Error");
+                return null;
+            }
+        }
+
+        private void SaveXmlFile(string filterKey, string suffix, string xml)
+        {
+            SaveFileDialog dialog = new SaveFileDialog() { Filter = (string)Resources[filterKey], DefaultExt = suffix };
+            if (dialog.ShowDialog(this) == true)
+                File.WriteAllText(dialog.FileName, xml);
+        }
+
+        /// <summary>
+        /// Power of each of the first count channels (PWM % * DAC % * its power / 10000; 0 for the others)
+        /// and their total.
+        /// </summary>
+        private static void ShowPower(Label[] labels, Label total, List<Channel_Data> channels, List<double> power,
+            int count)
+        {
+            double sum = 0;
+            for (int i = 0; i < labels.Length; i++)
+            {
+                double watts = i < count ? DaySetting_Convert.ChannelPower(channels[i], power[i]) : 0;
+                labels[i].Content = watts.ToString("0.##");
+                sum += watts;
+            }
+            total.Content = sum.ToString("0.##");
+        }
+
+        /// <summary>
+        /// Offset chart: per channel shown, a PWM [%], DAC [%] and POWER [W] column.
+        /// </summary>
+        private static void FillOffsetChart(SfChart chart, Graph_Offset graph, List<Channel_Data> channels,
+            List<double> power, int count)
+        {
+            graph.PWM.Points.Clear();
+            graph.DAC.Points.Clear();
+            graph.POWER.Points.Clear();
+            for (int i = 0; i < count; i++)
+            {
+                string name = (i + 1).ToString();
+                graph.PWM.Points.Add(new NAME_VALUE(name, channels[i].PWM_Percent_number));
+                graph.DAC.Points.Add(new NAME_VALUE(name, channels[i].DAC_Percent_number));
+                graph.POWER.Points.Add(new NAME_VALUE(name, DaySetting_Convert.ChannelPower(channels[i], power[i])));
+            }
+            graph.PWM_serie = ColumnSeries(graph.PWM, Enum_String_Graph_Series_Type.PWM);
+            graph.DAC_serie = ColumnSeries(graph.DAC, Enum_String_Graph_Series_Type.DAC);
+            graph.POWER_serie = ColumnSeries(graph.POWER, Enum_String_Graph_Series_Type.Power);
+            chart.SuspendSeriesNotification();
+            chart.Series.Clear();
+            foreach (ChartSeries series in new ChartSeries[] { graph.PWM_serie, graph.DAC_serie, graph.POWER_serie })
+                chart.Series.Add(series);
+            chart.ResumeSeriesNotification();
+        }
+
+        private static FastColumnBitmapSeries ColumnSeries(Graph_Serie<NAME_VALUE> serie, string label)
+        {
+            return new FastColumnBitmapSeries()
+            {
+                ItemsSource = serie.Points,
+                XBindingPath = "Name",
+                YBindingPath = "Value",
+                Label = label,
+                EnableAnimation = false,
+                LegendIcon = ChartLegendIcon.Rectangle
+            };
+        }
+
+        /// <summary>
+        /// Spectrum chart: the spectrums the licence enables, drawn with License_Control's helper.
+        /// </summary>
+        private void FillSpectrumChart(SfChart chart)
+        {
+            chart.Series.Clear();
+            foreach (Spectrums spectrum in spectrums.Where(s => s.Activeted))
+                License_Control.Put_DataToGraph_Spec(spectrum.Spectrum.Spectrum, ref chart);
+        }
+
+        /// <summary>
+        /// Schedule chart: per channel shown, a PWM and a DAC line [%] over the time of day; the points are
+        /// kept in graph.
+        /// </summary>
+        private static void FillDayChart(SfChart chart, Graph_DaySetting graph, DaySetting_Data schedule, int count)
+        {
+            List<DaySetting_Item_Data> steps = schedule.DaySetting_Setting.OrderBy(DaySetting_Convert.StepTimeOfDay)
+                .ToList();
+            chart.SuspendSeriesNotification();
+            chart.Series.Clear();
+            for (int i = 0; i < count; i++)
+            {
+                int channel = i;
+                Graph_DaySetting_Channel_info line = graph.DaySetting_Channel[i];
+                line.Name = (i + 1).ToString();
+                line.PWM_serie = ScheduleLine(line.PWM, steps, s => s.ChannelDataSetting[channel].PWM_Percent_number,
+                    Enum_String_Graph_Series_Type.PWM + " " + line.Name);
+                line.DAC_serie = ScheduleLine(line.DAC, steps, s => s.ChannelDataSetting[channel].DAC_Percent_number,
+                    Enum_String_Graph_Series_Type.DAC + " " + line.Name);
+                chart.Series.Add(line.PWM_serie);
+                chart.Series.Add(line.DAC_serie);
+            }
+            chart.ResumeSeriesNotification();
+        }
+
+        private static FastLineSeries ScheduleLine(Graph_Serie<TIMESPAN_Y> serie, List<DaySetting_Item_Data> steps,
+            Func<DaySetting_Item_Data, double> value, string label)
+        {
+            serie.Name = label;
+            serie.Points = new ObservableCollection<TIMESPAN_Y>(
+                steps.Select(s => new TIMESPAN_Y(DaySetting_Convert.StepTimeOfDay(s), value(s))));
+            return new FastLineSeries()
+            {
+                ItemsSource = serie.Points,
+                XBindingPath = "x",
+                YBindingPath = "y",
+                Label = label,
+                EnableAnimation = false,
+                LegendIcon = ChartLegendIcon.Rectangle
+            };
+        }
+
+        /// <summary>
+        /// Adds the step to the schedule that list shows, up to Max_Count_of_List steps.
+        /// </summary>
+        private void AddStep(DaySetting_Data schedule, ListView list, DaySetting_Item_Data step)
+        {
+            if (schedule.DaySetting_Setting.Count >= Int_Numbers.Max_Count_of_List)
+            {
+                ShowMessage("__Msg_Max_Steps", Int_Numbers.Max_Count_of_List);
+                return;
+            }
+            schedule.DaySetting_Setting.Add(step);
+            list.Items.Refresh();
+        }
+
+        /// <summary>
+        /// Removes from the schedule the steps selected in source; list shows the schedule.
+        /// </summary>
+        private static void RemoveStepsSelectedIn(DaySetting_Data schedule, ListView source, ListView list)
+        {
+            foreach (DaySetting_Item_Data step in source.SelectedItems.OfType<DaySetting_Item_Data>().ToList())
+                schedule.DaySetting_Setting.Remove(step);
+            list.Items.Refresh();
+        }
+
+        /// <summary>
+        /// Orders the steps of the schedule that list shows by their time of day.
+        /// </summary>
+        private static void SortSteps(DaySetting_Data schedule, ListView list)
+        {
+            schedule.DaySetting_Setting.Sort((a, b) =>
+                DaySetting_Convert.StepTimeOfDay(a).CompareTo(DaySetting_Convert.StepTimeOfDay(b)));
+            list.Items.Refresh();
+        }
+
+        private static bool IsStepChannelBox(TextBox box)
+        {
+            return box.Tag is string tag && (tag.StartsWith("PWM_") || tag.StartsWith("DAC_"));
+        }
+
+        /// <summary>
+        /// The PWM_i / DAC_i TextBoxes below parent in the visual tree (a schedule row), in channel order.
+        /// </summary>
+        private static IEnumerable<TextBox> StepChannelBoxes(DependencyObject parent)
+        {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
+                if (child is TextBox box && IsStepChannelBox(box))
+                    yield return box;
+                foreach (TextBox inner in StepChannelBoxes(child))
+                    yield return inner;
+            }
+        }
+
+        /// <summary>
+        /// Commits an edited PWM_i / DAC_i cell of a schedule row when the step stays within the power
+        /// budget (none without power figures), else reverts it and tells by how much it is over. With all,
+        /// the value goes to that kind of cell in every channel of the step, channel by channel up to the
+        /// first one refused.
+        /// </summary>
+        private void EditStepChannel(ListView list, TextBox edited, bool all, List<double> power, float totalPower)
+        {
+            string kind = ((string)edited.Tag).Substring(0, 4);
+            bool pwm = kind == "PWM_";
+            DaySetting_Item_Data step = (DaySetting_Item_Data)edited.DataContext;
+            // Read as Channel_Data reads it: comma or dot, clamped to 0..100.
+            double value = new Channel_Data() { PWM_Percent = edited.Text }.PWM_Percent_number;
+            IEnumerable<TextBox> boxes = all
+                ? StepChannelBoxes(list.ItemContainerGenerator.ContainerFromItem(step))
+                    .Where(b => ((string)b.Tag).StartsWith(kind))
+                : new[] { edited };
+            foreach (TextBox box in boxes.ToList())
+            {
+                int index = int.Parse(((string)box.Tag).Substring(4));
+                if (Check_GUI_Data_and_Sum_automatic(index, step.Channels, value, value, totalPower, out float current,
+                    power, pwm, step.ChannelDataSetting))
+                {
+                    edited.GetBindingExpression(TextBox.TextProperty).UpdateTarget();
+                    ShowMessage("__Msg_Over_Power", -current);
+                    return;
+                }
+                box.Text = edited.Text;
+                box.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+            }
+        }
+
+        /// <summary>
+        /// Checks a new PWM (or DAC) percent of channel index against the power budget, with the levels the
+        /// sliders (online: the Manual tab's, else the Offline tab's) hold, and within it sets it in the
+        /// channel. False, and told to the user, when it is over the budget.
+        /// </summary>
+        private bool SetChannelLevel(List<Channel_Data> channels, int index, int count, bool pwm, double percent,
+            SlaveLight_File_Configuration config, bool online)
+        {
+            if (Check_GUI_Data_and_Sum(index.ToString(), count, percent, percent, config.TotalPower,
+                out float current, config.Power, pwm, online))
+            {
+                ShowMessage("__Msg_Over_Power", -current);
+                return false;
+            }
+            string text = percent.ToString(CultureInfo.InvariantCulture);
+            if (pwm)
+                channels[index].PWM_Percent = text;
+            else
+                channels[index].DAC_Percent = text;
+            return true;
+        }
+
+        /// <summary>
+        /// An offset moved from highest to value scales the channels' PWM (or DAC) so the highest gets value
+        /// (from all zero, every channel gets it), channel by channel through setLevel up to the first one
+        /// it refuses.
+        /// </summary>
+        private static void ScaleChannels(IEnumerable<Channel_Data> channels, bool pwm, double highest, double value,
+            Func<int, double, bool> setLevel)
+        {
+            foreach (Channel_Data channel in channels)
+            {
+                double level = pwm ? channel.PWM_Percent_number : channel.DAC_Percent_number;
+                if (!setLevel(channel.ChannelIndex, highest == 0 ? value : level * value / highest))
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Each offset shows (and keeps as the base of its scaling) the highest level of its kind.
+        /// </summary>
+        private static void ShowOffsets(UserControl_Offset_Slider pwmOffset, UserControl_Offset_Slider dacOffset,
+            IEnumerable<Channel_Data> channels)
+        {
+            ShowOffset(pwmOffset, channels.Select(c => c.PWM_UNumber).DefaultIfEmpty().Max());
+            ShowOffset(dacOffset, channels.Select(c => c.DAC_UNumber).DefaultIfEmpty().Max());
+        }
+
+        private static void ShowOffset(UserControl_Offset_Slider offset, ushort highest)
+        {
+            offset.SetMaxValue_percent(highest);
+            offset.Percent = offset.GetMaxValue_percent().ToString(CultureInfo.InvariantCulture);
+        }
+        #endregion
 
         #region -Function Declaration
         /// <summary>

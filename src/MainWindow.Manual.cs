@@ -382,6 +382,8 @@ namespace GrowLight_SW_Multi
                 slider.TextBoxData.write = !NoManualLightSelected() && SetLevel(index, pwm, e.BusinessObject_value);
                 if (!slider.TextBoxData.write)
                     Dispatcher.BeginInvoke(new Action(() => ShowChannel(index)));
+                else
+                    ShowOffsets();
             }
             catch (Exception ex)
             {

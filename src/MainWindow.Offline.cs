@@ -119,7 +119,10 @@ namespace GrowLight_SW_Multi
                 slider.TextBoxData.write = SetChannelLevel(offChannels.Channel, Array.IndexOf(pwm ? pwmOff : dacOff,
                     slider), channelsOff, pwm, e.BusinessObject_value, offConfig, false);
                 if (slider.TextBoxData.write)
+                {
                     ShowOfflinePower();
+                    ShowOfflineOffsets();
+                }
             }
             catch (Exception ex)
             {

@@ -121,6 +121,7 @@ namespace GrowLight_SW_Multi
             catch (Exception ex)
             {
                 ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
+                ShowMessage("__Error_License_Not_Valid");
                 Close();
                 return;
             }
@@ -181,20 +182,41 @@ namespace GrowLight_SW_Multi
 
         private void Menu_Language_Click(object sender, RoutedEventArgs e)
         {
-            basicLang = sender == Menu_Czech ? Enum_String_Languages.cs_CZ : Enum_String_Languages.en_US;
-            Settings.Default.DefaultLanguage = basicLang;
-            Settings.Default.Save();
-            SetLanguageDictionary(basicLang);
+            try
+            {
+                basicLang = sender == Menu_Czech ? Enum_String_Languages.cs_CZ : Enum_String_Languages.en_US;
+                Settings.Default.DefaultLanguage = basicLang;
+                Settings.Default.Save();
+                SetLanguageDictionary(basicLang);
+            }
+            catch (Exception ex)
+            {
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
+            }
         }
 
         private void Menu_Interfaces_Ethernet_Setting_Click(object sender, RoutedEventArgs e)
         {
-            new Ethernet_Setting_GUI(basicLang, Settings.Default.Ethernet_Address, Settings.Default.Ethernet_Address_Find) { Owner = this }.ShowDialog();
+            try
+            {
+                new Ethernet_Setting_GUI(basicLang, Settings.Default.Ethernet_Address, Settings.Default.Ethernet_Address_Find) { Owner = this }.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
+            }
         }
 
         private void Menu_setting_Click(object sender, RoutedEventArgs e)
         {
-            new Group_Setting_GUI(basicLang, License_Control.LicenseType, Group_FileControl.LoadGroupSettings(), this) { Owner = this }.ShowDialog();
+            try
+            {
+                new Group_Setting_GUI(basicLang, License_Control.LicenseType, Group_FileControl.LoadGroupSettings(), this) { Owner = this }.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
+            }
         }
 
         /// <summary>
@@ -202,13 +224,27 @@ namespace GrowLight_SW_Multi
         /// </summary>
         private void tab_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Selection changes of the lists and tabs inside bubble up here too.
-            if (e.OriginalSource != tab)
-                return;
-            if (tab.SelectedItem == tab_Automatic)
-                ShowAutomaticGroups();
-            if (tab.SelectedItem != tab_web)
-                return;
+            try
+            {
+                // Selection changes of the lists and tabs inside bubble up here too.
+                if (e.OriginalSource != tab)
+                    return;
+                if (tab.SelectedItem == tab_Automatic)
+                    ShowAutomaticGroups();
+                if (tab.SelectedItem == tab_web)
+                    ShowUpdate();
+            }
+            catch (Exception ex)
+            {
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
+            }
+        }
+
+        /// <summary>
+        /// The change log, and an updater driving the progress bar and the status text.
+        /// </summary>
+        private void ShowUpdate()
+        {
             lvUpdateLog.ItemsSource = Update_Control.ReadUpdate();
             if (updater == null)
             {

@@ -248,7 +248,8 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// Loads a day-setting file as the light's schedule; a file of another light type is refused.
+        /// Loads a day-setting file as the light's schedule and its mode into cbSettingMode; a file of another
+        /// light type is refused.
         /// </summary>
         private void btnLoadFromDisk_Click(object sender, RoutedEventArgs e)
         {
@@ -266,6 +267,8 @@ namespace GrowLight_SW_Multi
                     return;
                 }
                 automaticLight.DaySetting_Items.DaySetting_Setting = DaySetting_Convert.FromDayFile(file);
+                if (!string.IsNullOrEmpty(file.LightMode))
+                    cbSettingMode.SelectedIndex = file.LightMode == LightMode.Automatic.ToString() ? 1 : 0;
                 ShowSchedule(automaticLight);
             }
             catch (Exception ex)

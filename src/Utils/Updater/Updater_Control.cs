@@ -8,7 +8,7 @@ using Forms = System.Windows.Forms;
 
 namespace GrowLight_SW_Multi.Utils.Updater
 {
-    public class Updater_Control
+    public class Updater_Control : INotifyPropertyChanged
     {
         ResourceDictionary main;
         MainWindow window;

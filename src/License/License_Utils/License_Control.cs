@@ -774,8 +774,10 @@ namespace GrowLight_SW_Multi.License.License_Utils
             // direct callers.
             if (value == null || chart == null)
                 return;
-            //make spectrai
-            Create_Spectral_Graph(value, ref chart);
+            // Both spectrum charts get the same series; main.spectrums, from which FillSpectrumChart
+            // redraws them, keeps it once.
+            if (!main.spectrums.Exists(spectrum => spectrum.Spectrum.Spectrum == value))
+                Create_Spectral_Graph(value, ref chart);
 
             Put_DataToGraph_Spec(value, ref chart);
         }

@@ -59,18 +59,19 @@ namespace GrowLight_SW_Multi
             try
             {
                 GroupLastSetting_Config config = Group_FileControl.LoadGroupSettings();
-                // Groups load only when the saved configuration names an existing folder.
-                if (config != null && Directory.Exists(config.DefaultPath))
+                // Groups load from the folder "Save groups" writes to, when it exists.
+                string folder = GroupFolder();
+                if (config != null && Directory.Exists(folder))
                 {
-                    LoadGroupFiles(Directory.GetFiles(config.DefaultPath, "*" + Enum_String_File_Suffix.Group_Suffix));
-                    // Saved settings apply by group name; a setting whose group is not in the folder
-                    // is skipped.
-                    foreach (GroupSetting setting in config.Groups_Settings)
+                    // Saved settings apply by group name; a group without one is connected as loaded.
+                    foreach (MasterLight group in LoadGroupFiles(Directory.GetFiles(folder,
+                        "*" + Enum_String_File_Suffix.Group_Suffix)))
                     {
-                        foreach (MasterLight group in GroupControl.Where(g => g.Name == setting.Name))
-                        {
+                        GroupSetting setting = config.Groups_Settings.FirstOrDefault(s => s.Name == group.Name);
+                        if (setting == null)
+                            ConnectGroup(group);
+                        else
                             RestoreGroupSetting(group, setting);
-                        }
                     }
                 }
                 RefreshGroupViews();
@@ -193,8 +194,11 @@ namespace GrowLight_SW_Multi
                 };
                 if (dialog.ShowDialog() == true)
                 {
-                    LoadGroupFiles(dialog.FileNames);
+                    List<string> refused = LoadGroupFiles(dialog.FileNames).Where(group => !ConnectGroup(group))
+                        .Select(group => group.Name).ToList();
                     RefreshGroupViews();
+                    if (refused.Count > 0)
+                        ShowMessage("__Msg_Type_Not_Licensed", string.Join(", ", refused));
                 }
             }
             catch (Exception ex)
@@ -303,12 +307,21 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// A group renamed in the tree is renamed in the other lists too.
+        /// A group renamed in the tree is renamed in the other lists too, and its .group file takes the new
+        /// name (BackUpName keeps the name of the file), so the group comes back under it with its settings.
         /// </summary>
         private void trvDevicesGroup_ValueChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             try
             {
+                foreach (MasterLight group in GroupControl.Where(g => g.Name != g.BackUpName && File.Exists(g.FilePath)))
+                {
+                    string path = Path.Combine(Path.GetDirectoryName(group.FilePath),
+                        group.Name + Enum_String_File_Suffix.Group_Suffix);
+                    File.Move(group.FilePath, path);
+                    group.FilePath = path;
+                    group.BackUpName = group.Name;
+                }
                 RefreshGroupViews();
             }
             catch (Exception ex)
@@ -396,10 +409,11 @@ namespace GrowLight_SW_Multi
         /// <summary>
         /// Adds a group for each .group file: Group_Control_Setting skips a file already loaded unless
         /// the user reloads it, CheckGroup decides about lights already in a group, and CheckGroupName
-        /// makes the name (the file name) unique.
+        /// makes the name (the file name) unique. The groups added are handed back for ConnectGroup.
         /// </summary>
-        private void LoadGroupFiles(IEnumerable<string> paths)
+        private List<MasterLight> LoadGroupFiles(IEnumerable<string> paths)
         {
+            List<MasterLight> added = new List<MasterLight>();
             foreach (string path in paths)
             {
                 GroupConfig config = Group_Control_Setting.LoadGroups(GroupControl, path);
@@ -414,7 +428,9 @@ namespace GrowLight_SW_Multi
                     config.GroupConfigType);
                 group.Name = Group_Control_Setting.CheckGroupName(GroupControl, group);
                 GroupControl.Add(group);
+                added.Add(group);
             }
+            return added;
         }
 
         /// <summary>
@@ -456,10 +472,13 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// Gives a loaded group its saved mode, manual output, schedules and connection.
+        /// Gives a loaded group its saved mode, manual output (set while its engine is stopped) and schedules,
+        /// named as btnSaveToMaster names them, and connects it through ConnectGroup when saved connected.
         /// </summary>
-        private static void RestoreGroupSetting(MasterLight group, GroupSetting setting)
+        private void RestoreGroupSetting(MasterLight group, GroupSetting setting)
         {
+            group.StopEngine();
+            group.isConnected = false;
             group.Mode = setting.Mode;
             group.GroupControl.Lightmode = setting.Mode;
             // The mode combo index, as the guide keeps it: 0 full power, 1 any other mode.
@@ -474,18 +493,22 @@ namespace GrowLight_SW_Multi
             if (setting.AutomaticData.Count > 0)
             {
                 Files files = Group_FileControl.CreateGroupAutomaticFile(setting);
-                files.Name = setting.Name;
+                files.Name = group.Name + LightFileSuffix;
+                // The schedule goes back to the light the Automatic tab shows first, the group's first.
+                SlaveLight light = group.SlaveLights.FirstOrDefault();
+                foreach (fileItem item in files.File)
+                {
+                    item.FileName = files.Name;
+                    if (light != null)
+                    {
+                        light.DaySetting_Items = item.lightData.DaySetting_Items;
+                        item.lightData = light;
+                    }
+                }
                 group.Files.Files_Data.Add(files);
             }
             if (setting.Connect)
-            {
-                group.StartEngine();
-            }
-            else
-            {
-                group.StopEngine();
-            }
-            group.isConnected = setting.Connect;
+                ConnectGroup(group);
         }
     }
 }

@@ -154,7 +154,9 @@ namespace GrowLight_SW_Multi
             {
                 if (License_Control.LicenseType == LicenseTypes.NO)
                     return;
-                SaveLastGroupSettings();
+                Group_FileControl.SafeGroupSettings(Group_FileControl.CreateLastSettingConfigFile(
+                    Group_FileControl.LoadGroupSettings(), License_Control.OperationMode,
+                    Settings.Default.Default_DirectoryPath, GroupControl));
                 foreach (MasterLight group in GroupControl)
                 {
                     group.StopEngine();
@@ -164,13 +166,6 @@ namespace GrowLight_SW_Multi
             {
                 ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
             }
-        }
-
-        private void SaveLastGroupSettings()
-        {
-            var saved = Group_FileControl.LoadGroupSettings();
-            string path = saved != null ? saved.DefaultPath : Settings.Default.Default_DirectoryPath;
-            Group_FileControl.SafeGroupSettings(Group_FileControl.CreateModifyConfigFile(License_Control.OperationMode, path, GroupControl));
         }
 
         private void Main_SizeChanged(object sender, SizeChangedEventArgs e)

@@ -164,4 +164,27 @@ public class FileTests
         Assert.Equal(new[] { (0, 6553, 32767) }, cfg.Groups_Settings[1].ManualData.Select(c => ((int)c.ChannelIndex, (int)c.PWM_UNumber, (int)c.DAC_UNumber)));
         Assert.All(cfg.Groups_Settings, g => Assert.Empty(g.AutomaticData));
     }
+
+    [Fact]
+    public void CreateLastSettingConfigFile_KeepsSavedChoicesWithGroupLevels()
+    {
+        var engine = new MultiLightControlEngine.SimpleMultiLightControl(new UniversalAPIpacketInterface(new List<ICommInterface>()), new List<MControlDeviceBase>());
+        engine.LightOutputData_Manual = new List<LightOutputChannel> { new LightOutputChannel { OutputIndex = 2, PWM = 65535, DAC = 6553 } };
+        var room = new MasterLight { Name = "Room", Mode = LightMode.Manual, isGroup = true, GroupControl = engine };
+        var hall = new MasterLight { Name = "Hall", Mode = LightMode.DimmMode, isConnected = true, isGroup = true, GroupControl = engine };
+        var saved = new GroupLastSetting_Config { DefaultPath = "chosen", ConfigStartMode = StartMode.MULTI };
+        saved.Groups_Settings.Add(new GroupSetting { Name = "Room", Mode = LightMode.FullPower, Connect = true });
+        saved.Groups_Settings.Add(new GroupSetting { Name = "Porch", Mode = LightMode.DimmMode });
+
+        GroupLastSetting_Config back;
+        using (new TempCwd())
+        {
+            Group_FileControl.SafeGroupSettings(Group_FileControl.CreateLastSettingConfigFile(saved, StartMode.SINGLE, "", new List<MasterLight> { room, hall }));
+            back = XML_WriterReader<GroupLastSetting_Config>.FromXml(File_Controls.ReadFile(Strings.LightDrop_Configuration_Directory, Strings.Light_Config_file));
+        }
+        Assert.Equal(("chosen", StartMode.MULTI), (back.DefaultPath, back.ConfigStartMode));
+        Assert.Equal(new[] { ("Room", LightMode.FullPower, true, 1), ("Porch", LightMode.DimmMode, false, 0), ("Hall", LightMode.DimmMode, true, 1) },
+                     back.Groups_Settings.Select(g => (g.Name, g.Mode, g.Connect, g.ManualData.Count)));
+        Assert.Equal((2, 65535, 6553), (back.Groups_Settings[0].ManualData[0].ChannelIndex, back.Groups_Settings[0].ManualData[0].PWM_UNumber, back.Groups_Settings[0].ManualData[0].DAC_UNumber));
+    }
 }

@@ -412,6 +412,36 @@ namespace GrowLight_SW_Multi.Groups.File_Control
         }
 
         /// <summary>
+        /// The config kept at closing: the saved start mode, default path and each saved group's mode and
+        /// connection stay as the guide or the group settings saved them, the groups give their manual
+        /// data and schedules, and a group not saved yet is added as CreateModifyConfigFile builds it.
+        /// Without a saved config, CreateModifyConfigFile's config.
+        /// </summary>
+        public static GroupLastSetting_Config CreateLastSettingConfigFile(GroupLastSetting_Config savedConfigFile, StartMode mode, string defaultPath, List<MasterLight> GroupControl)
+        {
+            GroupLastSetting_Config config = CreateModifyConfigFile(mode, defaultPath, GroupControl);
+            if (savedConfigFile == null || config == null)
+            {
+                return config;
+            }
+
+            foreach (var item in config.Groups_Settings)
+            {
+                GroupSetting saved = savedConfigFile.Groups_Settings.Find(setting => setting.Name == item.Name);
+                if (saved == null)
+                {
+                    savedConfigFile.Groups_Settings.Add(item);
+                }
+                else
+                {
+                    saved.ManualData = item.ManualData;
+                    saved.AutomaticData = item.AutomaticData;
+                }
+            }
+            return savedConfigFile;
+        }
+
+        /// <summary>
         /// Builds a fresh config from the given groups; a null list gives a config with only start
         /// mode and default path set.
         /// </summary>

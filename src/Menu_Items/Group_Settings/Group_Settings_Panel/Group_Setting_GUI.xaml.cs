@@ -1,9 +1,12 @@
 using GrowLight_SW_Multi.Constants_Data;
 using GrowLight_SW_Multi.Group_Settings.Group_Control_Setting;
 using GrowLight_SW_Multi.Groups.Config;
+using GrowLight_SW_Multi.Groups.File_Control;
 using GrowLight_SW_Multi.License.License_Utils;
 using GrowLight_SW_Multi.Lights.Files.GroupLastSetting_File;
 using GrowLight_SW_Multi.Lights.Light_Data;
+using GrowLight_SW_Multi.Utils.enums;
+using GrowLight_SW_Multi.Utils.Report;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -442,26 +445,27 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
 
         /// <summary>
         /// Saves the start mode, the group folder and each group's mode and connect flag into the
-        /// last-setting config, then closes the window.
+        /// last-setting config, with the manual data and schedules of the main window's group of the same
+        /// name and file, then closes the window.
         /// </summary>
         private void btnSaveSetting_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                Utils.enums.StartMode mode = this.cbSelectAfterStartMode.SelectedIndex == 0 ? Utils.enums.StartMode.SINGLE : Utils.enums.StartMode.MULTI;
+                StartMode mode = this.cbSelectAfterStartMode.SelectedIndex == 0 ? StartMode.SINGLE : StartMode.MULTI;
 
                 Properties.Settings.Default.Default_DirectoryPath = this.tbDirectoryPath.Text;
                 Properties.Settings.Default.Save();
 
-                GroupLastSetting_Config config = Groups.File_Control.Group_FileControl.CreateConfigFile(mode, this.tbDirectoryPath.Text, GroupControl);
+                GroupLastSetting_Config config = Group_FileControl.CreateModifyGroupControlConfigFile(mode, this.tbDirectoryPath.Text, GroupControl, _main.GroupControl, _configFile);
                 if (config != null)
                 {
-                    Groups.File_Control.Group_FileControl.SafeGroupSettings(config);
+                    Group_FileControl.SafeGroupSettings(config);
                 }
             }
             catch (Exception ex)
             {
-                Utils.Report.ReportBugControl.WriteBug(new Utils.Report.Error { Time = DateTime.Now, Ex = ex.ToString() });
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
             }
             this.Close();
         }

@@ -32,6 +32,11 @@ namespace GrowLight_SW_Multi
         private List<MControlDeviceBase> notGroupedDevices = new List<MControlDeviceBase>();
 
         /// <summary>
+        /// Every light the last Find reached, grouped or not.
+        /// </summary>
+        private List<MControlDeviceBase> foundDevices = new List<MControlDeviceBase>();
+
+        /// <summary>
         /// Where the left button went down, for starting a drag from the device list or the group tree.
         /// </summary>
         private Point dragStartPoint;
@@ -90,8 +95,8 @@ namespace GrowLight_SW_Multi
             {
                 var engine = new MultiLightControlEngine.SimpleMultiLightControl(MakeNewApi(),
                     new List<MControlDeviceBase>());
-                notGroupedDevices.Clear();
-                notGroupedDevices.AddRange(UngroupedDevices(engine.GetAllAvailableDeviceControlUnits(), GroupControl));
+                foundDevices = engine.GetAllAvailableDeviceControlUnits();
+                ListUngroupedDevices();
                 RefreshGroupViews();
             }
             catch (Exception ex)
@@ -135,6 +140,7 @@ namespace GrowLight_SW_Multi
                 }
                 group.StopEngine();
                 GroupControl.Remove(group);
+                ListUngroupedDevices();
                 RefreshGroupViews();
                 // As the tree's own delete does: every group is numbered by its place in the tree,
                 // and its lights follow it.
@@ -194,6 +200,7 @@ namespace GrowLight_SW_Multi
                 if (dialog.ShowDialog() == true)
                 {
                     LoadGroupFiles(dialog.FileNames);
+                    ListUngroupedDevices();
                     RefreshGroupViews();
                 }
             }
@@ -303,12 +310,14 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// A group renamed in the tree is renamed in the other lists too.
+        /// A group renamed in the tree is renamed in the other lists too; the lights of a group deleted
+        /// there come back to the device list.
         /// </summary>
         private void trvDevicesGroup_ValueChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             try
             {
+                ListUngroupedDevices();
                 RefreshGroupViews();
             }
             catch (Exception ex)
@@ -444,6 +453,15 @@ namespace GrowLight_SW_Multi
                     .Select(light => new MControlDeviceBase() { Name = light.Name, Identificator = light.Identificator })
                     .ToList(),
             };
+        }
+
+        /// <summary>
+        /// Puts in notGroupedDevices the lights the last Find reached that are in no group.
+        /// </summary>
+        private void ListUngroupedDevices()
+        {
+            notGroupedDevices.Clear();
+            notGroupedDevices.AddRange(UngroupedDevices(foundDevices, GroupControl));
         }
 
         /// <summary>

@@ -148,7 +148,7 @@ namespace GrowLight_SW_Multi.UserControls
             items.Name = tb.Text;
             treeView.Items.Refresh();
 
-            // Raised only after a rename is accepted, so listeners see just real name changes.
+            // Raised only after a rename is accepted, so listeners see no rejected or unchanged name.
             if (ValueChanged != null)
                 ValueChanged(this, new PropertyChangedEventArgs("Focus"));
         }
@@ -248,6 +248,10 @@ namespace GrowLight_SW_Multi.UserControls
                 view.CommitEdit();
                 view.CancelEdit();
             }
+
+            // Listeners learn that the groups changed, as after a rename.
+            if (ValueChanged != null)
+                ValueChanged(this, new PropertyChangedEventArgs("Delete"));
         }
 
         private void InternalEditButton_Click(object sender, RoutedEventArgs e)
@@ -270,7 +274,7 @@ namespace GrowLight_SW_Multi.UserControls
 
             Refresh_Expand_GroupTreeView();
 
-            isInEditMode = true;
+            IsInEditMode = true;
         }
 
         /// <summary>

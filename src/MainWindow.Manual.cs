@@ -76,8 +76,9 @@ namespace GrowLight_SW_Multi
 
         /// <summary>
         /// The packet interface over the interfaces chosen for reaching the lights: the saved serial port
-        /// of the USB dongle and each Ethernet adapter searched on (by its IPv4 address; one not present is
-        /// skipped).
+        /// of the USB dongle and the Ethernet adapters (by IPv4 address; one not present is skipped), in
+        /// single mode the saved one (cbDeviceSelection saves a port or an adapter), in multi mode each
+        /// one searched on.
         /// </summary>
         public UniversalAPIpacketInterface MakeNewApi()
         {
@@ -85,7 +86,9 @@ namespace GrowLight_SW_Multi
             if (!string.IsNullOrEmpty(Settings.Default.Default_USB_device))
                 interfaces.Add(new SerialPortInterface(Settings.Default.Default_USB_device));
             NetworkInterface[] adapters = NetworkInterface.GetAllNetworkInterfaces();
-            foreach (string name in SearchedAdapters())
+            IEnumerable<string> names = License_Control.OperationMode == StartMode.SINGLE
+                ? new[] { Settings.Default.Default_EthernetAddress } : SearchedAdapters();
+            foreach (string name in names)
             {
                 IPAddress address = adapters.Where(adapter => adapter.Description == name)
                     .SelectMany(adapter => adapter.GetIPProperties().UnicastAddresses).Select(info => info.Address)
@@ -109,8 +112,8 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// Keeps the serial port chosen as the USB dongle; an Ethernet adapter chosen means no dongle (the
-        /// adapters searched on are used anyway).
+        /// Keeps the serial port chosen as the USB dongle and no adapter, or the Ethernet adapter chosen and
+        /// no dongle (multi mode uses the adapters searched on anyway).
         /// </summary>
         private void cbDeviceSelection_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -119,8 +122,9 @@ namespace GrowLight_SW_Multi
                 // Refilling the list clears the selection first.
                 if (!(cbDeviceSelection.SelectedItem is string device))
                     return;
-                Settings.Default.Default_USB_device = SerialPort.GetPortNames().Contains(device)
-                    ? device : string.Empty;
+                bool port = SerialPort.GetPortNames().Contains(device);
+                Settings.Default.Default_USB_device = port ? device : string.Empty;
+                Settings.Default.Default_EthernetAddress = port ? string.Empty : device;
                 Settings.Default.Save();
             }
             catch (Exception ex)
@@ -295,13 +299,16 @@ namespace GrowLight_SW_Multi
                         PWM = output.ValuePwm.ToString(),
                         DAC = output.ValueDac.ToString(),
                     };
-                    bool kept = SetLevel(output.OutputIndex, true, level.PWM_Percent_number)
-                        && SetLevel(output.OutputIndex, false, level.DAC_Percent_number);
+                    bool kept = SetLevel(output.OutputIndex, true, level.PWM_Percent_number);
+                    // The budget check reads the sliders: the DAC is checked with the new PWM, as by hand.
+                    ShowChannel(output.OutputIndex);
+                    kept = kept && SetLevel(output.OutputIndex, false, level.DAC_Percent_number);
                     ShowChannel(output.OutputIndex);
                     if (!kept)
                         break;
                 }
                 ShowOffsets();
+                ShowOffsetChart();
             }
             catch (Exception ex)
             {
@@ -481,13 +488,14 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
-        /// Lists the serial ports (the USB dongle) and the Ethernet adapters searched on; the saved port is
-        /// selected.
+        /// Lists the serial ports (the USB dongle) and the Ethernet adapters searched on; the saved port, or
+        /// else the saved adapter, is selected.
         /// </summary>
         private void FillDeviceSelection()
         {
             cbDeviceSelection.ItemsSource = SerialPort.GetPortNames().Concat(SearchedAdapters()).ToList();
-            cbDeviceSelection.SelectedItem = Settings.Default.Default_USB_device;
+            cbDeviceSelection.SelectedItem = string.IsNullOrEmpty(Settings.Default.Default_USB_device)
+                ? Settings.Default.Default_EthernetAddress : Settings.Default.Default_USB_device;
         }
 
         /// <summary>

@@ -32,6 +32,11 @@ namespace GrowLight_SW_Multi
         private List<MControlDeviceBase> notGroupedDevices = new List<MControlDeviceBase>();
 
         /// <summary>
+        /// Every light the last Find reached, grouped or not.
+        /// </summary>
+        private List<MControlDeviceBase> foundDevices = new List<MControlDeviceBase>();
+
+        /// <summary>
         /// Where the left button went down, for starting a drag from the device list or the group tree.
         /// </summary>
         private Point dragStartPoint;
@@ -91,8 +96,8 @@ namespace GrowLight_SW_Multi
             {
                 var engine = new MultiLightControlEngine.SimpleMultiLightControl(MakeNewApi(),
                     new List<MControlDeviceBase>());
-                notGroupedDevices.Clear();
-                notGroupedDevices.AddRange(UngroupedDevices(engine.GetAllAvailableDeviceControlUnits(), GroupControl));
+                foundDevices = engine.GetAllAvailableDeviceControlUnits();
+                ListUngroupedDevices();
                 RefreshGroupViews();
             }
             catch (Exception ex)
@@ -136,6 +141,7 @@ namespace GrowLight_SW_Multi
                 }
                 group.StopEngine();
                 GroupControl.Remove(group);
+                ListUngroupedDevices();
                 RefreshGroupViews();
                 // As the tree's own delete does: every group is numbered by its place in the tree,
                 // and its lights follow it.
@@ -196,6 +202,7 @@ namespace GrowLight_SW_Multi
                 {
                     List<string> refused = LoadGroupFiles(dialog.FileNames).Where(group => !ConnectGroup(group))
                         .Select(group => group.Name).ToList();
+                    ListUngroupedDevices();
                     RefreshGroupViews();
                     if (refused.Count > 0)
                         ShowMessage("__Msg_Type_Not_Licensed", string.Join(", ", refused));
@@ -308,7 +315,8 @@ namespace GrowLight_SW_Multi
 
         /// <summary>
         /// A group renamed in the tree is renamed in the other lists too, and its .group file takes the new
-        /// name (BackUpName keeps the name of the file), so the group comes back under it with its settings.
+        /// name (BackUpName keeps the name of the file), so the group comes back under it with its settings;
+        /// the lights of a group deleted there come back to the device list.
         /// </summary>
         private void trvDevicesGroup_ValueChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
@@ -322,6 +330,7 @@ namespace GrowLight_SW_Multi
                     group.FilePath = path;
                     group.BackUpName = group.Name;
                 }
+                ListUngroupedDevices();
                 RefreshGroupViews();
             }
             catch (Exception ex)
@@ -460,6 +469,15 @@ namespace GrowLight_SW_Multi
                     .Select(light => new MControlDeviceBase() { Name = light.Name, Identificator = light.Identificator })
                     .ToList(),
             };
+        }
+
+        /// <summary>
+        /// Puts in notGroupedDevices the lights the last Find reached that are in no group.
+        /// </summary>
+        private void ListUngroupedDevices()
+        {
+            notGroupedDevices.Clear();
+            notGroupedDevices.AddRange(UngroupedDevices(foundDevices, GroupControl));
         }
 
         /// <summary>

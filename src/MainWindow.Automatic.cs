@@ -166,8 +166,9 @@ namespace GrowLight_SW_Multi
                 if (NoLightSelected() || NotConnected())
                     return;
                 LightMode mode = SelectedMode(cbSettingMode);
-                GroupSetting setting = DaySetting_Convert.ToGroupSetting(automaticGroup.Name, automaticLight.SlaveType,
-                    mode, automaticLight.DaySetting_Items);
+                GroupSetting setting = new GroupSetting() { Name = automaticGroup.Name,
+                    LightType = automaticLight.SlaveType, Mode = mode,
+                    AutomaticData = new List<DaySetting_Data>() { automaticLight.DaySetting_Items } };
                 Files files = Group_FileControl.CreateGroupAutomaticFile(setting);
                 foreach (fileItem item in files.File)
                 {

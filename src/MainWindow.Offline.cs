@@ -92,8 +92,6 @@ namespace GrowLight_SW_Multi
                         powerOff[i] })
                         element.Visibility = shown;
                 }
-                // SetChannels sets the count shared by every DaySetting_Data.
-                offSchedule.SetChannels(channelsOff);
                 foreach (DaySetting_Item_Data step in offSchedule.DaySetting_Setting)
                     step.Channels = channelsOff;
                 Channels_List_View_off.Items.Refresh();

@@ -307,6 +307,14 @@ namespace GrowLight_SW_Multi
         }
 
         /// <summary>
+        /// Power of a channel: PWM % * DAC % * its full power / 10000.
+        /// </summary>
+        private static double ChannelPower(Channel_Data channel, double power)
+        {
+            return channel.PWM_Percent_number * channel.DAC_Percent_number * power / 10000;
+        }
+
+        /// <summary>
         /// Power of each of the first count channels (PWM % * DAC % * its power / 10000; 0 for the others)
         /// and their total.
         /// </summary>
@@ -316,7 +324,7 @@ namespace GrowLight_SW_Multi
             double sum = 0;
             for (int i = 0; i < labels.Length; i++)
             {
-                double watts = i < count ? DaySetting_Convert.ChannelPower(channels[i], power[i]) : 0;
+                double watts = i < count ? ChannelPower(channels[i], power[i]) : 0;
                 labels[i].Content = watts.ToString("0.##");
                 sum += watts;
             }
@@ -337,7 +345,7 @@ namespace GrowLight_SW_Multi
                 string name = (i + 1).ToString();
                 graph.PWM.Points.Add(new NAME_VALUE(name, channels[i].PWM_Percent_number));
                 graph.DAC.Points.Add(new NAME_VALUE(name, channels[i].DAC_Percent_number));
-                graph.POWER.Points.Add(new NAME_VALUE(name, DaySetting_Convert.ChannelPower(channels[i], power[i])));
+                graph.POWER.Points.Add(new NAME_VALUE(name, ChannelPower(channels[i], power[i])));
             }
             graph.PWM_serie = ColumnSeries(graph.PWM, Enum_String_Graph_Series_Type.PWM);
             graph.DAC_serie = ColumnSeries(graph.DAC, Enum_String_Graph_Series_Type.DAC);
@@ -378,7 +386,7 @@ namespace GrowLight_SW_Multi
         /// </summary>
         private static void FillDayChart(SfChart chart, Graph_DaySetting graph, DaySetting_Data schedule, int count)
         {
-            List<DaySetting_Item_Data> steps = schedule.DaySetting_Setting.OrderBy(DaySetting_Convert.StepTimeOfDay)
+            List<DaySetting_Item_Data> steps = schedule.DaySetting_Setting.OrderBy(s => s.TimeStamp.Value.TimeOfDay)
                 .ToList();
             chart.SuspendSeriesNotification();
             chart.Series.Clear();
@@ -402,7 +410,7 @@ namespace GrowLight_SW_Multi
         {
             serie.Name = label;
             serie.Points = new ObservableCollection<TIMESPAN_Y>(
-                steps.Select(s => new TIMESPAN_Y(DaySetting_Convert.StepTimeOfDay(s), value(s))));
+                steps.Select(s => new TIMESPAN_Y(s.TimeStamp.Value.TimeOfDay, value(s))));
             return new FastLineSeries()
             {
                 ItemsSource = serie.Points,
@@ -444,7 +452,7 @@ namespace GrowLight_SW_Multi
         private static void SortSteps(DaySetting_Data schedule, ListView list)
         {
             schedule.DaySetting_Setting.Sort((a, b) =>
-                DaySetting_Convert.StepTimeOfDay(a).CompareTo(DaySetting_Convert.StepTimeOfDay(b)));
+                a.TimeStamp.Value.TimeOfDay.CompareTo(b.TimeStamp.Value.TimeOfDay));
             list.Items.Refresh();
         }
 

@@ -13,12 +13,16 @@ public class DaySettingConvertTests
     {
         step.TimeStamp = new DateTime(2000, 1, 1, h, m, s);
         step.Ramp = ramp;
-        for (int i = 0; i < 8; i++) { step.ChannelDataSetting[i].PWM_Percent = (level + 7.25 * i).ToString(); step.ChannelDataSetting[i].DAC = (1000 * level + i).ToString(); }
+        for (int i = 0; i < 8; i++)
+        {
+            step.ChannelDataSetting[i].PWM_Percent = (level + 7.25 * i).ToString();
+            step.ChannelDataSetting[i].DAC = (1000 * level + i).ToString();
+        }
         return step;
     }
 
     static object Seen(DaySetting_Item_Data s, int channels) =>
-        (DaySetting_Convert.StepTimeOfDay(s), s.Ramp, s.Channels, string.Join(",", s.ChannelDataSetting.Take(channels).Select(c => c.PWM_UNumber + "/" + c.DAC_UNumber)));
+        (s.TimeStamp.Value.TimeOfDay, s.Ramp, s.Channels, string.Join(",", s.ChannelDataSetting.Take(channels).Select(c => c.PWM_UNumber + "/" + c.DAC_UNumber)));
 
     [Fact]
     public void DayFile_RoundTripsTimesRampsAndRawLevels()
@@ -50,11 +54,16 @@ public class DaySettingConvertTests
             // Items 0 and 2 are used, item 1 and the rest stay Not_used; the stored seconds carry a date.
             var h = f.ChannelHeader[2 * i];
             h.ItemFlag = (byte)file_lcf_v1_itemHeader_t.Item_Flag_Uses.Periodic_daily_event;
-            h.TimeStamp = (uint)(new DateTime(2024, 5, 1) + DaySetting_Convert.StepTimeOfDay(steps[i]) - DaySetting_Convert.UnixEpoch).TotalSeconds;
+            h.TimeStamp = (uint)(new DateTime(2024, 5, 1) + steps[i].TimeStamp.Value.TimeOfDay - DaySetting_Convert.UnixEpoch).TotalSeconds;
             h.Ramp = steps[i].Ramp;
-            for (int j = 0; j < 8; j++) { h.ChannelData[j].PWM = steps[i].ChannelDataSetting[j].PWM_UNumber; h.ChannelData[j].DAC = steps[i].ChannelDataSetting[j].DAC_UNumber; }
+            for (int j = 0; j < 8; j++)
+            {
+                h.ChannelData[j].PWM = steps[i].ChannelDataSetting[j].PWM_UNumber;
+                h.ChannelData[j].DAC = steps[i].ChannelDataSetting[j].DAC_UNumber;
+            }
         }
-        f.ChannelHeader[1].TimeStamp = 3600; f.ChannelHeader[1].ChannelData[0].PWM = 999;
+        f.ChannelHeader[1].TimeStamp = 3600;
+        f.ChannelHeader[1].ChannelData[0].PWM = 999;
 
         var read = DaySetting_Convert.FromLightFile(Config_file_struct.FromBinary(Config_file_struct.ToBinary(f)), LightChannelTypes_t.G_DEFAULT);
         Assert.Equal(steps.Select(s => Seen(s, 8)), read.Select(s => Seen(s, 8)));

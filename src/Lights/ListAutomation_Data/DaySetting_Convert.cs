@@ -6,14 +6,12 @@ using CommunicationLibrary.Communication.PacketLayer.Commands.CommandSet.LightSo
 using GrowLight_SW_Multi.Groups.Config;
 using GrowLight_SW_Multi.Lights.Files.Config_File;
 using GrowLight_SW_Multi.Lights.Files.DaySetting_File;
-using GrowLight_SW_Multi.Lights.Files.GroupLastSetting_File;
-using GrowLight_SW_Multi.Lights.Light_Data;
 
 namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
 {
     /// <summary>
-    /// Daily schedules to and from the day-setting files (of the Automatic and Offline tabs alike), the
-    /// lights' schedule files and the group setting such a file is built from.
+    /// Daily schedules to and from the day-setting files (of the Automatic and Offline tabs alike) and the
+    /// lights' schedule files.
     /// </summary>
     public static class DaySetting_Convert
     {
@@ -25,34 +23,6 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
         /// A light's schedule file holds a step's time as seconds since this.
         /// </summary>
         public static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0);
-
-        public static TimeSpan StepTimeOfDay(DaySetting_Item_Data step)
-        {
-            return new TimeSpan(step.Time._Hod, step.Time._Min, step.Time._Sec);
-        }
-
-        /// <summary>
-        /// Power of a channel: PWM % * DAC % * its full power / 10000.
-        /// </summary>
-        public static double ChannelPower(Channel_Data channel, double power)
-        {
-            return channel.PWM_Percent_number * channel.DAC_Percent_number * power / 10000;
-        }
-
-        /// <summary>
-        /// The group setting a light's schedule file is built from: one schedule, its type and mode.
-        /// </summary>
-        public static GroupSetting ToGroupSetting(string name, LightChannelTypes_t type, LightMode mode,
-            DaySetting_Data schedule)
-        {
-            return new GroupSetting()
-            {
-                Name = name,
-                LightType = type,
-                Mode = mode,
-                AutomaticData = new List<DaySetting_Data>() { schedule }
-            };
-        }
 
         /// <summary>
         /// The steps of a schedule file read from a light; items flagged Not_used are no steps.
@@ -86,8 +56,7 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
                 {
                     ItemState = step.Ramp == (byte)DaySetting_Item_Data.Ramp_State_t.Ramp_Skip
                         ? DaySetting_Item_Data.String_Ramp_Skip_t : DaySetting_Item_Data.String_Ramp_Lin_t,
-                    TimeStamp = (DateTime.MinValue + StepTimeOfDay(step))
-                        .ToString(DayFileTimeFormat, CultureInfo.InvariantCulture),
+                    TimeStamp = step.TimeStamp.Value.ToString(DayFileTimeFormat, CultureInfo.InvariantCulture),
                     Channel = step.ChannelDataSetting.Take(step.Channels).Select(channel =>
                         new DaySetting_Item_Channel_Data()
                         {

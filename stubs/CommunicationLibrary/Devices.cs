@@ -21,8 +21,7 @@ namespace CommunicationLibrary.Communication.MultiDeviceControl
 
     public enum MControlDeviceState_t
     {
-        Active,
-        Inactive
+        Active
     }
 }
 

@@ -17,7 +17,7 @@ namespace CommunicationLibrary.Communication.Interface
     {
         public SerialPortInterface(string portName)
         {
-            Name = portName ?? "";
+            Name = portName;
         }
 
         public string Name { get; }
@@ -28,7 +28,7 @@ namespace CommunicationLibrary.Communication.Interface
     {
         public EthernetInterface(IPAddress localAddress)
         {
-            Name = localAddress?.ToString() ?? "";
+            Name = localAddress.ToString();
         }
 
         public string Name { get; }
@@ -39,11 +39,11 @@ namespace CommunicationLibrary.Communication.Interface
     {
         public UniversalAPIpacketInterface(List<ICommInterface> interfaces)
         {
-            Interfaces = interfaces ?? new List<ICommInterface>();
+            Interfaces = interfaces;
         }
 
         public List<ICommInterface> Interfaces { get; }
 
-        public string Name => string.Join(", ", Interfaces.Where(i => i != null).Select(i => i.Name));
+        public string Name => string.Join(", ", Interfaces.Select(i => i.Name));
     }
 }

@@ -32,22 +32,12 @@ namespace MultiLightControlEngine
         {
             lock (Sync)
             {
-                string key = identificator ?? "";
-                if (!lights.TryGetValue(key, out SimulatedLight light))
+                if (!lights.TryGetValue(identificator, out SimulatedLight light))
                 {
                     light = new SimulatedLight();
-                    lights[key] = light;
+                    lights[identificator] = light;
                 }
                 return light;
-            }
-        }
-
-        /// <summary>Forgets every stored light state.</summary>
-        public static void Clear()
-        {
-            lock (Sync)
-            {
-                lights.Clear();
             }
         }
 
@@ -61,10 +51,6 @@ namespace MultiLightControlEngine
 
         private static void Collect(ICommInterface commInterface, List<string> result)
         {
-            if (commInterface == null)
-            {
-                return;
-            }
             if (commInterface is UniversalAPIpacketInterface universal)
             {
                 foreach (ICommInterface inner in universal.Interfaces)
@@ -72,7 +58,7 @@ namespace MultiLightControlEngine
                     Collect(inner, result);
                 }
             }
-            else if (!string.IsNullOrEmpty(commInterface.Name) && !result.Contains(commInterface.Name))
+            else if (!result.Contains(commInterface.Name))
             {
                 result.Add(commInterface.Name);
             }
@@ -91,10 +77,8 @@ namespace MultiLightControlEngine
         public SimpleMultiLightControl(ICommInterface commInterface, List<MControlDeviceBase> devices)
         {
             this.commInterface = commInterface;
-            members = devices == null ? new List<MControlDeviceBase>() : devices.Where(d => d != null).ToList();
+            members = devices.ToList();
         }
-
-        public bool IsRunning { get; private set; }
 
         /// <summary>Get: the first member's stored mode (with no member, the last value set, at first FullPower). Set: stored on every member.</summary>
         public LightMode Lightmode
@@ -144,12 +128,10 @@ namespace MultiLightControlEngine
 
         public void StartControlEngine()
         {
-            IsRunning = true;
         }
 
         public void StopControlEngine()
         {
-            IsRunning = false;
         }
 
         /// <summary>The members that answer on the interface.</summary>
@@ -166,10 +148,6 @@ namespace MultiLightControlEngine
 
         public void RemoveDeviceFromControlGroup(MControlDeviceTargets target)
         {
-            if (target == null)
-            {
-                return;
-            }
             lock (SimulatedLights.Sync)
             {
                 members.RemoveAll(m => m.Identificator == target.Identificator);
@@ -187,7 +165,7 @@ namespace MultiLightControlEngine
         /// <summary>Adds the device to the group when it answers on the interface and is not a member yet.</summary>
         public void FilterAndAddRemoteDeviceToControlGroup(MControlDeviceBase device)
         {
-            if (device == null || !SimulatedLights.Answering(commInterface).Contains(device.Identificator))
+            if (!SimulatedLights.Answering(commInterface).Contains(device.Identificator))
             {
                 return;
             }
@@ -207,7 +185,7 @@ namespace MultiLightControlEngine
             {
                 foreach (MControlDeviceBase member in members)
                 {
-                    SimulatedLights.Get(member.Identificator).Files[fileName ?? ""] = data == null ? new List<byte>() : new List<byte>(data);
+                    SimulatedLights.Get(member.Identificator).Files[fileName] = new List<byte>(data);
                 }
             }
         }
@@ -229,13 +207,8 @@ namespace MultiLightControlEngine
 
         private static List<LightOutputChannel> Copy(List<LightOutputChannel> source)
         {
-            if (source == null)
-            {
-                return new List<LightOutputChannel>();
-            }
-            return source.Where(c => c != null)
-                         .Select(c => new LightOutputChannel { OutputIndex = c.OutputIndex, PWM = c.PWM, DAC = c.DAC })
-                         .ToList();
+            return source.Select(c => new LightOutputChannel { OutputIndex = c.OutputIndex, PWM = c.PWM, DAC = c.DAC })
+                .ToList();
         }
     }
 }

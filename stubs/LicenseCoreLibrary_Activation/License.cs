@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace LicenseCoreLibrary_Activation
 {
@@ -61,32 +60,11 @@ namespace LicenseCoreLibrary_Activation
         }
     }
 
-    /// <summary>A plain window saying that activation is not available here; it activates nothing.</summary>
+    /// <summary>The activation window: it activates nothing, as there is no licence server.</summary>
     public class LicenseActivator_GUI : Window
     {
         public LicenseActivator_GUI(string appName, Type licenseType, byte[] publicKey, string lang, string secure, Type extraType)
         {
-            bool czech = lang != null && lang.StartsWith("cs", StringComparison.OrdinalIgnoreCase);
-            Title = czech ? "Aktivace licence" : "Licence activation";
-            SizeToContent = SizeToContent.WidthAndHeight;
-            ResizeMode = ResizeMode.NoResize;
-            WindowStartupLocation = WindowStartupLocation.CenterScreen;
-
-            var close = new Button { Content = czech ? "Zavřít" : "Close", IsCancel = true, IsDefault = true, MinWidth = 80, HorizontalAlignment = HorizontalAlignment.Right };
-            close.Click += (s, e) => Close();
-
-            var panel = new StackPanel { Margin = new Thickness(16) };
-            panel.Children.Add(new TextBlock
-            {
-                Text = czech
-                    ? "Aktivace licence zde není k dispozici: licenční server chybí."
-                    : "Licence activation is not available here: there is no licence server.",
-                TextWrapping = TextWrapping.Wrap,
-                MaxWidth = 360,
-                Margin = new Thickness(0, 0, 0, 12)
-            });
-            panel.Children.Add(close);
-            Content = panel;
         }
     }
 }

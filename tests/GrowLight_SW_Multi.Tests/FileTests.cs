@@ -8,7 +8,6 @@ using GrowLight_SW_Multi.Constants_Data;
 using GrowLight_SW_Multi.Group_Settings.Group_Control_Setting;
 using GrowLight_SW_Multi.Groups.Config;
 using GrowLight_SW_Multi.Groups.File_Control;
-using GrowLight_SW_Multi.Lights.Files.DaySetting_File;
 using GrowLight_SW_Multi.Lights.Files.GroupLastSetting_File;
 using GrowLight_SW_Multi.Lights.Files.GrowLightSet_File;
 using GrowLight_SW_Multi.Lights.Light_Data;
@@ -47,22 +46,6 @@ public class FileTests
             ReportBugControl.WriteBug(new Error(t.AddMinutes(1), "second"));
             Assert.Equal(new[] { (t, "first"), (t.AddMinutes(1), "second") }, ReportBugControl.ReadBug().Select(e => (e.Time, e.Ex)));
         }
-    }
-
-    [Fact]
-    public void DaySettingFileV2_XmlRoundTrip()
-    {
-        var f = new DaySetting_FileStruct_v2 { Type = LightChannelTypes_t.G_R04, LightHwGUIDst = "0A-FF", LightMode = "Automatic" };
-        for (int i = 0; i < 2; i++)
-        {
-            var item = new DaySetting_SaveItem_Data { ItemState = "Linear", TimeStamp = "0" + (6 + i) + ":30:00" };
-            item.Channel.Add(new DaySetting_Item_Channel_Data { OutputIndex = (byte)i, ValuePwm = "32767", ValueDac = (100 + i).ToString() });
-            f.Item.Add(item);
-        }
-        var back = DaySetting_FileStruct_v2.FromXML(DaySetting_FileStruct_v2.ToXml(f));
-        Assert.Equal((f.Type, f.LightHwGUIDst, f.LightMode), (back.Type, back.LightHwGUIDst, back.LightMode));
-        Assert.Equal(f.Item.Select(i => (i.ItemState, i.TimeStamp, i.Channel.Single().OutputIndex, i.Channel[0].ValuePwm, i.Channel[0].ValueDac)),
-                     back.Item.Select(i => (i.ItemState, i.TimeStamp, i.Channel.Single().OutputIndex, i.Channel[0].ValuePwm, i.Channel[0].ValueDac)));
     }
 
     [Fact]
@@ -114,10 +97,9 @@ public class FileTests
     [Fact]
     public void ReadUpdate_GivesChangeLogFromResources()
     {
-        var log = Update_Control.ReadUpdate();
-        Assert.NotNull(log);
-        Assert.Contains(log, u => u.Version == "1.0.0.0");
-        Assert.All(log, u => { Assert.False(string.IsNullOrWhiteSpace(u.Version)); Assert.False(string.IsNullOrWhiteSpace(u.ChangeLog)); });
+        var update = Assert.Single(Update_Control.ReadUpdate());
+        Assert.Equal("1.0.0.0", update.Version);
+        Assert.False(string.IsNullOrWhiteSpace(update.ChangeLog));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using CommunicationLibrary.Communication.Utils;
 using GrowLight_SW_Multi.Constants_Data;
+using GrowLight_SW_Multi.Utils.Report;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -198,7 +199,7 @@ namespace GrowLight_SW_Multi.Menu_Items.Ethernet_Settings
             }
             catch (Exception ex)
             {
-                Utils.Report.ReportBugControl.WriteBug(new Utils.Report.Error { Time = DateTime.Now, Ex = ex.ToString() });
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
             }
             this.Close();
         }

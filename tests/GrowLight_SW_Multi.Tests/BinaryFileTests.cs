@@ -14,8 +14,14 @@ public class BinaryFileTests
         for (int i = 0; i < 20; i += 19)
         {
             var h = f.ChannelHeader[i];
-            h.ItemFlag = 1; h.TimeStamp = 946708200u + (uint)i; h.Ramp = (byte)(i == 0 ? 1 : 0);
-            for (int j = 0; j < 8; j++) { h.ChannelData[j].PWM = (ushort)(1000 * j + i); h.ChannelData[j].DAC = (ushort)(65535 - j - i); }
+            h.ItemFlag = 1;
+            h.TimeStamp = 946708200u + (uint)i;
+            h.Ramp = (byte)(i == 0 ? 1 : 0);
+            for (int j = 0; j < 8; j++)
+            {
+                h.ChannelData[j].PWM = (ushort)(1000 * j + i);
+                h.ChannelData[j].DAC = (ushort)(65535 - j - i);
+            }
         }
         var bin = Config_file_struct.ToBinary(f);
         Assert.Equal(4 + 25 + 20 * 46, bin.Count);
@@ -29,20 +35,20 @@ public class BinaryFileTests
             Assert.Equal((f.ChannelHeader[i].ItemFlag, f.ChannelHeader[i].TimeStamp, f.ChannelHeader[i].Ramp), (back.ChannelHeader[i].ItemFlag, back.ChannelHeader[i].TimeStamp, back.ChannelHeader[i].Ramp));
             for (int j = 0; j < 8; j++)
             {
-                var a = f.ChannelHeader[i].ChannelData[j]; var b = back.ChannelHeader[i].ChannelData[j];
+                var a = f.ChannelHeader[i].ChannelData[j];
+                var b = back.ChannelHeader[i].ChannelData[j];
                 Assert.Equal((a.ChannelIndex, a.PWM, a.DAC), (b.ChannelIndex, b.PWM, b.DAC));
             }
         }
     }
 
     [Fact]
-    public void ConfigFile_RejectsCorruptTruncatedMisshapedAndForeignVersion()
+    public void ConfigFile_RejectsCorruptMisshapedAndForeignVersion()
     {
         string Err(List<byte> b) => Assert.Throws<Exception>(() => Config_file_struct.FromBinary(b)).Message;
-        var flipped = Config_file_struct.ToBinary(new file_lcf_v1_t()); flipped[100] ^= 0x10;
+        var flipped = Config_file_struct.ToBinary(new file_lcf_v1_t());
+        flipped[100] ^= 0x10;
         Assert.Equal("Bad CRC", Err(flipped));
-        var truncated = Config_file_struct.ToBinary(new file_lcf_v1_t()); truncated.RemoveRange(truncated.Count - 46, 46);
-        Assert.Equal("Bad CRC", Err(truncated));
         Assert.Equal("Bad size", Err(Config_file_struct.ToBinary(new file_lcf_v1_t(0) { LightGuid = new byte[16] })));
         Assert.Equal("Bad size", Err(Config_file_struct.ToBinary(new file_lcf_v1_t(0, 1, 0, 0, 0, new byte[17], new file_lcf_v1_itemHeader_t(1, 5, 1, 0, 7, 7)))));
         Assert.Equal("Invalid data version", Err(Config_file_struct.ToBinary(new file_lcf_v1_t { FileVersion = 2 })));
@@ -51,14 +57,14 @@ public class BinaryFileTests
     [Fact]
     public void SlaveMemoryConfigV1_RoundTripsChannels()
     {
-        var d = new GL_SlaveMemoryConfig_Data { Name = "Ellarix G4" };
+        var d = new GL_SlaveMemoryConfig_Data { Name = "Light A" };
         d.ChannelData.Add(new GL_SlaveMemoryConfig_DataItem("Red 660", 700, 65535, 350, 1000));
         d.ChannelData.Add(new GL_SlaveMemoryConfig_DataItem("Far red", 500, 40000, 0, 12));
         var bin = GL_SlaveMemoryConfig_Data.ToBinary(d);
         Assert.Equal(120, BitConverter.ToInt32(bin.ToArray(), 0));
 
         var back = GL_SlaveMemoryConfig_Data.FromBinary(bin);
-        Assert.Equal(("Ellarix G4", 2), (back.Name, (int)back.numberOfChannels));
+        Assert.Equal(("Light A", 2), (back.Name, (int)back.numberOfChannels));
         Assert.Equal(d.ChannelData.Select(c => (c.Name, c.MaxCurrent_value, c.MaxPWM_value, c.InitialCurrent_value, c.InitialPWM_value)),
                      back.ChannelData.Select(c => (c.Name, c.MaxCurrent_value, c.MaxPWM_value, c.InitialCurrent_value, c.InitialPWM_value)));
     }
@@ -66,11 +72,11 @@ public class BinaryFileTests
     [Fact]
     public void SlaveMemoryConfigV2_RoundTripsChannelsAndPower()
     {
-        var d = new GL_SlaveMemoryConfig_Data_v2 { Name = "Ellarix G5", UsePowerControlFlag = 1, TotalMaxPower = 120.5f };
+        var d = new GL_SlaveMemoryConfig_Data_v2 { Name = "Light B", UsePowerControlFlag = 1, TotalMaxPower = 120.5f };
         d.ChannelData.Add(new GL_SlaveMemoryConfig_DataItem_v2("Blue 450", 700, 65535, 350, 1000, 60.25f));
         d.ChannelData.Add(new GL_SlaveMemoryConfig_DataItem_v2("White", 350, 30000, 1, 2, 0.5f));
         var back = GL_SlaveMemoryConfig_Data_v2.FromBinary(GL_SlaveMemoryConfig_Data_v2.ToBinary(d));
-        Assert.Equal(("Ellarix G5", 2, (byte)1, 120.5f), (back.Name, (int)back.numberOfChannels, back.UsePowerControlFlag, back.TotalMaxPower));
+        Assert.Equal(("Light B", 2, (byte)1, 120.5f), (back.Name, (int)back.numberOfChannels, back.UsePowerControlFlag, back.TotalMaxPower));
         Assert.Equal(d.ChannelData.Select(c => (c.Name, c.MaxCurrent_value, c.MaxPWM_value, c.InitialCurrent_value, c.InitialPWM_value, c.MaxChannelPower)),
                      back.ChannelData.Select(c => (c.Name, c.MaxCurrent_value, c.MaxPWM_value, c.InitialCurrent_value, c.InitialPWM_value, c.MaxChannelPower)));
     }

@@ -7,6 +7,14 @@ sealed class TempCwd : IDisposable
 {
     readonly string old = Environment.CurrentDirectory;
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "glt_" + Guid.NewGuid().ToString("N"));
-    public TempCwd() { Directory.CreateDirectory(Dir); Environment.CurrentDirectory = Dir; }
-    public void Dispose() { Environment.CurrentDirectory = old; Directory.Delete(Dir, true); }
+    public TempCwd()
+    {
+        Directory.CreateDirectory(Dir);
+        Environment.CurrentDirectory = Dir;
+    }
+    public void Dispose()
+    {
+        Environment.CurrentDirectory = old;
+        Directory.Delete(Dir, true);
+    }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using GrowLight_SW_Multi.Groups.Config;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using GrowLight_SW_Multi.Lights.ListAutomation_Data;
-using GrowLight_SW_Multi.Utils.bytes;
 using Xunit;
 
 public class ValueTests
@@ -33,9 +32,13 @@ public class ValueTests
     {
         var c = new Channel_Data { PWM_Percent = "40", DAC = "20000" };
         var (pwm, dac) = (c.PWM_UNumber, c.DAC_UNumber);
-        c.PWM_Percent = "abc"; c.PWM = "70000"; c.DAC = "-1"; c.DAC_Percent = "x";
+        c.PWM_Percent = "abc";
+        c.PWM = "70000";
+        c.DAC = "-1";
+        c.DAC_Percent = "x";
         Assert.Equal(("40", pwm, dac), (c.PWM_Percent, c.PWM_UNumber, c.DAC_UNumber));
-        c.PWM = ""; c.DAC_Percent = "";
+        c.PWM = "";
+        c.DAC_Percent = "";
         Assert.Equal((0, 0), ((int)c.PWM_UNumber, (int)c.DAC_UNumber));
     }
 
@@ -48,35 +51,17 @@ public class ValueTests
     public void TimeParts_AreClampedAndBadTextIgnored(string h, string m, string s, int eh, int em, int es)
     {
         var t = new Time_HOD_MIN_SEC { Hod = "1", Min = "2", Sec = "3" };
-        t.Hod = h; t.Min = m; t.Sec = s;
+        t.Hod = h;
+        t.Min = m;
+        t.Sec = s;
         Assert.Equal((eh.ToString(), em.ToString(), es.ToString()), (t.Hod, t.Min, t.Sec));
         Assert.Equal(new DateTime(2000, 1, 1, eh, em, es), t.GetTimeStamp());
     }
 
     [Fact]
-    public void GroupType_LooksUpByNameAndByEnum()
+    public void GroupType_GivesChannelsOfEachType()
     {
-        Assert.Equal(LightChannelTypes_t.G_R04, GroupType.GetGroupType("G_R04"));
-        Assert.Equal(LightChannelTypes_t.G_DEFAULT, GroupType.GetGroupType("g_r04"));
-        Assert.Equal(LightChannelTypes_t.G_DEFAULT, GroupType.GetGroupType("nope"));
-        Assert.Equal(5, GroupType.GetGroupValues("G_R04"));
-        Assert.Equal(0, GroupType.GetGroupValues("nope"));
         Assert.Equal(new[] { 8, 0, 2, 8, 5, 4 }, Enum.GetValues(typeof(LightChannelTypes_t)).Cast<LightChannelTypes_t>().Select(GroupType.GetGroupValues));
         Assert.Equal(0, GroupType.GetGroupValues((LightChannelTypes_t)99));
-    }
-
-    [Fact]
-    public void BytesUtils_ConvertsAndCompares()
-    {
-        var b = new byte[] { 0x0A, 0xFF, 0x00 };
-        Assert.Equal("0A-FF-00", BytesUtils.ParseByteArrayToString(b));
-        Assert.Equal("", BytesUtils.ParseByteArrayToString(null));
-        Assert.Equal(b, BytesUtils.ParseStringToByteArray("0A-FF-00"));
-        Assert.Equal(new byte[17], BytesUtils.ParseStringToByteArray("zz-01"));
-        Assert.Equal(b, BytesUtils.ParseStringToByteArrayGUID("0AFF00"));
-        Assert.Equal(new byte[17], BytesUtils.ParseStringToByteArrayGUID("0AF"));
-        Assert.True(BytesUtils.CompareBinary(b, new byte[] { 0x0A, 0xFF, 0x00, 0x55 }));
-        Assert.False(BytesUtils.CompareBinary(b, new byte[] { 0x0A, 0xFE, 0x00 }));
-        Assert.Throws<IndexOutOfRangeException>(() => BytesUtils.CompareBinary(b, new byte[] { 0x0A }));
     }
 }

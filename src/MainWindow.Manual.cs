@@ -505,7 +505,7 @@ namespace GrowLight_SW_Multi
         {
             StringCollection names = Settings.Default.Ethernet_Address ?? new StringCollection();
             StringCollection find = Settings.Default.Ethernet_Address_Find ?? new StringCollection();
-            return names.Cast<string>().Where((name, i) => find[i] == Strings.Searching_On_Adress).ToList();
+            return names.Cast<string>().Where((name, i) => i < find.Count && find[i] == Strings.Searching_On_Adress).ToList();
         }
 
         private static void SetMode(MasterLight group, LightMode mode)

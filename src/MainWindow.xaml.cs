@@ -783,11 +783,9 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            // When the proposed value is not above the current one, the new share
-                            // enters with a plus sign. max here is the budget minus the other
-                            // channels plus the new share, and this figure alone decides the
-                            // returned flag.
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[0] / 10000) -
+                            // max here is the budget minus the other channels and the new share,
+                            // and this figure alone decides the returned flag.
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[0] / 10000) +
                                     ((value_pwm * max_value) * channelPower[0] / 10000);
                         }
                         // cal always subtracts the new share, whatever the direction, which leaves
@@ -810,7 +808,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[0] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[0] / 10000) +
                                     (value_dac * current_data_pwm) * channelPower[0] / 10000;
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[0] / 10000))) -
@@ -855,7 +853,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[1] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[1] / 10000) +
                                     (value_pwm * max_value) * channelPower[1] / 10000;
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[1] / 10000))) -
@@ -870,7 +868,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[1] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[1] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[1] / 10000);
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[1] / 10000))) -
@@ -910,7 +908,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[2] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[2] / 10000) +
                                     (value_pwm * max_value) * channelPower[2] / 10000;
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[2] / 10000))) -
@@ -925,7 +923,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[2] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[2] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[2] / 10000);
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[2] / 10000))) -
@@ -965,7 +963,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[3] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[3] / 10000) +
                                     (value_pwm * max_value) * channelPower[3] / 10000;
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[3] / 10000))) - 
@@ -980,7 +978,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[3] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[3] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[3] / 10000);
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[3] / 10000))) - 
@@ -1020,7 +1018,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[4] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[4] / 10000) +
                                     (value_pwm * max_value) * channelPower[4] / 10000;
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[4] / 10000))) -
@@ -1035,7 +1033,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[4] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[4] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[4] / 10000);
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[4] / 10000))) -
@@ -1075,7 +1073,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[5] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[5] / 10000) +
                                     (value_pwm * max_value) * channelPower[5] / 10000;
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm    * max_value) * channelPower[5] / 10000))) -
@@ -1090,7 +1088,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[5] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[5] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[5] / 10000);
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[5] / 10000))) -
@@ -1130,7 +1128,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[6] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[6] / 10000) +
                                     (value_pwm * max_value) * channelPower[6] / 10000;
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[6] / 10000))) -
@@ -1145,7 +1143,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[6] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[6] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[6] / 10000);
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[6] / 10000))) -
@@ -1185,7 +1183,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[7] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[7] / 10000) +
                                     ((value_pwm * max_value) * channelPower[7] / 10000);
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[7] / 10000))) -
@@ -1200,7 +1198,7 @@ namespace GrowLight_SW_Multi
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[7] / 10000) -
+                            max -= (sum - (current_data_pwm * max_value) * channelPower[7] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[7] / 10000);
                         }
                         cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[7] / 10000))) -
@@ -1283,8 +1281,8 @@ namespace GrowLight_SW_Multi
                     dac_current = 0.1;
                 }
 
-                // This uses <=, so an unchanged duty cycle takes the branch that subtracts the new
-                // share. The GUI version sends equal values to the branch that adds it.
+                // This uses <=, so an unchanged duty cycle takes the first branch. The GUI version
+                // sends equal values to the second; both subtract the new share.
                 if (pwm_current <= value_pwm)
                 {
                     max -= (sum - (pwm_current * dac_current) * channelPower[index] / 10000) +
@@ -1292,9 +1290,9 @@ namespace GrowLight_SW_Multi
                 }
                 else
                 {
-                    // When the proposed duty cycle is lower, the new share enters with a plus
-                    // sign, giving max = budget - other channels + new share.
-                    max -= (sum - (pwm_current * dac_current) * channelPower[index] / 10000) -
+                    // When the proposed duty cycle is lower, max = budget - other channels - new
+                    // share, as above.
+                    max -= (sum - (pwm_current * dac_current) * channelPower[index] / 10000) +
                             ((value_pwm * dac_current) * channelPower[index] / 10000);
                 }
                 // cal subtracts the new share in both directions and is the remaining budget
@@ -1312,7 +1310,7 @@ namespace GrowLight_SW_Multi
                 }
                 else
                 {
-                    max -= (sum - (pwm_current * dac_current) * channelPower[index] / 10000) -
+                    max -= (sum - (pwm_current * dac_current) * channelPower[index] / 10000) +
                             ((value_dac * pwm_current) * channelPower[index] / 10000);
                 }
                 cal = ((float)(cal - (sum - (pwm_current * dac_current) * channelPower[index] / 10000))) - 

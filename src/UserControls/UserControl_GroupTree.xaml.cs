@@ -288,6 +288,7 @@ namespace GrowLight_SW_Multi.UserControls
             try
             {
                 expandGroupTreeIndex.Clear();
+                treeGroupSelected = -1;
                 foreach (MasterLight item in treeView.Items)
                 {
                     if (item.GroupControl == null)
@@ -332,8 +333,7 @@ namespace GrowLight_SW_Multi.UserControls
                     tvi.IsExpanded = Booleans.TreeView_Is_Expanded;
                 }
 
-                // treeGroupSelected keeps its last value until another selected group is found. -1
-                // means no group has been recorded.
+                // -1 means no group was selected.
                 if (treeGroupSelected != -1)
                 {
                     TreeViewItem tviSelected = treeView.ItemContainerGenerator.ContainerFromItem(treeView.Items[treeGroupSelected]) as TreeViewItem;

@@ -153,6 +153,11 @@ namespace GrowLight_SW_Multi.UserControls
 
                 }
             }
+            else if (paste && !badPaste)
+            {
+                // A good paste is done once its text is in.
+                paste = false;
+            }
             else if (paste && badPaste)
             {
                 // Setting Text raises TextChanged again; paste is cleared first, so the next pass

@@ -1,6 +1,7 @@
 using GrowLight_SW_Multi.Lights.Light_Data;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GrowLight_SW_Multi.Utils
 {
@@ -11,13 +12,19 @@ namespace GrowLight_SW_Multi.Utils
             /// <summary>
             /// Compares two objects property by property. List properties are equal when they have
             /// the same count and each item of the first list matches an item of the second, in any
-            /// order. Nested items are compared with this same method. Other properties are
-            /// compared with Equals, so a null value in e1 throws NullReferenceException.
+            /// order. Nested items are compared with this same method; strings and items without
+            /// public properties, such as numbers, with Equals. Other properties are compared with
+            /// Equals, so a null value in e1 throws NullReferenceException.
             /// </summary>
             public static bool Compare<T>(T e1, T e2)
             {
                 bool isEqual = true;
                 bool isFind = false;
+
+                if (e1 is string || e1.GetType().GetProperties().Length == 0)
+                {
+                    return e1.Equals(e2);
+                }
 
                 foreach (var property in e1.GetType().GetProperties())
                 {
@@ -28,7 +35,8 @@ namespace GrowLight_SW_Multi.Utils
                     if (property.PropertyType.Name.Equals("List`1"))
                     {
                         dynamic count_income_member_for_e1 = property.GetValue(e1, null);
-                        dynamic count_income_member_for_e2 = property2.GetValue(e2, null);
+                        // A copy of e2's list, so removing its matched items leaves e2 as it was.
+                        dynamic count_income_member_for_e2 = new List<object>(((System.Collections.IEnumerable)property2.GetValue(e2, null)).Cast<object>());
 
                         int count_e1 = count_income_member_for_e1.Count;
                         int count_e2 = count_income_member_for_e2.Count;
@@ -39,8 +47,8 @@ namespace GrowLight_SW_Multi.Utils
 
                             int i1 = count_income_member_for_e1.Count - 1;
 
-                            // Walks backwards because matched items are removed from e2's list
-                            // during the loop.
+                            // Walks backwards because matched items are removed from the copy of
+                            // e2's list during the loop.
                             for (; i1 > -1; i1--)
                             {
                                 isFind = false;
@@ -57,8 +65,7 @@ namespace GrowLight_SW_Multi.Utils
                                     if (isFind)
                                     {
                                         // Removing the match stops one e2 item from matching two
-                                        // e1 items, e.g. [A,A] against [A,B] fails. The removal
-                                        // changes e2's real list.
+                                        // e1 items, e.g. [A,A] against [A,B] fails.
                                         count_income_member_for_e2.Remove(mbmr_e2);
                                         i2 = -1; //break;
                                         isFind = true;

@@ -157,15 +157,18 @@ namespace GrowLight_SW_Multi.Utils
             }
 
             // Expects fixed positions "HH:mm:ss"; text shorter than 8 characters makes Substring
-            // throw, which the catch handles.
+            // throw, and a part that is not a number throws too, which the catch handles.
             int hours_12 = 0, munute_12 = 0, second_12 = 0;
             string strValue = value.ToString();
 
             try
             {
-                int.TryParse(strValue.Substring(0, 2), out hours_12);
-                int.TryParse(strValue.Substring(3, 2), out munute_12);
-                int.TryParse(strValue.Substring(6, 2), out second_12);
+                if (!int.TryParse(strValue.Substring(0, 2), out hours_12) ||
+                    !int.TryParse(strValue.Substring(3, 2), out munute_12) ||
+                    !int.TryParse(strValue.Substring(6, 2), out second_12))
+                {
+                    throw new FormatException();
+                }
 
                 // Only the time part counts; the date is fixed. Hours over 23 or minutes over 59
                 // make the constructor throw.
@@ -177,8 +180,8 @@ namespace GrowLight_SW_Multi.Utils
             }
             catch
             {
-                // Returns the exception object as the value instead of throwing it.
-                return new Exception("Please Enter Date in DD/MM/YYYY format");
+                // UnsetValue tells the binding that the text could not be converted.
+                return DependencyProperty.UnsetValue;
             }
         }
     }

@@ -8,7 +8,7 @@ using Xunit;
 public class BinaryFileTests
 {
     [Fact]
-    public void ConfigFile_RoundTripsHeaderAndAllTwentyItems()
+    public void ConfigFile_RoundTripsHeaderAndItems()
     {
         var f = new file_lcf_v1_t { Mode = 1, Flag = 1, LightIndex = 3, LightGuid = Enumerable.Range(1, 17).Select(i => (byte)i).ToArray() };
         for (int i = 0; i < 20; i += 19)
@@ -40,6 +40,13 @@ public class BinaryFileTests
                 Assert.Equal((a.ChannelIndex, a.PWM, a.DAC), (b.ChannelIndex, b.PWM, b.DAC));
             }
         }
+
+        // A file of one item gives that item; the other headers stay unused.
+        var single = new file_lcf_v1_t(0, 1, 1, 1, 3, new byte[17], new file_lcf_v1_itemHeader_t(1, 5, 1));
+        single.ChannelHeader[0].ChannelData[7].PWM = 300;
+        var one = Config_file_struct.FromBinary(Config_file_struct.ToBinary(single));
+        Assert.Equal(((byte)1, 5u, (byte)1, (ushort)300), (one.ChannelHeader[0].ItemFlag, one.ChannelHeader[0].TimeStamp, one.ChannelHeader[0].Ramp, one.ChannelHeader[0].ChannelData[7].PWM));
+        Assert.All(one.ChannelHeader.Skip(1), h => Assert.Equal((0, 0u), (h.ItemFlag, h.TimeStamp)));
     }
 
     [Fact]

@@ -45,6 +45,14 @@ public class FileTests
             ReportBugControl.WriteBug(new Error(t, "first"));
             ReportBugControl.WriteBug(new Error(t.AddMinutes(1), "second"));
             Assert.Equal(new[] { (t, "first"), (t.AddMinutes(1), "second") }, ReportBugControl.ReadBug().Select(e => (e.Time, e.Ex)));
+
+            // A report file held open by another handle can be neither read nor written: the bug is dropped.
+            using (new System.IO.FileStream(Strings.LightDrop_Report_Directory + "\\" + Strings.Light_ReportBug_file, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None))
+            {
+                ReportBugControl.WriteBug(new Error(t, "third"));
+            }
+            ReportBugControl.WriteBug(new Error(t, "fourth"));
+            Assert.Equal("fourth", ReportBugControl.ReadBug().Last().Ex);
         }
     }
 
@@ -168,5 +176,24 @@ public class FileTests
         Assert.Equal(new[] { ("Room", LightMode.FullPower, true, 1), ("Porch", LightMode.DimmMode, false, 0), ("Hall", LightMode.DimmMode, true, 1) },
                      back.Groups_Settings.Select(g => (g.Name, g.Mode, g.Connect, g.ManualData.Count)));
         Assert.Equal((2, 65535, 6553), (back.Groups_Settings[0].ManualData[0].ChannelIndex, back.Groups_Settings[0].ManualData[0].PWM_UNumber, back.Groups_Settings[0].ManualData[0].DAC_UNumber));
+    }
+
+    [Fact]
+    public void CreateModifyGroupControlConfigFile_WithoutWindowGroups_KeepsEachDialogGroup()
+    {
+        var saved = new GroupLastSetting_Config { DefaultPath = "old", ConfigStartMode = StartMode.SINGLE };
+        saved.Groups_Settings.Add(new GroupSetting { Name = "Room", Mode = LightMode.FullPower });
+        saved.Groups_Settings[0].ManualData.Add(new Channel_Data(1) { PWM = "65535" });
+        var dialog = new List<MasterLight>
+        {
+            new MasterLight { Name = "Room", Mode = LightMode.DimmMode, AutomaticConnect = true, isGroup = true },
+            new MasterLight { Name = "Hall", Mode = LightMode.FullPower, isGroup = true },
+        };
+
+        var cfg = Group_FileControl.CreateModifyGroupControlConfigFile(StartMode.MULTI, "groups", dialog, new List<MasterLight>(), saved);
+        Assert.Equal(("groups", StartMode.MULTI), (cfg.DefaultPath, cfg.ConfigStartMode));
+        Assert.Equal(new[] { ("Room", LightMode.DimmMode, true, 1), ("Hall", LightMode.FullPower, false, 0) },
+                     cfg.Groups_Settings.Select(g => (g.Name, g.Mode, g.Connect, g.ManualData.Count)));
+        Assert.Equal(("old", StartMode.SINGLE, 1), (saved.DefaultPath, saved.ConfigStartMode, saved.Groups_Settings.Count));
     }
 }

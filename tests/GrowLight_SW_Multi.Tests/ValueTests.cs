@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GrowLight_SW_Multi.Groups.Config;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using GrowLight_SW_Multi.Lights.ListAutomation_Data;
+using GrowLight_SW_Multi.Utils;
 using Xunit;
 
 public class ValueTests
@@ -58,10 +60,34 @@ public class ValueTests
         Assert.Equal(new DateTime(2000, 1, 1, eh, em, es), t.GetTimeStamp());
     }
 
+    public class Levels
+    {
+        public List<int> Values { get; set; }
+        public List<string> Names { get; set; }
+    }
+
+    [Fact]
+    public void CompareObject_ListsMatchInAnyOrderAndStayAsTheyWere()
+    {
+        var a = new Levels { Values = new List<int> { 1, 2 }, Names = new List<string> { "Red", "Blue" } };
+        var b = new Levels { Values = new List<int> { 2, 1 }, Names = new List<string> { "Blue", "Red" } };
+        Assert.True(TwoObjectCompare.CompareObject.Compare(a, b));
+        Assert.Equal((2, 2), (b.Values.Count, b.Names.Count));
+        Assert.False(TwoObjectCompare.CompareObject.Compare(a, new Levels { Values = new List<int> { 3, 4 }, Names = b.Names }));
+        Assert.False(TwoObjectCompare.CompareObject.Compare(a, new Levels { Values = b.Values, Names = new List<string> { "Red", "Green" } }));
+    }
+
     [Fact]
     public void GroupType_GivesChannelsOfEachType()
     {
         Assert.Equal(new[] { 8, 0, 2, 8, 5, 4 }, Enum.GetValues(typeof(LightChannelTypes_t)).Cast<LightChannelTypes_t>().Select(GroupType.GetGroupValues));
         Assert.Equal(0, GroupType.GetGroupValues((LightChannelTypes_t)99));
+
+        // Each day setting keeps the type and channel count of its own light.
+        var two = new DaySetting_Data();
+        var four = new DaySetting_Data();
+        two.SetType(LightChannelTypes_t.G_R02);
+        four.SetType(LightChannelTypes_t.G_R04);
+        Assert.Equal((LightChannelTypes_t.G_R02, 2, LightChannelTypes_t.G_R04, 5), (two.Type, two.Channels, four.Type, four.Channels));
     }
 }

@@ -246,7 +246,7 @@ namespace GrowLight_SW_Multi.Group_Settings.Group_Control_Setting
                 {
                     // Indexes GroupControl by GroupNumber, so it must match the group's list position;
                     // the light goes by its place in its group.
-                    if (GroupControl[removeGroupID[i].GroupNumber].SlaveLights != null && GroupControl[removeGroupID[i].GroupNumber].SlaveLights.Count >= removeLightID[i])
+                    if (GroupControl[removeGroupID[i].GroupNumber].SlaveLights != null && GroupControl[removeGroupID[i].GroupNumber].SlaveLights.Count > removeLightID[i])
                     {
                         GroupControl[removeGroupID[i].GroupNumber].SlaveLights.RemoveAt(removeLightID[i]);
                     }

@@ -243,7 +243,7 @@ namespace GrowLight_SW_Multi.Groups.File_Control
         /// <summary>
         /// Rebuilds the last-setting config. Groups matched by name and file path take their data
         /// from the old controls. Unmatched groups use the new controls while the old list is
-        /// grouped, and otherwise the old config file is reused as a whole.
+        /// grouped, and otherwise the data of the old config file's group of the same name.
         /// </summary>
         public static GroupLastSetting_Config CreateModifyGroupControlConfigFile(StartMode mode, string defaultPath, List<MasterLight> newGroupControl, List<MasterLight> oldGroupControl, GroupLastSetting_Config oldConfigFile)
         {
@@ -331,11 +331,15 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                         }
                         else
                         {
-                            // Replaces the config being built, so groups already added are lost
-                            // and oldConfigFile itself is changed.
-                            config = oldConfigFile;
-                            config.ConfigStartMode = mode;
-                            config.DefaultPath = defaultPath;
+                            GroupSetting oldSetting = oldConfigFile?.Groups_Settings.Find(setting => setting.Name == item1.Name);
+                            config.Groups_Settings.Add(new GroupSetting()
+                            {
+                                Name = item1.Name,
+                                Mode = item1.Mode,
+                                Connect = item1.AutomaticConnect,
+                                ManualData = oldSetting?.ManualData ?? new List<Channel_Data>(),
+                                AutomaticData = oldSetting?.AutomaticData ?? new List<DaySetting_Data>(),
+                            });
                         }
                     }
                 }
@@ -520,9 +524,8 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                 }
 
                 GroupLastSetting_Config config = new GroupLastSetting_Config();
-                // A null setting with an existing file gets here and is not equal to string.Empty,
-                // so FromXml is called with null.
-                if (Settings.Default.ConfigFile != string.Empty)
+                // A null or empty setting with an existing file reads the file below.
+                if (!string.IsNullOrEmpty(Settings.Default.ConfigFile))
                 {
                     GroupLastSetting_Config config1 = XML_WriterReader<GroupLastSetting_Config>.FromXml(Settings.Default.ConfigFile);
 

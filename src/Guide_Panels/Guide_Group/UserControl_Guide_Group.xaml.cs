@@ -75,10 +75,12 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                     // Index 0 is single mode and index 1 is multi mode, matching
                     // cbSelectAfterStartMode_SelectionChanged.
                     this.cbSelectAfterStartMode.SelectedIndex = 0;
+                    this.SetGUIToSingle();
                 }
                 else
                 {
                     this.cbSelectAfterStartMode.SelectedIndex = 1;
+                    this.SetGUIToMulti();
                 }
                 // Groups load only when a default path is stored, and an empty path leaves the
                 // list empty.
@@ -165,10 +167,12 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                 if (configFile.ConfigStartMode == Utils.enums.StartMode.SINGLE)
                 {
                     this.cbSelectAfterStartMode.SelectedIndex = 0;
+                    this.SetGUIToSingle();
                 }
                 else
                 {
                     this.cbSelectAfterStartMode.SelectedIndex = 1;
+                    this.SetGUIToMulti();
                 }
                 // Groups load only when a default path is stored, and an empty path leaves the
                 // list empty.
@@ -366,8 +370,10 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                 }
                 lvGroupSettingView.Items.Refresh();
             }
-            catch
+            catch (Exception ex)
             {
+                lvGroupSettingView.Items.Refresh();
+                Utils.Report.ReportBugControl.WriteBug(new Utils.Report.Error() { Time = DateTime.Now, Ex = ex.ToString() });
             }
         }
 

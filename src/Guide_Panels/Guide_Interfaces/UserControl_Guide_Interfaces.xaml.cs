@@ -56,14 +56,14 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Interfaces
 
             EthernetData = new Menu_Items.Ethernet_Settings.Ethernet_Setting_Data();
             EthernetData.Setting_Info = new List<Menu_Items.Ethernet_Settings.Ethernet_Setting_Item_Info>();
-            // The find collection is read with the same index, so it must hold at least as many
-            // entries as address, or find[i] throws.
+            // The find collection is read with the same index; an address with no find entry has
+            // searching off.
             for (int i = 0; i < address.Count; i++)
             {
                 bool showAdapter = Booleans.Not_Find_Adapter;
                 // Only an exact match with Strings.Searching_On_Adress turns searching on, and any
                 // other value means off.
-                if (find[i] == Strings.Searching_On_Adress)
+                if (i < find.Count && find[i] == Strings.Searching_On_Adress)
                 {
                     showAdapter = Booleans.Find_Adapter;
                 }

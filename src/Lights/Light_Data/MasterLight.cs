@@ -366,9 +366,7 @@ namespace GrowLight_SW_Multi.Lights.Light_Data
         }
 
         /// <summary>
-        /// Sizes the channels and graphs from the channel count of the type.
-        /// DaySetting_Items.SetType also changes the static channel count shared by every
-        /// DaySetting_Data, not just this light's.
+        /// Sizes the channels, graphs and day settings from the channel count of the type.
         /// </summary>
         public SlaveLight(LightChannelTypes_t type)
         {
@@ -415,8 +413,6 @@ namespace GrowLight_SW_Multi.Lights.Light_Data
             int count = GroupType.GetGroupValues(type);
             Control_Channels = new SlaveLight_Channels(count);
             Graphs = new Graph_Control(count);
-            // Same static side effect as above: the last slave built decides Channels for all day
-            // settings.
             DaySetting_Items.SetType(type);
         }
 

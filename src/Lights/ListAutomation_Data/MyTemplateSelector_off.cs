@@ -100,8 +100,7 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
         }
     }
     /// <summary>
-    /// Holds a day's schedule rows. Channels and Type are static, so every instance shares them and
-    /// the last SetType or SetChannels call wins.
+    /// Holds a day's schedule rows, with the channel count and type of its own light.
     /// </summary>
     public class DaySetting_Data
     {
@@ -147,7 +146,7 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
         /// <summary>
         /// Defaults to 8 channels until a type or count is set.
         /// </summary>
-        public static int Channels { get; set; } = 8;
-        public static LightChannelTypes_t Type { get; set; } = LightChannelTypes_t.G_DEFAULT;
+        public int Channels { get; set; } = 8;
+        public LightChannelTypes_t Type { get; set; } = LightChannelTypes_t.G_DEFAULT;
     }
 }

@@ -106,9 +106,10 @@ namespace GrowLight_SW_Multi.Utils.Files
                 {
                     // FileMode.Create truncates the existing file, so the new data fully replaces
                     // the old content instead of overlaying its start.
-                    StreamWriter writer = new StreamWriter(new FileStream(pathToDirectory + "\\" + pathToFile, System.IO.FileMode.Create, System.IO.FileAccess.Write));
-                    writer.Write(writeData);
-                    writer.Close();
+                    using (StreamWriter writer = new StreamWriter(new FileStream(pathToDirectory + "\\" + pathToFile, System.IO.FileMode.Create, System.IO.FileAccess.Write)))
+                    {
+                        writer.Write(writeData);
+                    }
                 }
                 else
                 {
@@ -141,9 +142,10 @@ namespace GrowLight_SW_Multi.Utils.Files
                 //test if exist
                 if (FileExist(pathToDirectory, pathToFile))
                 {
-                    StreamReader reader = new StreamReader(new FileStream(pathToDirectory + "\\" + pathToFile, FileMode.Open, FileAccess.Read));
-                    rv = reader.ReadToEnd();
-                    reader.Close();
+                    using (StreamReader reader = new StreamReader(new FileStream(pathToDirectory + "\\" + pathToFile, FileMode.Open, FileAccess.Read)))
+                    {
+                        rv = reader.ReadToEnd();
+                    }
                     return rv;
                 }
                 else

@@ -38,11 +38,20 @@ namespace GrowLight_SW_Multi.Utils.Report
 
         }
 
+        [ThreadStatic]
+        private static bool writing;
+
         /// <summary>
-        /// Never throws; write failures are swallowed.
+        /// Never throws; write failures are swallowed. A failure to read or write the report file
+        /// itself calls WriteBug again, and that call returns at once.
         /// </summary>
         public static void WriteBug(Error bug)
         {
+            if (writing)
+            {
+                return;
+            }
+            writing = true;
             try
             {
                 string bugstring = CreateReport(bug);
@@ -51,6 +60,10 @@ namespace GrowLight_SW_Multi.Utils.Report
             catch
             {
 
+            }
+            finally
+            {
+                writing = false;
             }
            
         }

@@ -109,8 +109,7 @@ namespace GrowLight_SW_Multi.Utils.Updater
         }
 
         /// <summary>
-        /// An error stops the flow here, while a cancel only shows a message and the update flags
-        /// are still read.
+        /// An error or a cancel stops the flow here; a cancel shows a message first.
         /// </summary>
         void ad_CheckForUpdateCompleted(object sender, CheckForUpdateCompletedEventArgs e)
         {
@@ -122,6 +121,7 @@ namespace GrowLight_SW_Multi.Utils.Updater
             if (e.Cancelled)
             {
                 MessageBox.Show((string)main["__ErrUpdater_update_cancel"]);
+                return;
             }
 
             if (e.UpdateAvailable)

@@ -128,9 +128,9 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
             {
                 fileStructure.LightGuid[i] = binaryData[LightGUID + i];
             }
-            // Always reads 20 items of 8 channels, so the object must have at least 20 headers
-            // each with 8 channel records and the file must hold that many items.
-            for (int i = 0; i < 20; i++)
+            // Reads the items the file holds, 20 at most, each of 8 channels; the headers after a
+            // shorter file's items stay unused.
+            for (int i = 0; i < 20 && i < (binaryData.Count - dataMinLen) / itemLen; i++)
             {
                 fileStructure.ChannelHeader[i].ItemFlag = (byte)GetVariable.GetUint16(binaryData, nChannelFlag + (i * 46));
                 fileStructure.ChannelHeader[i].TimeStamp = (uint32_uint)GetVariable.GetUint32(binaryData, FlagValue + (i * 46));

@@ -255,9 +255,9 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
                 else if (operationMode == LicenseTypes.BOTH)
                 {
                     // With no config and a BOTH licence, the XAML default index 0 (Single) stays
-                    // selected, but SetGUIToSingle is not called, so the folder controls stay
-                    // enabled.
+                    // selected, and the folder controls follow it.
                     this.cbSelectAfterStartMode.IsEnabled = true;
+                    this.SetGUIToSingle();
                 }
             }
         }
@@ -282,7 +282,7 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
 
         /// <summary>
         /// Reloading clears the list only if the folder exists, so a missing folder leaves the
-        /// current groups. Any exception is swallowed, which can leave the list partly filled.
+        /// current groups. An exception is reported, and the list shows what was loaded.
         /// </summary>
         private void OpenPath(string folderPath)
         {
@@ -302,9 +302,10 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
 
                 this.lvGroupSettingView.Items.Refresh();
             }
-            catch
+            catch (Exception ex)
             {
-
+                this.lvGroupSettingView.Items.Refresh();
+                ReportBugControl.WriteBug(new Error() { Time = DateTime.Now, Ex = ex.ToString() });
             }
         }
 

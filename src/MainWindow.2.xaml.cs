@@ -1,9 +1,6 @@
-using System.Net.NetworkInformation;
-using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using System.Windows.Threading;
 
 using Syncfusion.UI.Xaml.Charts;
 using GrowLight_SW_Multi.UserControls;

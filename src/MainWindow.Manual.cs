@@ -19,7 +19,6 @@ using GrowLight_SW_Multi.License.License_Utils;
 using GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig;
 using GrowLight_SW_Multi.Lights.Files.GrowLightSet_File;
 using GrowLight_SW_Multi.Lights.Light_Data;
-using GrowLight_SW_Multi.Lights.ListAutomation_Data;
 using GrowLight_SW_Multi.Properties;
 using GrowLight_SW_Multi.UserControls;
 using GrowLight_SW_Multi.Utils.enums;

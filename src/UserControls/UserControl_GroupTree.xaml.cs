@@ -1,5 +1,4 @@
 using GrowLight_SW_Multi.Constants_Data;
-using GrowLight_SW_Multi.Lights;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using GrowLight_SW_Multi.Utils.Report;
 using System;

@@ -1,4 +1,3 @@
-using GrowLight_SW_Multi.Lights.Light_Data;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -6,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using MessageBox = System.Windows.MessageBox;
 
 namespace GrowLight_SW_Multi.UserControls
 {

@@ -1,6 +1,5 @@
 using GrowLight_SW_Multi.Lights.Light_Data;
 using System;
-using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 

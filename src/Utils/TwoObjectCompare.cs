@@ -1,5 +1,3 @@
-using GrowLight_SW_Multi.Lights.Light_Data;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,4 +1,3 @@
-using GrowLight_SW_Multi.Lights.Light_Data;
 using System.Collections.Generic;
 
 namespace GrowLight_SW_Multi.Controls.Query

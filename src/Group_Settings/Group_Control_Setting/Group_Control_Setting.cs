@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.IO;
-using System.Xml.Serialization;
 using CommunicationLibrary.Communication.MultiDeviceControl;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using GrowLight_SW_Multi.Utils;

@@ -2,7 +2,6 @@ using GrowLight_SW_Multi.Utils.Report;
 using System;
 using System.ComponentModel;
 using System.Linq;
-using System.Reflection;
 
 namespace GrowLight_SW_Multi.Groups.Config
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Shapes;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using System.IO;
 using GrowLight_SW_Multi.Constants_Data;

@@ -4,8 +4,6 @@ using System.Collections.Specialized;
 using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Markup;
 using GrowLight_SW_Multi.Constants_Data;
 
 

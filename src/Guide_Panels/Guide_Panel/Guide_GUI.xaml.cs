@@ -5,17 +5,12 @@ using GrowLight_SW_Multi.Groups.File_Control;
 using GrowLight_SW_Multi.Lights.Files.GroupLastSetting_File;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using GrowLight_SW_Multi.Menu_Items.Ethernet_Settings;
-using GrowLight_SW_Multi.Utils.bytes;
-using Forms = System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
 using GrowLight_SW_Multi.Guide_Panels.Guide_Panel.Guide_Data;
 using System.Collections.Specialized;
 using GrowLight_SW_Multi.Utils.enums;
-using System.Windows.Media.Animation;
 
 namespace GrowLight_SW_Multi.Guide_Panels.Guide_Panel
 {

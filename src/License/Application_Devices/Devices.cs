@@ -1,5 +1,4 @@
 using GrowLight_SW_Multi.Groups.Config;
-using System;
 
 namespace GrowLight_SW_Multi.License.Application_Devices
 {

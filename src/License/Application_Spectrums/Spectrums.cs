@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Syncfusion.UI.Xaml.Charts;
-using GrowLight_SW_Multi.Groups.Config;
 using GrowLight_SW_Multi.Lights.Graph_Data;
 
 namespace GrowLight_SW_Multi.License.Application_Spectrums

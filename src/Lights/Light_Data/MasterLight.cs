@@ -8,7 +8,6 @@ using GrowLight_SW_Multi.Lights.Graph_Data;
 using GrowLight_SW_Multi.Lights.ListAutomation_Data;
 using CommunicationLibrary.Communication.MultiDeviceControl;
 using CommunicationLibrary.Communication.Interface;
-using CommunicationLibrary.Communication.General;
 using CommunicationLibrary.Communication.PacketLayer.Commands.CommandSet.LightSource;
 using CommunicationLibrary.Communication.General.Devices;
 

@@ -2,7 +2,6 @@ using GrowLight_SW_Multi.Groups.Config;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
 {

@@ -7,7 +7,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace GrowLight_SW_Multi.Menu_Items.Ethernet_Settings
 {

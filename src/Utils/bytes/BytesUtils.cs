@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Model_Data = GrowLight_SW_Multi.Lights.Light_Data;
 
 namespace GrowLight_SW_Multi.Utils.bytes
 {

@@ -3,8 +3,6 @@ using CommunicationLibrary.Communication.Utils.Variables;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Text;
 using System.Xml.Serialization;
 
 namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig

@@ -1,4 +1,3 @@
-using System;
 using uint16_ushort = System.UInt16;
 
 namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig

@@ -2,7 +2,6 @@ using GrowLight_SW_Multi.Groups.Config;
 using System;
 using System.Collections.Generic;
 using GrowLight_SW_Multi.Utils;
-using System.Xml.Serialization;
 
 
 namespace GrowLight_SW_Multi.Lights.Files.GrowLightSet_File

@@ -54,7 +54,7 @@ namespace GrowLight_SW_Multi
         private Updater_Control updater = null;
 
         /// <summary>
-        /// Loads the layout, fills every named field of MainWindow.2.xaml.cs from it and wires the
+        /// Loads the layout, fills every named field of MainWindow.NamedElements.cs from it and wires the
         /// handlers once.
         /// </summary>
         public MainWindow()

@@ -374,7 +374,7 @@ namespace GrowLight_SW_Multi
         /// A PWM / DAC slider of the tab: the level goes to the light within the power budget, else it is
         /// refused and the slider goes back.
         /// </summary>
-        private void Manual_Slider_UserValueChanged(object sender, LoginCompletedEventArgs e)
+        private void Manual_Slider_UserValueChanged(object sender, ValueChangedEventArgs e)
         {
             try
             {

@@ -107,7 +107,7 @@ namespace GrowLight_SW_Multi
         /// <summary>
         /// A PWM / DAC slider of the tab: kept within the power budget, else refused and the slider goes back.
         /// </summary>
-        private void Offline_Slider_UserValueChanged(object sender, LoginCompletedEventArgs e)
+        private void Offline_Slider_UserValueChanged(object sender, ValueChangedEventArgs e)
         {
             try
             {

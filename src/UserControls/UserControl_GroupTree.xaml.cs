@@ -54,7 +54,7 @@ namespace GrowLight_SW_Multi.UserControls
                 tb.SelectAll();
                 // Remember the name shown when editing starts. Escape restores it, and LostFocus
                 // compares against it to detect whether anything changed.
-                oldText = (string)tb.Text;
+                oldText = tb.Text;
             }
         }
 
@@ -78,7 +78,7 @@ namespace GrowLight_SW_Multi.UserControls
         /// Returns true when any group in the list already has exactly this name, using ordinal,
         /// case-sensitive string equality. A null list counts as no match.
         /// </summary>
-        public bool groupName(List<MasterLight> list, string name)
+        public bool isGroupNameUsed(List<MasterLight> list, string name)
         {
             bool isUsed = false;
 
@@ -108,9 +108,9 @@ namespace GrowLight_SW_Multi.UserControls
             if (parent == null)
                 return;
 
-            MasterLight items = parent.DataContext as MasterLight;
+            MasterLight group = parent.DataContext as MasterLight;
 
-            if (items == null)
+            if (group == null)
                 return;
 
             // Leave edit mode before validating so the TextBox collapses whether the rename is
@@ -127,7 +127,7 @@ namespace GrowLight_SW_Multi.UserControls
             {
                 // An empty name is rejected and the group keeps its previous name. The refresh
                 // redraws the header from the model.
-                items.Name = oldText;
+                group.Name = oldText;
                 treeView.Items.Refresh();
                 MessageBox.Show("Name cannot be empty");
                 return;
@@ -135,16 +135,16 @@ namespace GrowLight_SW_Multi.UserControls
 
             // The candidate is checked against every group in the DataContext list. The group's
             // own current name equals oldText, so it never matches here.
-            if (groupName(treeView.DataContext as List<MasterLight>, tb.Text))
+            if (isGroupNameUsed(treeView.DataContext as List<MasterLight>, tb.Text))
             {
-                items.Name = oldText;
+                group.Name = oldText;
                 treeView.Items.Refresh();
                 MessageBox.Show("Name is already used");
                 return;
             }
 
             // Because the binding is OneWay, this is the only place a new name reaches the group.
-            items.Name = tb.Text;
+            group.Name = tb.Text;
             treeView.Items.Refresh();
 
             // Raised only after a rename is accepted, so listeners see no rejected or unchanged name.
@@ -196,8 +196,8 @@ namespace GrowLight_SW_Multi.UserControls
             MenuItem menuItem = sender as MenuItem;
             if (menuItem == null)
                 return;
-            MasterLight items = menuItem.DataContext as MasterLight;
-            DeleteFromItemSource(false, items);
+            MasterLight group = menuItem.DataContext as MasterLight;
+            DeleteFromItemSource(false, group);
             Refresh_Expand_GroupTreeView();
         }
 
@@ -206,8 +206,8 @@ namespace GrowLight_SW_Multi.UserControls
             MenuItem menuItem = sender as MenuItem;
             if (menuItem == null)
                 return;
-            MasterLight items = menuItem.DataContext as MasterLight;
-            DeleteFromItemSource(true, items);
+            MasterLight group = menuItem.DataContext as MasterLight;
+            DeleteFromItemSource(true, group);
             Refresh_Expand_GroupTreeView();
         }
 
@@ -261,9 +261,9 @@ namespace GrowLight_SW_Multi.UserControls
             if (menuItem == null)
                 return;
 
-            ContextMenu items = LogicalTreeHelper.GetParent(menuItem) as ContextMenu;
+            ContextMenu contextMenu = LogicalTreeHelper.GetParent(menuItem) as ContextMenu;
 
-            MasterLight light = items.DataContext as MasterLight;
+            MasterLight light = contextMenu.DataContext as MasterLight;
 
             TreeViewItem treeViewItem = treeView.ItemContainerGenerator.ContainerFromItem(light) as TreeViewItem;
 
@@ -357,14 +357,14 @@ namespace GrowLight_SW_Multi.UserControls
             // selection.
             isInEditMode = false;
             Refresh_Expand_GroupTreeView();
-            ignoreSelected();
+            clearSelected();
         }
 
         /// <summary>
         /// Clears the selection flag of every member light and deselects every group item. It stops
         /// at the first group without a GroupControl or a generated container.
         /// </summary>
-        public void ignoreSelected()
+        public void clearSelected()
         {
             foreach (MasterLight light in treeView.Items)
             {
@@ -403,7 +403,7 @@ namespace GrowLight_SW_Multi.UserControls
         private void Content_Opened(object sender, RoutedEventArgs e)
         {
             // Opening a group's context menu clears the existing selection first.
-            ignoreSelected();
+            clearSelected();
         }
 
         /// <summary>
@@ -439,10 +439,10 @@ namespace GrowLight_SW_Multi.UserControls
                         {
                             // The targets are copied to an array before a device is removed from
                             // the control group.
-                            CommunicationLibrary.Communication.MultiDeviceControl.MControlDeviceTargets[] Available_Remote_Device_Units_List = item.GroupControl.GetConnectedTargets().ToArray();
+                            CommunicationLibrary.Communication.MultiDeviceControl.MControlDeviceTargets[] Connected_Targets_List = item.GroupControl.GetConnectedTargets().ToArray();
                             slaveLight.Modificators.IsActived = false;
                             slaveLight.Modificators.IsBadGroup = true;
-                            foreach (CommunicationLibrary.Communication.MultiDeviceControl.MControlDeviceTargets device in Available_Remote_Device_Units_List)
+                            foreach (CommunicationLibrary.Communication.MultiDeviceControl.MControlDeviceTargets device in Connected_Targets_List)
                             {
                                 // Devices are matched to member lights by Identificator, and only
                                 // the first match is removed or added.

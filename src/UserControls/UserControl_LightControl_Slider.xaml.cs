@@ -18,9 +18,9 @@ namespace GrowLight_SW_Multi.UserControls
 
         [System.ComponentModel.Category("Action")]
         [System.ComponentModel.Description("Fires when the value is changed")]
-        public event EventHandler<LoginCompletedEventArgs> UserValueChanged;
+        public event EventHandler<ValueChangedEventArgs> UserValueChanged;
 
-        public virtual void OnUserValueChanged(LoginCompletedEventArgs e)
+        public virtual void OnUserValueChanged(ValueChangedEventArgs e)
         {
             UserValueChanged?.Invoke(this, e);
         }
@@ -115,10 +115,10 @@ namespace GrowLight_SW_Multi.UserControls
                 return;
             }
 
-            List <TextChange> test = e.Changes.ToList<TextChange>();
+            List <TextChange> changes = e.Changes.ToList<TextChange>();
             // Only single-character typing counts as a keystroke here; pastes and multi-character
             // changes are handled by the flags below.
-            if (test[0].AddedLength == 1 && !paste && !badPaste)
+            if (changes[0].AddedLength == 1 && !paste && !badPaste)
             {
 
 
@@ -140,8 +140,7 @@ namespace GrowLight_SW_Multi.UserControls
                     {
                         // SelectionStart is just past the newly typed character, so the character
                         // at SelectionStart - 1 is the one removed.
-                        string delString = result.Remove(selectionStart - 1, 1);
-                        txt.Text = delString;
+                        txt.Text = result.Remove(selectionStart - 1, 1);
                         txt.Select(selectionStart - 1, selectionLength);
                     }
                     else

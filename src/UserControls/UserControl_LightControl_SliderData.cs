@@ -84,7 +84,7 @@ namespace GrowLight_SW_Multi.UserControls
 
                         // The listener is told on every parse that succeeds, whether or not write
                         // is set; the value sent is rounded to 2 decimals, half to even.
-                        OnValueChanged(new LoginCompletedEventArgs(this, Math.Round(datapercent, 2 ,MidpointRounding.ToEven)));
+                        OnValueChanged(new ValueChangedEventArgs(this, Math.Round(datapercent, 2 ,MidpointRounding.ToEven)));
                         // The stored value changes only when a caller sets write just before this
                         // assignment; write is cleared afterwards on every path, including a
                         // failed parse.
@@ -140,13 +140,13 @@ namespace GrowLight_SW_Multi.UserControls
 
         [System.ComponentModel.Category("Action")]
         [System.ComponentModel.Description("Fires when the value is changed")]
-        public event EventHandler<LoginCompletedEventArgs> ValueChanged;
+        public event EventHandler<ValueChangedEventArgs> ValueChanged;
 
         /// <summary>
         /// If anyone has subscribed, only a handler method named TextBoxData_ValueChanged is
         /// invoked; with no subscribers the event goes to the owning control's UserValueChanged.
         /// </summary>
-        protected virtual void OnValueChanged(LoginCompletedEventArgs e)
+        protected virtual void OnValueChanged(ValueChangedEventArgs e)
         {
             if(ValueChanged != null)
             {
@@ -194,9 +194,9 @@ namespace GrowLight_SW_Multi.UserControls
         void SetRealValue(ushort data)
         {
             // Reverse mapping rounded to 2 decimals; 32768 gives 50.
-            double data_percent = (((double)data / (double)MAX_value_change) * 100);
+            double data_percent = (((double)data / MAX_value_change) * 100);
 
-            Percent_Number = Convert.ToDouble(Math.Round(data_percent, 2));
+            Percent_Number = Math.Round(data_percent, 2);
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace GrowLight_SW_Multi.UserControls
     }
 
     //Value changed EventArgs
-    public class LoginCompletedEventArgs : EventArgs
+    public class ValueChangedEventArgs : EventArgs
     {
         private readonly UserControl_DataView _businessObject;
 
@@ -224,13 +224,13 @@ namespace GrowLight_SW_Multi.UserControls
 
         private readonly double _businessObject_value;
 
-        public LoginCompletedEventArgs(UserControl_DataView businessObject, double businessObject_value)
+        public ValueChangedEventArgs(UserControl_DataView businessObject, double businessObject_value)
         {
             _businessObject = businessObject;
             _businessObject_value = businessObject_value;
         }
 
-        public LoginCompletedEventArgs(Channel_Data businessObject, double businessObject_value)
+        public ValueChangedEventArgs(Channel_Data businessObject, double businessObject_value)
         {
             _ch_businessObject = businessObject;
             _businessObject_value = businessObject_value;

@@ -31,14 +31,14 @@ namespace GrowLight_SW_Multi.UserControls
         public event DlgValueChanged OnValueChanged;
         public event PropertyChangedEventHandler PropertyChanged;
 
-        private void RiseOnValueChnaged()
+        private void RaiseOnValueChanged()
         {
             OnValueChanged?.Invoke(this, _Percent, _Percent.ToString(), GetRealValue());
         }
 
-        private void OnPropertyChanged(object sender)
+        private void OnPropertyChanged(string propertyName)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(sender as string));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         private ushort MAX_value_change = 0xFFFF;
@@ -68,9 +68,9 @@ namespace GrowLight_SW_Multi.UserControls
         /// </summary>
         public void SetMaxValue_percent(ushort value)
         {
-            double data_percent = (((double)value / (double)MAX_value_change) * 100);
+            double data_percent = (((double)value / MAX_value_change) * 100);
 
-            MAX_value_percent = Convert.ToDouble(Math.Round(data_percent, 2));
+            MAX_value_percent = Math.Round(data_percent, 2);
         }
 
         public double GetMaxValue_percent()
@@ -87,9 +87,9 @@ namespace GrowLight_SW_Multi.UserControls
 
         void SetRealValue(ushort data)
         {
-            double data_percent = (((double)data / (double)MAX_value_change) * 100);
+            double data_percent = (((double)data / MAX_value_change) * 100);
 
-            _Percent = Convert.ToDouble(Math.Round(data_percent, 2));
+            _Percent = Math.Round(data_percent, 2);
         }
 
         /// <summary>
@@ -98,9 +98,9 @@ namespace GrowLight_SW_Multi.UserControls
         /// </summary>
         public void SetValue(ushort data)
         {
-            double data_percent = (((double)data / (double)MAX_value_change) * 100);
+            double data_percent = (((double)data / MAX_value_change) * 100);
 
-            _Percent = Convert.ToDouble(Math.Round(data_percent, 2));
+            _Percent = Math.Round(data_percent, 2);
         }
 
         //Set Indexer
@@ -211,7 +211,7 @@ namespace GrowLight_SW_Multi.UserControls
 
         private void Light_slider_DragCompleted(object sender, DragCompletedEventArgs e)
         {
-            RiseOnValueChnaged();
+            RaiseOnValueChanged();
         }
 
 
@@ -220,7 +220,7 @@ namespace GrowLight_SW_Multi.UserControls
         string beforeChangedValue = "";
         private void Light_slider_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            RiseOnValueChnaged();
+            RaiseOnValueChanged();
         }
 
         void OnPaste(object sender, DataObjectPastingEventArgs e)
@@ -244,22 +244,22 @@ namespace GrowLight_SW_Multi.UserControls
 
         private void Light_slider_textbox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            List<TextChange> test = e.Changes.ToList<TextChange>();
+            List<TextChange> changes = e.Changes.ToList<TextChange>();
             // A single character typed or deleted counts as a user edit; a value rejected by
             // validation, or an edit before the control has loaded, raises nothing.
-            if ((test[0].AddedLength == 1 || test[0].RemovedLength == 1) && !paste && !badPaste)
+            if ((changes[0].AddedLength == 1 || changes[0].RemovedLength == 1) && !paste && !badPaste)
             {
                 if (Validation.GetHasError(Light_slider_textbox) || !IsLoaded)
                 {
                     return;
                 }
 
-                RiseOnValueChnaged();
+                RaiseOnValueChanged();
             }
             else if (paste && !badPaste)
             {
                 paste = false;
-                RiseOnValueChnaged();
+                RaiseOnValueChanged();
             }
             else if (paste && badPaste)
             {

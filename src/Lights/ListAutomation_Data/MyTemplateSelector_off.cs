@@ -80,8 +80,8 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
     {
         [System.ComponentModel.Category("Action")]
         [System.ComponentModel.Description("Fires when the value is changed")]
-        public static event EventHandler<UserControls.LoginCompletedEventArgs> ValueChanged;
-        public static void OnValueChanged(UserControls.LoginCompletedEventArgs e)
+        public static event EventHandler<UserControls.ValueChangedEventArgs> ValueChanged;
+        public static void OnValueChanged(UserControls.ValueChangedEventArgs e)
         {
 
             // For a multicast delegate, Method is the last handler added. All handlers fire only

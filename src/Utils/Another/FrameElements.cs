@@ -9,7 +9,7 @@ namespace GrowLight_SW_Multi.Utils.Another
         /// Depth-first search returning the first descendant whose type is exactly T; subclasses of
         /// T do not match, and null is returned when none is found.
         /// </summary>
-        public static T GetFrameworkElementByName<T>(FrameworkElement referenceElement) where T : FrameworkElement
+        public static T GetFrameworkElementByType<T>(FrameworkElement referenceElement) where T : FrameworkElement
         {
             FrameworkElement child = null;
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(referenceElement); i++)
@@ -23,7 +23,7 @@ namespace GrowLight_SW_Multi.Utils.Another
                 {
                     // The recursive result replaces child, so a failed subtree search leaves null
                     // or a non-matching element and the loop moves on.
-                    child = GetFrameworkElementByName<T>(child);
+                    child = GetFrameworkElementByType<T>(child);
                     if (child != null && child.GetType() == typeof(T))
                     {
                         break;

@@ -576,7 +576,7 @@ namespace GrowLight_SW_Multi.Lights.Light_Data
                     // For example, 50 gives 0.5 * 65535 = 32767.5, which is truncated to 32767.
                     if (number < 0) number = 0;
                     if (number > 100) number = 100;
-                    PWM_Percent_number = Convert.ToDouble(Math.Round(number, 2));
+                    PWM_Percent_number = Math.Round(number, 2);
                     PWM_UNumber = GetRealValuePWM();
                 }
                 write = false;
@@ -599,7 +599,7 @@ namespace GrowLight_SW_Multi.Lights.Light_Data
                 {
                     if (number < 0) number = 0;
                     if (number > 100) number = 100;
-                    DAC_Percent_number = Convert.ToDouble(Math.Round(number, 2));
+                    DAC_Percent_number = Math.Round(number, 2);
                     DAC_UNumber = GetRealValueDAC();
                 }
                 write = false;
@@ -609,26 +609,24 @@ namespace GrowLight_SW_Multi.Lights.Light_Data
         ushort GetRealValuePWM()
         {
             // The cast truncates: 100% gives 65535, 0.01% gives 6.5535, which becomes 6.
-            return (ushort)((double)(PWM_Percent_number / 100) * 65535);
+            return (ushort)(PWM_Percent_number / 100 * 65535);
         }
         void SetRealValuePWM(ushort data)
         {
             // Goes through the percent text setter, so the raw value is rounded to a 2-decimal
             // percent and then recomputed. For example, 32768 gives 50.0008%, which becomes 50%,
             // which becomes 32767.
-            double dat = (double)data / 65535 * 100;
-            PWM_Percent = dat.ToString();
+            PWM_Percent = ((double)data / 65535 * 100).ToString();
         }
         ushort GetRealValueDAC()
         {
-            return (ushort)((double)(DAC_Percent_number / 100) * 65535);
+            return (ushort)(DAC_Percent_number / 100 * 65535);
         }
         void SetRealValueDAC(ushort data)
         {
             // Same round trip as PWM: the raw value stored is the one recomputed from the rounded
             // percent.
-            double dat = (double)data / 65535 * 100;
-            DAC_Percent = dat.ToString();
+            DAC_Percent = ((double)data / 65535 * 100).ToString();
         }
         public string PWM
         {

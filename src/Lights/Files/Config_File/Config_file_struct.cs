@@ -2,8 +2,6 @@ using CommunicationLibrary.Communication.Utils.CRC;
 using CommunicationLibrary.Communication.Utils.Variables;
 using System;
 using System.Collections.Generic;
-using uint16_ushort = System.UInt16;
-using uint32_uint = System.UInt32;
 
 namespace GrowLight_SW_Multi.Lights.Files.Config_File
 {
@@ -44,8 +42,8 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
                 }
             }
 
-            PutVariable.PutUint32(ref data, ((uint32_uint)fileBuild.Count + 4));
-            uint32_uint crc = CRC32.GetCrc_FromByteList(fileBuild);
+            PutVariable.PutUint32(ref data, ((uint)fileBuild.Count + 4));
+            uint crc = CRC32.GetCrc_FromByteList(fileBuild);
             PutVariable.PutCrc32(ref fileBuild, crc);
             data.AddRange(fileBuild);
             return data;
@@ -88,7 +86,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
             int channel_DAC = 30;
 
             file_lcf_v1_t fileStructure = new file_lcf_v1_t();
-            uint32_uint dataSize = GetVariable.GetUint32(binaryData, 0);
+            uint dataSize = GetVariable.GetUint32(binaryData, 0);
 
             //Remove extra character
             if (binaryData.Count > (dataSize + 4))
@@ -133,15 +131,15 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
             for (int i = 0; i < 20 && i < (binaryData.Count - dataMinLen) / itemLen; i++)
             {
                 fileStructure.ChannelHeader[i].ItemFlag = (byte)GetVariable.GetUint16(binaryData, nChannelFlag + (i * 46));
-                fileStructure.ChannelHeader[i].TimeStamp = (uint32_uint)GetVariable.GetUint32(binaryData, FlagValue + (i * 46));
+                fileStructure.ChannelHeader[i].TimeStamp = GetVariable.GetUint32(binaryData, FlagValue + (i * 46));
                 fileStructure.ChannelHeader[i].Ramp = (byte)GetVariable.GetUint16(binaryData, offset + (i * 46));
 
                 for (int j = 0; j < 8; j++)
                 {
                     // Channel j of item i sits at 27 + 46i + 5j; item 1, channel 2 begins at 83.
                     fileStructure.ChannelHeader[i].ChannelData[j].ChannelIndex = (byte)GetVariable.GetUint16(binaryData, channel_index + (i * 46) + (j * 5));
-                    fileStructure.ChannelHeader[i].ChannelData[j].PWM = (uint16_ushort)GetVariable.GetUint16(binaryData, channel_PWM + (i * 46) + (j * 5));
-                    fileStructure.ChannelHeader[i].ChannelData[j].DAC = (uint16_ushort)GetVariable.GetUint16(binaryData, channel_DAC + (i * 46) + (j * 5));
+                    fileStructure.ChannelHeader[i].ChannelData[j].PWM = GetVariable.GetUint16(binaryData, channel_PWM + (i * 46) + (j * 5));
+                    fileStructure.ChannelHeader[i].ChannelData[j].DAC = GetVariable.GetUint16(binaryData, channel_DAC + (i * 46) + (j * 5));
                 }
 
             }
@@ -160,7 +158,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
         /// <summary>
         /// CRCOffset and CRC are never written or read by Config_file_struct.
         /// </summary>
-        public uint32_uint CRCOffset;
+        public uint CRCOffset;
         public byte FileVersion = (byte)LightFileVersion.First;
         public byte Mode;
         public byte Flag;
@@ -168,7 +166,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
         public byte[] LightGuid = new byte[17];
         public List<file_lcf_v1_itemHeader_t> ChannelHeader = new List<file_lcf_v1_itemHeader_t>();
 
-        public uint32_uint CRC;
+        public uint CRC;
 
         //File version
         public enum LightFileVersion : byte
@@ -221,7 +219,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
             }
         }
 
-        public file_lcf_v1_t(uint32_uint _CRCOffset, byte _FileVersion, byte _Mode, byte _Flag, byte _LightIndex, byte[] _LightGUID)
+        public file_lcf_v1_t(uint _CRCOffset, byte _FileVersion, byte _Mode, byte _Flag, byte _LightIndex, byte[] _LightGUID)
         {
             CRCOffset = _CRCOffset;
             FileVersion = _FileVersion;
@@ -238,7 +236,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
         /// <summary>
         /// Keeps only the passed header, so ToBinary writes a single item for this object.
         /// </summary>
-        public file_lcf_v1_t(uint32_uint _CRCOffset, byte _FileVersion, byte _Mode, byte _Flag, byte _LightIndex, byte[] _LightGUID, file_lcf_v1_itemHeader_t _header)
+        public file_lcf_v1_t(uint _CRCOffset, byte _FileVersion, byte _Mode, byte _Flag, byte _LightIndex, byte[] _LightGUID, file_lcf_v1_itemHeader_t _header)
         {
             CRCOffset = _CRCOffset;
             FileVersion = _FileVersion;
@@ -265,7 +263,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
         }
 
         public byte ItemFlag;
-        public uint32_uint TimeStamp;
+        public uint TimeStamp;
         public byte Ramp;
         public List<file_lcf_v1_ChannelSettings_t> ChannelData = new List<file_lcf_v1_ChannelSettings_t>();
 
@@ -284,7 +282,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
 
         }
 
-        public file_lcf_v1_itemHeader_t(byte _ItemFlag, uint32_uint _TimeStamp, byte _Ramp)
+        public file_lcf_v1_itemHeader_t(byte _ItemFlag, uint _TimeStamp, byte _Ramp)
         {
             ItemFlag = _ItemFlag;
             TimeStamp = _TimeStamp;
@@ -298,7 +296,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
         /// <summary>
         /// Creates a header holding just one channel setting, not the full channel set.
         /// </summary>
-        public file_lcf_v1_itemHeader_t(byte _ItemFlag, uint32_uint _TimeStamp, byte _Ramp, byte _ChannelIndex, uint16_ushort _PWM, uint16_ushort _DAC)
+        public file_lcf_v1_itemHeader_t(byte _ItemFlag, uint _TimeStamp, byte _Ramp, byte _ChannelIndex, ushort _PWM, ushort _DAC)
         {
             ItemFlag = _ItemFlag;
             TimeStamp = _TimeStamp;
@@ -306,7 +304,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
             ChannelData.Add(new file_lcf_v1_ChannelSettings_t(_ChannelIndex, _PWM, _DAC));
         }
 
-        public file_lcf_v1_itemHeader_t(byte _ItemFlag, uint32_uint _TimeStamp, byte _Ramp, file_lcf_v1_ChannelSettings_t _setting)
+        public file_lcf_v1_itemHeader_t(byte _ItemFlag, uint _TimeStamp, byte _Ramp, file_lcf_v1_ChannelSettings_t _setting)
         {
             ItemFlag = _ItemFlag;
             TimeStamp = _TimeStamp;
@@ -319,8 +317,8 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
     public class file_lcf_v1_ChannelSettings_t
     {
         public byte ChannelIndex;
-        public uint16_ushort PWM;
-        public uint16_ushort DAC;
+        public ushort PWM;
+        public ushort DAC;
 
         public file_lcf_v1_ChannelSettings_t(byte _ChannelIndex)
         {
@@ -329,7 +327,7 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
             DAC = 0;
         }
 
-        public file_lcf_v1_ChannelSettings_t(byte _ChannelIndex, uint16_ushort _PWM, uint16_ushort _DAC)
+        public file_lcf_v1_ChannelSettings_t(byte _ChannelIndex, ushort _PWM, ushort _DAC)
         {
             ChannelIndex = _ChannelIndex;
             PWM = _PWM;

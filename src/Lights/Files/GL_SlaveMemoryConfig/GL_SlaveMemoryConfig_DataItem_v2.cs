@@ -1,5 +1,3 @@
-using uint16_ushort = System.UInt16;
-
 namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
 {
     /// <summary>
@@ -24,7 +22,7 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
             MaxChannelPower = 0;
         }
 
-        public GL_SlaveMemoryConfig_DataItem_v2(string Name, uint16_ushort MaxCurrent_value, uint16_ushort MaxPWM_value, uint16_ushort InitialCurrent_value, uint16_ushort InitialPWM_value, float MaxChannelPower)
+        public GL_SlaveMemoryConfig_DataItem_v2(string Name, ushort MaxCurrent_value, ushort MaxPWM_value, ushort InitialCurrent_value, ushort InitialPWM_value, float MaxChannelPower)
         {
             this.Name = Name;
             this.MaxCurrent_value = MaxCurrent_value;

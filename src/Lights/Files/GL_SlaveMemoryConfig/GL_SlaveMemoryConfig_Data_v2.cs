@@ -4,18 +4,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
-using uint16_ushort = System.UInt16;
-using uint32_uint = System.UInt32;
 
 namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
 {
     public class GL_SlaveMemoryConfig_Data_v2
     {
-        public const uint16_ushort Version_const = 2;
+        public const ushort Version_const = 2;
         public const int maxNameLength = 32;
 
-        public uint16_ushort Version = Version_const;
-        public uint16_ushort numberOfChannels;
+        public ushort Version = Version_const;
+        public ushort numberOfChannels;
         public string Name = "";
         public byte UsePowerControlFlag;
         public float TotalMaxPower;
@@ -53,7 +51,7 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
             PutVariable.PutUint16(ref fileBuild, GL_SlaveMemoryConfig_Data_Obj.Version);
             // The channel count is written from ChannelData.Count, not from numberOfChannels, so
             // the two can differ on an object built by hand.
-            PutVariable.PutUint16(ref fileBuild, (uint16_ushort)GL_SlaveMemoryConfig_Data_Obj.ChannelData.Count);
+            PutVariable.PutUint16(ref fileBuild, (ushort)GL_SlaveMemoryConfig_Data_Obj.ChannelData.Count);
             PutVariable.PutString(ref fileBuild, GL_SlaveMemoryConfig_Data_Obj.Name, maxNameLength);
             fileBuild.Add(GL_SlaveMemoryConfig_Data_Obj.UsePowerControlFlag);
             PutVariable.PutFloat(ref fileBuild, GL_SlaveMemoryConfig_Data_Obj.TotalMaxPower);
@@ -71,8 +69,8 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
 
             // Length is computed before the CRC is appended, hence the explicit +4 for the CRC
             // bytes.
-            PutVariable.PutUint32(ref data, (uint32_uint)fileBuild.Count + 4);
-            uint32_uint crc = CRC32.GetCrc_FromByteList(fileBuild);
+            PutVariable.PutUint32(ref data, (uint)fileBuild.Count + 4);
+            uint crc = CRC32.GetCrc_FromByteList(fileBuild);
             PutVariable.PutCrc32(ref fileBuild, crc);
             data.AddRange(fileBuild);
 
@@ -109,7 +107,7 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
 
             // Modifies the caller's list in place: trailing bytes past the declared length and the
             // prefix itself are removed.
-            uint32_uint dataSize = GetVariable.GetUint32(binaryData, 0);
+            uint dataSize = GetVariable.GetUint32(binaryData, 0);
 
             //Remove extra character
             if (binaryData.Count > dataSize + 4)

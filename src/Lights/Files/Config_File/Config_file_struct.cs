@@ -78,9 +78,9 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
             int LightGUID = 4;
 
             // Item fields start at 21, right after the 4-byte header and the 17-byte GUID.
-            int nChannelFlag = 21;
-            int FlagValue = 22;
-            int offset = 26;
+            int ItemFlag = 21;
+            int TimeStamp = 22;
+            int Ramp = 26;
             int channel_index = 27;
             int channel_PWM = 28;
             int channel_DAC = 30;
@@ -128,18 +128,18 @@ namespace GrowLight_SW_Multi.Lights.Files.Config_File
             }
             // Reads the items the file holds, 20 at most, each of 8 channels; the headers after a
             // shorter file's items stay unused.
-            for (int i = 0; i < 20 && i < (binaryData.Count - dataMinLen) / itemLen; i++)
+            for (int i = 0; i < GrowLight_SW_Multi.Constants_Data.Int_Numbers.Max_Count_of_List && i < (binaryData.Count - dataMinLen) / itemLen; i++)
             {
-                fileStructure.ChannelHeader[i].ItemFlag = (byte)GetVariable.GetUint16(binaryData, nChannelFlag + (i * 46));
-                fileStructure.ChannelHeader[i].TimeStamp = GetVariable.GetUint32(binaryData, FlagValue + (i * 46));
-                fileStructure.ChannelHeader[i].Ramp = (byte)GetVariable.GetUint16(binaryData, offset + (i * 46));
+                fileStructure.ChannelHeader[i].ItemFlag = (byte)GetVariable.GetUint16(binaryData, ItemFlag + (i * itemLen));
+                fileStructure.ChannelHeader[i].TimeStamp = GetVariable.GetUint32(binaryData, TimeStamp + (i * itemLen));
+                fileStructure.ChannelHeader[i].Ramp = (byte)GetVariable.GetUint16(binaryData, Ramp + (i * itemLen));
 
-                for (int j = 0; j < 8; j++)
+                for (int j = 0; j < GrowLight_SW_Multi.Constants_Data.Int_Numbers.Number_Of_Channels; j++)
                 {
                     // Channel j of item i sits at 27 + 46i + 5j; item 1, channel 2 begins at 83.
-                    fileStructure.ChannelHeader[i].ChannelData[j].ChannelIndex = (byte)GetVariable.GetUint16(binaryData, channel_index + (i * 46) + (j * 5));
-                    fileStructure.ChannelHeader[i].ChannelData[j].PWM = GetVariable.GetUint16(binaryData, channel_PWM + (i * 46) + (j * 5));
-                    fileStructure.ChannelHeader[i].ChannelData[j].DAC = GetVariable.GetUint16(binaryData, channel_DAC + (i * 46) + (j * 5));
+                    fileStructure.ChannelHeader[i].ChannelData[j].ChannelIndex = (byte)GetVariable.GetUint16(binaryData, channel_index + (i * itemLen) + (j * 5));
+                    fileStructure.ChannelHeader[i].ChannelData[j].PWM = GetVariable.GetUint16(binaryData, channel_PWM + (i * itemLen) + (j * 5));
+                    fileStructure.ChannelHeader[i].ChannelData[j].DAC = GetVariable.GetUint16(binaryData, channel_DAC + (i * itemLen) + (j * 5));
                 }
 
             }

@@ -53,13 +53,13 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
             // Count is cast to UInt16, so more than 65535 channels would wrap.
             PutVariable.PutUint16(ref content, (UInt16)GL_SlaveMemoryConfig_Data_Obj.ChannelData.Count);
             PutVariable.PutString(ref content, GL_SlaveMemoryConfig_Data_Obj.Name, GL_SlaveMemoryConfig_Data.maxNameLength);
-            foreach (GL_SlaveMemoryConfig_DataItem i in GL_SlaveMemoryConfig_Data_Obj.ChannelData)
+            foreach (GL_SlaveMemoryConfig_DataItem item in GL_SlaveMemoryConfig_Data_Obj.ChannelData)
             {
-                PutVariable.PutString(ref content, i.Name, GL_SlaveMemoryConfig_Data.maxNameLength);
-                PutVariable.PutUint16(ref content, i.MaxCurrent_value);
-                PutVariable.PutUint16(ref content, i.MaxPWM_value);
-                PutVariable.PutUint16(ref content, i.InitialCurrent_value);
-                PutVariable.PutUint16(ref content, i.InitialPWM_value);
+                PutVariable.PutString(ref content, item.Name, GL_SlaveMemoryConfig_Data.maxNameLength);
+                PutVariable.PutUint16(ref content, item.MaxCurrent_value);
+                PutVariable.PutUint16(ref content, item.MaxPWM_value);
+                PutVariable.PutUint16(ref content, item.InitialCurrent_value);
+                PutVariable.PutUint16(ref content, item.InitialPWM_value);
             }
             PutVariable.PutUint32(ref result, (UInt32)(content.Count + 4));
             // CRC covers content only; the length prefix is outside it.
@@ -76,7 +76,7 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
         public static GL_SlaveMemoryConfig_Data FromBinary(List<byte> binaryData)
         {
             // A record is a 32-byte name plus four UInt16 values: 40 bytes.
-            int OneRecordLength = 32 + 4 * 2;
+            int OneRecordLength = GL_SlaveMemoryConfig_Data.maxNameLength + 4 * 2;
             // 40 bytes: Version, count and name take 36, plus the 4-byte CRC, so the size checks
             // include the trailing CRC.
             int HeaderLength = 8 + GL_SlaveMemoryConfig_Data.maxNameLength;
@@ -84,10 +84,10 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
             int OffsetItemCount = 2;
             int OffsetName = 4;
             int OffsetDataPosition = OffsetName + GL_SlaveMemoryConfig_Data.maxNameLength;
-            UInt32 fileLenght = GetVariable.GetUint32(binaryData, 0);
-            if (binaryData.Count > (fileLenght + 4))
+            UInt32 fileLength = GetVariable.GetUint32(binaryData, 0);
+            if (binaryData.Count > (fileLength + 4))
             {
-                binaryData.RemoveRange((int)fileLenght + 4, (int)(binaryData.Count - (fileLenght + 4)));
+                binaryData.RemoveRange((int)fileLength + 4, (int)(binaryData.Count - (fileLength + 4)));
             }
             if (binaryData.Count > 4)
             {
@@ -110,7 +110,7 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
                 throw new Exception("Bad size");
             }
             // Only version 1 is accepted, matching Version_const.
-            if (GetVariable.GetUint16(binaryData, OffsetVersion) != 1)
+            if (GetVariable.GetUint16(binaryData, OffsetVersion) != Version_const)
             {
                 throw new Exception("Invalid data version");
             }

@@ -97,12 +97,12 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
 
             // Fixed header offsets after the length prefix is stripped: version 0, count 2, name
             // 4, flag 36, total power 37, first channel 41.
-            int versonOffset = 0;
-            int numOfData = 2;
+            int versionOffset = 0;
+            int numberOfChannelsOffset = 2;
             int nameOffset = 4;
-            int UsePowerControlFlag = 36;
-            int TotalMaxPowerFlag = 37;
-            int offset = 41;
+            int usePowerControlOffset = 36;
+            int totalMaxPowerOffset = 37;
+            int channelDataOffset = 41;
 
 
             // Modifies the caller's list in place: trailing bytes past the declared length and the
@@ -114,7 +114,7 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
             {
                 var extra = (int)dataSize + 4;
                 var rangeToRemove = binaryData.Count - (dataSize + 4);
-                binaryData.RemoveRange((int)extra, (int)rangeToRemove);
+                binaryData.RemoveRange(extra, (int)rangeToRemove);
             }
 
             //Remove first 4 character
@@ -137,30 +137,30 @@ namespace GrowLight_SW_Multi.Lights.Files.GL_SlaveMemoryConfig
             if (((binaryData.Count - dataMinLen) % itemLen) != 0)
             { throw new Exception("Bad size"); }
 
-            if (GetVariable.GetUint16(binaryData, versonOffset) /*headerFormatVersion*/ != Version_const)
+            if (GetVariable.GetUint16(binaryData, versionOffset) /*headerFormatVersion*/ != Version_const)
             { throw new Exception("Invalid data version"); }
 
             // The stored channel count must agree with the count implied by the length, so a
             // truncated or padded file is rejected.
-            if (((binaryData.Count - dataMinLen) / itemLen) != GetVariable.GetUint16(binaryData, numOfData))
+            if (((binaryData.Count - dataMinLen) / itemLen) != GetVariable.GetUint16(binaryData, numberOfChannelsOffset))
             { throw new Exception("Invalid data in file"); }
 
             GL_SlaveMemoryConfig_Data_v2 fileStructure = new GL_SlaveMemoryConfig_Data_v2
             {
-                numberOfChannels = GetVariable.GetUint16(binaryData, numOfData),
+                numberOfChannels = GetVariable.GetUint16(binaryData, numberOfChannelsOffset),
                 Name = GetVariable.GetString(binaryData, nameOffset, maxNameLength),       
-                UsePowerControlFlag = binaryData[UsePowerControlFlag],
-                TotalMaxPower = GetVariable.GetFloat(binaryData, TotalMaxPowerFlag)
+                UsePowerControlFlag = binaryData[usePowerControlOffset],
+                TotalMaxPower = GetVariable.GetFloat(binaryData, totalMaxPowerOffset)
             };
 
             for (int i = 0; i < fileStructure.numberOfChannels; i++)
             {
-                var Name = GetVariable.GetString(binaryData, offset + i * itemLen, maxNameLength);
-                var MaxCurrent_value = GetVariable.GetUint16(binaryData, offset + i * itemLen + maxNameLength);
-                var MaxPWM_value = GetVariable.GetUint16(binaryData, offset + i * itemLen + maxNameLength + 2);
-                var InitialCurrent_value = GetVariable.GetUint16(binaryData, offset + i * itemLen + maxNameLength + 4);
-                var InitialPWM_value = GetVariable.GetUint16(binaryData, offset + i * itemLen + maxNameLength + 6);
-                var MaxChannelPower = GetVariable.GetFloat(binaryData, offset + i * itemLen + maxNameLength + 8);
+                var Name = GetVariable.GetString(binaryData, channelDataOffset + i * itemLen, maxNameLength);
+                var MaxCurrent_value = GetVariable.GetUint16(binaryData, channelDataOffset + i * itemLen + maxNameLength);
+                var MaxPWM_value = GetVariable.GetUint16(binaryData, channelDataOffset + i * itemLen + maxNameLength + 2);
+                var InitialCurrent_value = GetVariable.GetUint16(binaryData, channelDataOffset + i * itemLen + maxNameLength + 4);
+                var InitialPWM_value = GetVariable.GetUint16(binaryData, channelDataOffset + i * itemLen + maxNameLength + 6);
+                var MaxChannelPower = GetVariable.GetFloat(binaryData, channelDataOffset + i * itemLen + maxNameLength + 8);
                 fileStructure.ChannelData.Add(new GL_SlaveMemoryConfig_DataItem_v2(Name, MaxCurrent_value, MaxPWM_value, InitialCurrent_value, InitialPWM_value, MaxChannelPower));
             }
 

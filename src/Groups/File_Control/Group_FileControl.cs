@@ -30,7 +30,7 @@ namespace GrowLight_SW_Multi.Groups.File_Control
         /// </summary>
         public static Files CreateEmptytestFile()
         {
-            file_lcf_v1_t test_file = new file_lcf_v1_t();
+            file_lcf_v1_t fileStructure = new file_lcf_v1_t();
             List<byte> BinFile = new List<byte>();
             Files files = new Files();
             FSIOfileItem file_info = new FSIOfileItem();
@@ -42,10 +42,10 @@ namespace GrowLight_SW_Multi.Groups.File_Control
             }
 
             // Create File Flag
-            test_file.FileVersion = 1;
-            test_file.Mode = 0;
-            test_file.Flag = 1;
-            test_file.LightGuid = new byte[] { 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff };
+            fileStructure.FileVersion = (byte)file_lcf_v1_t.LightFileVersion.First;
+            fileStructure.Mode = (byte)file_lcf_v1_t.LightMode.Manual;
+            fileStructure.Flag = 1;
+            fileStructure.LightGuid = new byte[] { 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff };
             byte index = 0;
             // The index starts at 0, so this always raises it to Master_Index.
             if (index < Constants_Data.Byte_Numbers.Master_Index)
@@ -53,28 +53,28 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                 index = Constants_Data.Byte_Numbers.Master_Index;
             }
 
-            test_file.LightIndex = index;
-            for (int i = 0; i < 20; i++)
+            fileStructure.LightIndex = index;
+            for (int i = 0; i < Int_Numbers.Max_Count_of_List; i++)
             {
-                test_file.ChannelHeader[i].ItemFlag = 0;
-                test_file.ChannelHeader[i].TimeStamp = 0;
-                test_file.ChannelHeader[i].Ramp = 0;
-                for (int j = 0; j < 8; j++)
+                fileStructure.ChannelHeader[i].ItemFlag = 0;
+                fileStructure.ChannelHeader[i].TimeStamp = 0;
+                fileStructure.ChannelHeader[i].Ramp = 0;
+                for (int j = 0; j < Int_Numbers.Number_Of_Channels; j++)
                 {
-                    test_file.ChannelHeader[i].ChannelData[j].ChannelIndex = (byte)j;
-                    test_file.ChannelHeader[i].ChannelData[j].PWM = 0;
-                    test_file.ChannelHeader[i].ChannelData[j].DAC = 0;
+                    fileStructure.ChannelHeader[i].ChannelData[j].ChannelIndex = (byte)j;
+                    fileStructure.ChannelHeader[i].ChannelData[j].PWM = 0;
+                    fileStructure.ChannelHeader[i].ChannelData[j].DAC = 0;
                 }
             }
 
             //create Bin
-            BinFile = Config_file_struct.ToBinary(test_file);
+            BinFile = Config_file_struct.ToBinary(fileStructure);
             files.File.Add(new fileItem()
             {
                 FileName = "",
                 file = file_info,
                 BFileData = BinFile,
-                FileData = test_file,
+                FileData = fileStructure,
                 lightData = light,
             });
             return files;
@@ -91,7 +91,7 @@ namespace GrowLight_SW_Multi.Groups.File_Control
             {
                 // Each schedule gets a fresh file struct, so no header carries over from the
                 // previous one and every fileItem has its own FileData object.
-                file_lcf_v1_t test_file = new file_lcf_v1_t();
+                file_lcf_v1_t fileStructure = new file_lcf_v1_t();
                 List<byte> BinFile = new List<byte>();
                 Files files = new Files();
                 FSIOfileItem file_info = new FSIOfileItem();
@@ -100,7 +100,7 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                 {
                     foreach (var item in dayFile.AutomaticData)
                     {
-                        test_file = new file_lcf_v1_t();
+                        fileStructure = new file_lcf_v1_t();
                         SlaveLight light = new SlaveLight();
                         light.isGroup = true;
                         light.DaySetting_Items.DaySetting_Setting = item.DaySetting_Setting;
@@ -110,18 +110,18 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                         }
 
                         // Create File Flag
-                        test_file.FileVersion = 1;
+                        fileStructure.FileVersion = (byte)file_lcf_v1_t.LightFileVersion.First;
                         // Mode byte 1 means automatic and 0 covers every other LightMode.
                         if (dayFile.Mode == LightMode.Automatic)
                         {
-                            test_file.Mode = 1;
+                            fileStructure.Mode = (byte)file_lcf_v1_t.LightMode.Automatic;
                         }
                         else
                         {
-                            test_file.Mode = 0;
+                            fileStructure.Mode = (byte)file_lcf_v1_t.LightMode.Manual;
                         }
 
-                        test_file.Flag = 1;
+                        fileStructure.Flag = 1;
                         // Starting from 255, the index is raised only when Master_Index is larger
                         // than 255.
                         byte index = 255;
@@ -130,32 +130,32 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                             index = Constants_Data.Byte_Numbers.Master_Index;
                         }
 
-                        test_file.LightIndex = index;
+                        fileStructure.LightIndex = index;
                         // Writes one header per schedule step; a schedule with more steps than the
                         // struct's header array throws and is caught below.
                         for (int i = 0; i < light.DaySetting_Items.DaySetting_Setting.Count; i++)
                         {
-                            test_file.ChannelHeader[i].ItemFlag = light.DaySetting_Items.DaySetting_Setting[i].ItemFlag;
+                            fileStructure.ChannelHeader[i].ItemFlag = light.DaySetting_Items.DaySetting_Setting[i].ItemFlag;
                             // The step is stored as Unix seconds of its time on the fixed date, so
                             // only the time of day differs between steps.
-                            test_file.ChannelHeader[i].TimeStamp = light.DaySetting_Items.DaySetting_Setting[i].TimeStamp.Value.ToSecondsSinceUnixEpoch();
-                            test_file.ChannelHeader[i].Ramp = light.DaySetting_Items.DaySetting_Setting[i].Ramp;
+                            fileStructure.ChannelHeader[i].TimeStamp = light.DaySetting_Items.DaySetting_Setting[i].TimeStamp.Value.ToSecondsSinceUnixEpoch();
+                            fileStructure.ChannelHeader[i].Ramp = light.DaySetting_Items.DaySetting_Setting[i].Ramp;
                             for (int j = 0; j < light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting.Count; j++)
                             {
-                                test_file.ChannelHeader[i].ChannelData[j].ChannelIndex = light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting[j].ChannelIndex;
-                                test_file.ChannelHeader[i].ChannelData[j].PWM = light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting[j].PWM_UNumber;
-                                test_file.ChannelHeader[i].ChannelData[j].DAC = light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting[j].DAC_UNumber;
+                                fileStructure.ChannelHeader[i].ChannelData[j].ChannelIndex = light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting[j].ChannelIndex;
+                                fileStructure.ChannelHeader[i].ChannelData[j].PWM = light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting[j].PWM_UNumber;
+                                fileStructure.ChannelHeader[i].ChannelData[j].DAC = light.DaySetting_Items.DaySetting_Setting[i].ChannelDataSetting[j].DAC_UNumber;
                             }
                         }
 
                         //create Bin
-                        BinFile = Config_file_struct.ToBinary(test_file);
+                        BinFile = Config_file_struct.ToBinary(fileStructure);
                         files.File.Add(new fileItem()
                         {
                             FileName = dayFile.Name,
                             file = file_info,
                             BFileData = BinFile,
-                            FileData = test_file,
+                            FileData = fileStructure,
                             lightData = light,
                         });
                     }
@@ -183,7 +183,7 @@ namespace GrowLight_SW_Multi.Groups.File_Control
         /// Collects the schedule of each file's light in file order; any exception gives an empty
         /// list.
         /// </summary>
-        public static List<DaySetting_Data> SaveGroupAutomaticFile(List<fileItem> fileData)
+        public static List<DaySetting_Data> GetGroupAutomaticData(List<fileItem> fileData)
         {
             try
             {
@@ -252,59 +252,59 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                 GroupLastSetting_Config config = new GroupLastSetting_Config();
                 config.ConfigStartMode = mode;
                 config.DefaultPath = defaultPath;
-                foreach (var item1 in newGroupControl)
+                foreach (var group in newGroupControl)
                 {
-                    if (item1.isGroup)
+                    if (group.isGroup)
                     {
-                        bool newGroup = false;
+                        bool oldGroupFound = false;
                         List<Channel_Data> Opd = null;
                         List<DaySetting_Data> automaticData = null;
 
-                        foreach (var item2 in oldGroupControl)
+                        foreach (var oldGroup in oldGroupControl)
                         {
                             // When several old entries match, the last one wins.
-                            if (item2.Name == item1.Name && item2.FilePath == item1.FilePath)
+                            if (oldGroup.Name == group.Name && oldGroup.FilePath == group.FilePath)
                             {
-                                newGroup = true;
-                                if (item2.GroupControl != null)
+                                oldGroupFound = true;
+                                if (oldGroup.GroupControl != null)
                                 {
                                     Opd = new List<Channel_Data>();
-                                    foreach (var item4 in item2.GroupControl.LightOutputData_Manual)
+                                    foreach (var output in oldGroup.GroupControl.LightOutputData_Manual)
                                     {
                                         Opd.Add(new Channel_Data()
                                         {
-                                            ChannelIndex = item4.OutputIndex,
-                                            DAC = item4.DAC.ToString(),
-                                            PWM = item4.PWM.ToString(),
+                                            ChannelIndex = output.OutputIndex,
+                                            DAC = output.DAC.ToString(),
+                                            PWM = output.PWM.ToString(),
                                         });
                                     }
 
                                     automaticData = new List<DaySetting_Data>();
-                                    foreach (var item3 in item2.Files.Files_Data)
+                                    foreach (var filesData in oldGroup.Files.Files_Data)
                                     {
                                         // Each pass overwrites the list, so only the last
                                         // Files_Data entry is kept.
-                                        automaticData = SaveGroupAutomaticFile(item3.File);
+                                        automaticData = GetGroupAutomaticData(filesData.File);
                                     }
                                 }
                             }
                         }
 
-                        if (newGroup == true)
+                        if (oldGroupFound == true)
                         {
                             config.Groups_Settings.Add(new GroupSetting()
                             {
-                                Name = item1.Name,
-                                Mode = item1.Mode,
-                                Connect = item1.AutomaticConnect,
+                                Name = group.Name,
+                                Mode = group.Mode,
+                                Connect = group.AutomaticConnect,
                                 ManualData = Opd,
                                 AutomaticData = automaticData,
                             });
                         }
-                        else if (newGroup == false && TestGroup.IsGrouped(oldGroupControl))
+                        else if (oldGroupFound == false && TestGroup.IsGrouped(oldGroupControl))
                         {
                             List<Channel_Data> opd = new List<Channel_Data>();
-                            foreach (var item in item1.GroupControl.LightOutputData_Manual)
+                            foreach (var item in group.GroupControl.LightOutputData_Manual)
                             {
                                 opd.Add(new Channel_Data()
                                 {
@@ -315,28 +315,28 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                             }
 
                             List<DaySetting_Data> automaticData2 = new List<DaySetting_Data>();
-                            foreach (var item5 in item1.Files.Files_Data)
+                            foreach (var filesData in group.Files.Files_Data)
                             {
-                                automaticData2 = SaveGroupAutomaticFile(item5.File);
+                                automaticData2 = GetGroupAutomaticData(filesData.File);
                             }
 
                             config.Groups_Settings.Add(new GroupSetting()
                             {
-                                Name = item1.Name,
-                                Mode = item1.Mode,
-                                Connect = item1.AutomaticConnect,
+                                Name = group.Name,
+                                Mode = group.Mode,
+                                Connect = group.AutomaticConnect,
                                 ManualData = opd,
                                 AutomaticData = automaticData2,
                             });
                         }
                         else
                         {
-                            GroupSetting oldSetting = oldConfigFile?.Groups_Settings.Find(setting => setting.Name == item1.Name);
+                            GroupSetting oldSetting = oldConfigFile?.Groups_Settings.Find(setting => setting.Name == group.Name);
                             config.Groups_Settings.Add(new GroupSetting()
                             {
-                                Name = item1.Name,
-                                Mode = item1.Mode,
-                                Connect = item1.AutomaticConnect,
+                                Name = group.Name,
+                                Mode = group.Mode,
+                                Connect = group.AutomaticConnect,
                                 ManualData = oldSetting?.ManualData ?? new List<Channel_Data>(),
                                 AutomaticData = oldSetting?.AutomaticData ?? new List<DaySetting_Data>(),
                             });
@@ -369,34 +369,34 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                 GroupLastSetting_Config config = new GroupLastSetting_Config();
                 config.ConfigStartMode = mode;
                 config.DefaultPath = defaultPath;
-                foreach (var item1 in GroupControl)
+                foreach (var group in GroupControl)
                 {
-                    if (item1.isGroup)
+                    if (group.isGroup)
                     {
                         Opd = new List<Channel_Data>();
-                        foreach (var item4 in item1.GroupControl.LightOutputData_Manual)
+                        foreach (var output in group.GroupControl.LightOutputData_Manual)
                         {
                             Opd.Add(new Channel_Data()
                             {
-                                ChannelIndex = item4.OutputIndex,
-                                DAC = item4.DAC.ToString(),
-                                PWM = item4.PWM.ToString(),
+                                ChannelIndex = output.OutputIndex,
+                                DAC = output.DAC.ToString(),
+                                PWM = output.PWM.ToString(),
                             });
                         }
 
                         automaticData = new List<DaySetting_Data>();
-                        foreach (var item3 in item1.Files.Files_Data)
+                        foreach (var filesData in group.Files.Files_Data)
                         {
                             // Each pass overwrites the list, so only the last Files_Data entry
                             // counts.
-                            automaticData = SaveGroupAutomaticFile(item3.File);
+                            automaticData = GetGroupAutomaticData(filesData.File);
                         }
 
                         config.Groups_Settings.Add(new GroupSetting()
                         {
-                            Name = item1.Name,
-                            Mode = item1.Mode,
-                            Connect = item1.isConnected,
+                            Name = group.Name,
+                            Mode = group.Mode,
+                            Connect = group.isConnected,
                             ManualData = Opd,
                             AutomaticData = automaticData,
                         });
@@ -461,32 +461,32 @@ namespace GrowLight_SW_Multi.Groups.File_Control
 
                 if (GroupControl != null)
                 {
-                    foreach (var item1 in GroupControl)
+                    foreach (var group in GroupControl)
                     {
-                        if (item1.isGroup)
+                        if (group.isGroup)
                         {
                             Opd = new List<Channel_Data>();
-                            foreach (var item4 in item1.GroupControl.LightOutputData_Manual)
+                            foreach (var output in group.GroupControl.LightOutputData_Manual)
                             {
                                 Opd.Add(new Channel_Data()
                                 {
-                                    ChannelIndex = item4.OutputIndex,
-                                    DAC = item4.DAC.ToString(),
-                                    PWM = item4.PWM.ToString(),
+                                    ChannelIndex = output.OutputIndex,
+                                    DAC = output.DAC.ToString(),
+                                    PWM = output.PWM.ToString(),
                                 });
                             }
 
                             automaticData = new List<DaySetting_Data>();
-                            foreach (var item3 in item1.Files.Files_Data)
+                            foreach (var filesData in group.Files.Files_Data)
                             {
-                                automaticData = SaveGroupAutomaticFile(item3.File);
+                                automaticData = GetGroupAutomaticData(filesData.File);
                             }
 
                             config.Groups_Settings.Add(new GroupSetting()
                             {
-                                Name = item1.Name,
-                                Mode = item1.Mode,
-                                Connect = item1.AutomaticConnect,
+                                Name = group.Name,
+                                Mode = group.Mode,
+                                Connect = group.AutomaticConnect,
                                 ManualData = Opd,
                                 AutomaticData = automaticData,
                             });
@@ -531,15 +531,15 @@ namespace GrowLight_SW_Multi.Groups.File_Control
 
                     foreach (var item in config1.Groups_Settings)
                     {
-                        foreach (var item2 in item.AutomaticData)
+                        foreach (var daySetting in item.AutomaticData)
                         {
-                            foreach (var item3 in item2.DaySetting_Setting)
+                            foreach (var step in daySetting.DaySetting_Setting)
                             {
                                 // Deserializing calls the ChannelDataSetting setter with 8 default
                                 // channels, and the XML entries are then added after them, so the
                                 // first 8 are dropped to keep only the saved ones. This throws if
                                 // fewer than 8 are present.
-                                item3.ChannelDataSetting.RemoveRange(0, 8);
+                                step.ChannelDataSetting.RemoveRange(0, Int_Numbers.Number_Of_Channels);
                             }
                         }
                     }
@@ -555,11 +555,11 @@ namespace GrowLight_SW_Multi.Groups.File_Control
                         GroupLastSetting_Config configOld = XML_WriterReader<GroupLastSetting_Config>.FromXml(configFile);
                         foreach (var item in configOld.Groups_Settings)
                         {
-                            foreach (var item2 in item.AutomaticData)
+                            foreach (var daySetting in item.AutomaticData)
                             {
-                                foreach (var item3 in item2.DaySetting_Setting)
+                                foreach (var step in daySetting.DaySetting_Setting)
                                 {
-                                    item3.ChannelDataSetting.RemoveRange(0, 8);
+                                    step.ChannelDataSetting.RemoveRange(0, Int_Numbers.Number_Of_Channels);
                                 }
                             }
                         }

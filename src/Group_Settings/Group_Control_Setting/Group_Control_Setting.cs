@@ -34,18 +34,18 @@ namespace GrowLight_SW_Multi.Group_Settings.Group_Control_Setting
                     }
                     var suffix = Strings.Init_Suffix;
 
-                    int last_dot_total = filePath.LastIndexOf(Strings.Suffix_Spliter);
-                    if (last_dot_total >= Int_Numbers.Has_Suffix)
+                    int last_dot_index = filePath.LastIndexOf(Strings.Suffix_Spliter);
+                    if (last_dot_index >= Int_Numbers.Has_Suffix)
                     {
                         // The suffix keeps its leading separator, so a comparison against ".group"
                         // matches; any other suffix leaves an empty list.
-                        suffix = filePath.Substring(last_dot_total, filePath.Length - last_dot_total);
+                        suffix = filePath.Substring(last_dot_index, filePath.Length - last_dot_index);
                     }
                     //gather groupname from path
                     string fileName = filePath.Split('\\').Last().Split('.').First();
 
                     List<MControlDeviceBase> loadedGroup = new List<MControlDeviceBase>();
-                    if (suffix == ".group")
+                    if (suffix == Enum_String_File_Suffix.Group_Suffix)
                     {
                         string text = System.IO.File.ReadAllText(filePath);
                         // An empty file is not parsed and yields an empty list rather than null.
@@ -92,16 +92,16 @@ namespace GrowLight_SW_Multi.Group_Settings.Group_Control_Setting
                     }
                     var suffix = Strings.Init_Suffix;
 
-                    int last_dot_total = filePath.LastIndexOf(Strings.Suffix_Spliter);
-                    if (last_dot_total >= Int_Numbers.Has_Suffix)
+                    int last_dot_index = filePath.LastIndexOf(Strings.Suffix_Spliter);
+                    if (last_dot_index >= Int_Numbers.Has_Suffix)
                     {
-                        suffix = filePath.Substring(last_dot_total, filePath.Length - last_dot_total);
+                        suffix = filePath.Substring(last_dot_index, filePath.Length - last_dot_index);
                     }
                     //gather groupname from path
                     string fileName = filePath.Split('\\').Last().Split('.').First();
 
                     GroupConfig loadedGroup = new GroupConfig();
-                    if (suffix == ".group")
+                    if (suffix == Enum_String_File_Suffix.Group_Suffix)
                     {
                         string text = System.IO.File.ReadAllText(filePath);
                         if (text != string.Empty)
@@ -184,7 +184,7 @@ namespace GrowLight_SW_Multi.Group_Settings.Group_Control_Setting
                 int i = 0;
                 string NameBase = group.Name;
                 string Spliter = "_";
-                while (GroupControl.Cast<MasterLight>().Any(item => item.Name == group.Name))
+                while (GroupControl.Any(item => item.Name == group.Name))
                 {
                     group.Name = NameBase + Spliter + i.ToString();
                     i++;
@@ -201,7 +201,7 @@ namespace GrowLight_SW_Multi.Group_Settings.Group_Control_Setting
         /// whether to remove it there. Returns true when no match exists or the last answer was
         /// Yes.
         /// </summary>
-        public static bool CheckGroup(MControlDeviceBase fileGroup, List<MasterLight> GroupControl, string fileName, string filePath)
+        public static bool CheckGroup(MControlDeviceBase fileLight, List<MasterLight> GroupControl, string fileName, string filePath)
         {
             try
             {
@@ -211,25 +211,25 @@ namespace GrowLight_SW_Multi.Group_Settings.Group_Control_Setting
                 {
                     GroupControl = new List<MasterLight>();
                 }
-                List<MasterLight> removeGroupID = new List<MasterLight>();
-                List<int> removeLightID = new List<int>();
+                List<MasterLight> removeGroups = new List<MasterLight>();
+                List<int> removeLightIndex = new List<int>();
                 foreach (var oneGroup in GroupControl)
                 {
                     foreach (var oneLight in oneGroup.SlaveLights)
                     {
-                        if (oneLight.Identificator == fileGroup.Identificator)
+                        if (oneLight.Identificator == fileLight.Identificator)
                         {
                             isFound = true;
                             // Quit is reset on each match, so only the answer to the last
                             // duplicate decides the result.
                             Quit = false;
-                            if (System.Windows.MessageBox.Show("Light " + fileGroup.Name + fileGroup.Identificator +
+                            if (System.Windows.MessageBox.Show("Light " + fileLight.Name + fileLight.Identificator +
                                     " inside group file " + fileName + " is already in group file" + oneGroup.Name,
                                     "Remove light from groups", System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.Yes)
                             {
                                 Quit = Booleans.Not_Continue_Save_To_Master;
-                                removeGroupID.Add(oneGroup);
-                                removeLightID.Add(oneGroup.SlaveLights.IndexOf(oneLight));
+                                removeGroups.Add(oneGroup);
+                                removeLightIndex.Add(oneGroup.SlaveLights.IndexOf(oneLight));
                             }
                             else
                             {
@@ -240,13 +240,13 @@ namespace GrowLight_SW_Multi.Group_Settings.Group_Control_Setting
                 }
                 // Removals are deferred until after the scan so the collections are not changed
                 // while being enumerated.
-                for (var i = 0; i < removeGroupID.Count; i++)
+                for (var i = 0; i < removeGroups.Count; i++)
                 {
                     // Indexes GroupControl by GroupNumber, so it must match the group's list position;
                     // the light goes by its place in its group.
-                    if (GroupControl[removeGroupID[i].GroupNumber].SlaveLights != null && GroupControl[removeGroupID[i].GroupNumber].SlaveLights.Count > removeLightID[i])
+                    if (GroupControl[removeGroups[i].GroupNumber].SlaveLights != null && GroupControl[removeGroups[i].GroupNumber].SlaveLights.Count > removeLightIndex[i])
                     {
-                        GroupControl[removeGroupID[i].GroupNumber].SlaveLights.RemoveAt(removeLightID[i]);
+                        GroupControl[removeGroups[i].GroupNumber].SlaveLights.RemoveAt(removeLightIndex[i]);
                     }
                 }
                 if (isFound == false || Quit == true)

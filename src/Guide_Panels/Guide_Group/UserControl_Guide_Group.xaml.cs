@@ -243,8 +243,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
             dialog.SelectedPath = Strings.PathToGroupFolder;
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                string folderPath = dialog.SelectedPath;
-                OpenPath(folderPath);
+                OpenPath(dialog.SelectedPath);
             }
         }
 
@@ -416,7 +415,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                     }
 
                     // The comparison is exact and case-sensitive, so "a.GROUP" is ignored.
-                    if (suffix == ".group")
+                    if (suffix == Enum_String_File_Suffix.Group_Suffix)
                     {
                         // Check file and find device.
                         List<MControlDeviceBase> containingDevices = Group_Control_Setting.LoadGroup(new List<MasterLight>(), path);
@@ -426,7 +425,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                             // The name is the file name up to its first dot, for example
                             // "C:\g\room.a.group" gives "room".
                             string fileName = path.Split('\\').Last().Split('.')[0];
-                            List<MControlDeviceBase> _connectedDevices = new List<MControlDeviceBase>();
+                            List<MControlDeviceBase> acceptedDevices = new List<MControlDeviceBase>();
 
                             // Check if it has the right format.
                             foreach (MControlDeviceBase actualDevice in containingDevices)
@@ -435,17 +434,17 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                                 // name and path.
                                 if (Group_Control_Setting.CheckGroup(actualDevice, new List<MasterLight>(), fileName, path))
                                 {
-                                    _connectedDevices.Add(actualDevice);
+                                    acceptedDevices.Add(actualDevice);
                                 }
                             }
                             // This list is never null, so a group with no accepted devices is
                             // still added, just empty.
-                            if (_connectedDevices != null)
+                            if (acceptedDevices != null)
                             {
                                 // The new group's index is its position at the end of
                                 // GroupControl.
                                 int index = GroupControl.Count;
-                                var newGroup = new MasterLight(fileName, path, index, _connectedDevices, false);
+                                var newGroup = new MasterLight(fileName, path, index, acceptedDevices, false);
                                 if (newGroup != null)
                                 {
                                     // CheckGroupName runs before the group is added, so the name
@@ -487,10 +486,10 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
             {
                 switch (lang)
                 {
-                    case "en-US":
+                    case Enum_String_Languages.en_US:
                         dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
                         break;
-                    case "cs-CZ":
+                    case Enum_String_Languages.cs_CZ:
                         dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
                         break;
                     default:
@@ -525,12 +524,12 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Group
                         // disk and in the list. For example, if group_0 exists on disk and group_1
                         // is in the list, group_2 is chosen.
                         fileName = "group_" + groupNumber;
-                        filePath = filesPath + "\\" + fileName + ".group";
-                        if (File.Exists(filePath) || GroupControl.Cast<MasterLight>().Any(item => item.Name == fileName))
+                        filePath = filesPath + "\\" + fileName + Enum_String_File_Suffix.Group_Suffix;
+                        if (File.Exists(filePath) || GroupControl.Any(item => item.Name == fileName))
                         {
                             groupNumber++;
                         }
-                    } while (File.Exists(filePath) || GroupControl.Cast<MasterLight>().Any(item => item.Name == fileName));
+                    } while (File.Exists(filePath) || GroupControl.Any(item => item.Name == fileName));
 
                     if (!File.Exists(filePath))
                     {

@@ -58,14 +58,14 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Interfaces
             // searching off.
             for (int i = 0; i < address.Count; i++)
             {
-                bool showAdapter = Booleans.Not_Find_Adapter;
+                bool findAdapter = Booleans.Not_Find_Adapter;
                 // Only an exact match with Strings.Searching_On_Adress turns searching on, and any
                 // other value means off.
                 if (i < find.Count && find[i] == Strings.Searching_On_Adress)
                 {
-                    showAdapter = Booleans.Find_Adapter;
+                    findAdapter = Booleans.Find_Adapter;
                 }
-                EthernetData.Setting_Info.Add(new Menu_Items.Ethernet_Settings.Ethernet_Setting_Item_Info() { Name = address[i], Find = showAdapter });
+                EthernetData.Setting_Info.Add(new Menu_Items.Ethernet_Settings.Ethernet_Setting_Item_Info() { Name = address[i], Find = findAdapter });
             }
 
             // Finding network adapters.
@@ -82,18 +82,18 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Interfaces
                     // no saved name equals its Description.
                     if (address.Count != Int_Numbers.List_has_zero_item)
                     {
-                        bool find_adapter = Booleans.Not_Find_Adapter;
+                        bool saved_adapter = Booleans.Not_Find_Adapter;
                         for (int i = 0; i < address.Count; i++)
                         {
                             // The match is exact and case-sensitive on Description, so a renamed
                             // adapter shows up twice: once saved and once live.
                             if (address[i] == nIface.Description)
                             {
-                                find_adapter = Booleans.Find_Adapter;
+                                saved_adapter = Booleans.Find_Adapter;
                                 break;
                             }
                         }
-                        if (!find_adapter)
+                        if (!saved_adapter)
                         {
                             // Newly found adapters are added with Find left false, so searching on
                             // them stays off until the user enables it.
@@ -128,10 +128,10 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Interfaces
             {
                 switch (lang)
                 {
-                    case "en-US":
+                    case Enum_String_Languages.en_US:
                         dict.Source = new Uri("Menu_Items/Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
                         break;
-                    case "cs-CZ":
+                    case Enum_String_Languages.cs_CZ:
                         dict.Source = new Uri("Menu_Items/Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
                         break;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using GrowLight_SW_Multi.Constants_Data;
 
 namespace GrowLight_SW_Multi.Guide_Panels.Guide_Mode
 {
@@ -64,10 +65,10 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Mode
             {
                 switch (lang)
                 {
-                    case "en-US":
+                    case Enum_String_Languages.en_US:
                         dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
                         break;
-                    case "cs-CZ":
+                    case Enum_String_Languages.cs_CZ:
                         dict.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
                         break;
                     default:

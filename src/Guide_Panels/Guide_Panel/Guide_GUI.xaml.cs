@@ -203,7 +203,7 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Panel
                 if (this.guide_Group._configFile == null)
                     return;
 
-                List<MasterLight> allLights = this.guide_Group.lvGroupSettingView.Items.Cast<MasterLight>().ToList();
+                List<MasterLight> allGroups = this.guide_Group.lvGroupSettingView.Items.Cast<MasterLight>().ToList();
                 // The selected start mode is written into the config so the next run opens in the
                 // chosen mode.
                 StartMode mode = StartMode.SINGLE;
@@ -214,12 +214,12 @@ namespace GrowLight_SW_Multi.Guide_Panels.Guide_Panel
 
                 GroupLastSetting_Config config = null;
 
-                if (allLights == null)
-                    allLights = new List<MasterLight>();
+                if (allGroups == null)
+                    allGroups = new List<MasterLight>();
 
-                if (allLights != null)
+                if (allGroups != null)
                 {
-                    config = Group_FileControl.CreateConfigFile(mode, this.guide_Group.tbDirectoryPath.Text, allLights);
+                    config = Group_FileControl.CreateConfigFile(mode, this.guide_Group.tbDirectoryPath.Text, allGroups);
                     if (config != null)
                         Group_FileControl.SafeGroupSettings(config);
                 }

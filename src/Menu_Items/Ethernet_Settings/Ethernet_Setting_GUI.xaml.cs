@@ -104,36 +104,35 @@ namespace GrowLight_SW_Multi.Menu_Items.Ethernet_Settings
             }
 
             NetworkingUtils.GetLocalIPv4();
-            var list = NetworkInterface.GetAllNetworkInterfaces();
             // Only wireless and wired Ethernet adapters are offered; other interface types such as
             // loopback or tunnels are skipped.
-            foreach (var ki in NetworkInterface.GetAllNetworkInterfaces())
+            foreach (var nIface in NetworkInterface.GetAllNetworkInterfaces())
             {
-                if (ki.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || ki.NetworkInterfaceType == NetworkInterfaceType.Ethernet)
+                if (nIface.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || nIface.NetworkInterfaceType == NetworkInterfaceType.Ethernet)
                 {
                     // With no saved adapters, every matching adapter is listed unchecked;
                     // otherwise only adapters whose description is not already saved are appended,
                     // so saved entries keep their order and stay first.
                     if (address.Count != Int_Numbers.List_has_zero_item)
                     {
-                        var add_b = Booleans.Not_Find_Adapter;
+                        var saved_b = Booleans.Not_Find_Adapter;
                         for (int i = 0; i < address.Count; i++)
                         {
                             // Saved entries are matched by the adapter Description text, so
                             // renaming or replacing an adapter makes it appear again as a new,
                             // unchecked row.
-                            if (address[i] == ki.Description)
+                            if (address[i] == nIface.Description)
                             {
-                                add_b = Booleans.Find_Adapter;
+                                saved_b = Booleans.Find_Adapter;
                                 break;
                             }
                         }
 
-                        if (!add_b)
+                        if (!saved_b)
                         {
                             EthernetData.Setting_Info.Add(new Ethernet_Setting_Item_Info()
                             {
-                                Name = ki.Description,
+                                Name = nIface.Description,
                             });
                         }
                     }
@@ -141,7 +140,7 @@ namespace GrowLight_SW_Multi.Menu_Items.Ethernet_Settings
                     {
                         EthernetData.Setting_Info.Add(new Ethernet_Setting_Item_Info()
                         {
-                            Name = ki.Description,
+                            Name = nIface.Description,
                         });
                     }                 
                 }
@@ -162,10 +161,10 @@ namespace GrowLight_SW_Multi.Menu_Items.Ethernet_Settings
             ResourceDictionary setLg = new ResourceDictionary();
             switch (lang)
             {
-                case "en-US":
+                case Enum_String_Languages.en_US:
                     setLg.Source = new Uri("Menu_Items/Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_en-US.xaml", UriKind.Relative);
                     break;
-                case "cs-CZ":
+                case Enum_String_Languages.cs_CZ:
                     setLg.Source = new Uri("Menu_Items/Ethernet_Settings/Ethernet_Setting_Language_Resources/Ethernet_Setting_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
                     break;
                 default:

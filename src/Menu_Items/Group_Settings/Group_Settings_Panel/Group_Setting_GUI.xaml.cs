@@ -99,33 +99,33 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
                     // Saved settings are matched to loaded groups by name. The inner break stops
                     // after the first group with that name, and saved entries with no matching
                     // group are ignored.
-                    foreach (var group in configFile.Groups_Settings)
+                    foreach (var groupSettings in configFile.Groups_Settings)
                     {
-                        foreach (var light in GroupControl)
+                        foreach (var masterLight in GroupControl)
                         {
-                            if (group.Name == light.Name)
+                            if (groupSettings.Name == masterLight.Name)
                             {
                                 // AutomaticMode is the combo box index: 0 means Full power and 1
                                 // means any other mode, which is shown as Dimming.
-                                if (group.Mode == LightMode.FullPower)
+                                if (groupSettings.Mode == LightMode.FullPower)
                                 {
-                                    light.Mode = group.Mode;
-                                    light.AutomaticMode = 0;
+                                    masterLight.Mode = groupSettings.Mode;
+                                    masterLight.AutomaticMode = 0;
                                 }
                                 else
                                 {
-                                    light.Mode = group.Mode;
-                                    light.AutomaticMode = 1;
+                                    masterLight.Mode = groupSettings.Mode;
+                                    masterLight.AutomaticMode = 1;
                                 }
 
-                                if (group.Connect)
+                                if (groupSettings.Connect)
                                 {
-                                    light.AutomaticConnect = true;
+                                    masterLight.AutomaticConnect = true;
                                     break;
                                 }
                                 else
                                 {
-                                    light.AutomaticConnect = false;
+                                    masterLight.AutomaticConnect = false;
                                     break;
                                 }
                             }
@@ -205,31 +205,31 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
                         OpenPath(this.tbDirectoryPath.Text);
                     }
 
-                    foreach (var group in configFile.Groups_Settings)
+                    foreach (var groupSettings in configFile.Groups_Settings)
                     {
-                        foreach (var light in GroupControl)
+                        foreach (var masterLight in GroupControl)
                         {
-                            if (group.Name == light.Name)
+                            if (groupSettings.Name == masterLight.Name)
                             {
-                                if (group.Mode == LightMode.FullPower)
+                                if (groupSettings.Mode == LightMode.FullPower)
                                 {
-                                    light.Mode = group.Mode;
-                                    light.AutomaticMode = 0;
+                                    masterLight.Mode = groupSettings.Mode;
+                                    masterLight.AutomaticMode = 0;
                                 }
                                 else
                                 {
-                                    light.Mode = group.Mode;
-                                    light.AutomaticMode = 1;
+                                    masterLight.Mode = groupSettings.Mode;
+                                    masterLight.AutomaticMode = 1;
                                 }
 
-                                if (group.Connect)
+                                if (groupSettings.Connect)
                                 {
-                                    light.AutomaticConnect = true;
+                                    masterLight.AutomaticConnect = true;
                                     break;
                                 }
                                 else
                                 {
-                                    light.AutomaticConnect = false;
+                                    masterLight.AutomaticConnect = false;
                                     break;
                                 }
                             }
@@ -267,10 +267,10 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
             ResourceDictionary setLg = new ResourceDictionary();
             switch (lang)
             {
-                case "en-US":
+                case Enum_String_Languages.en_US:
                     setLg.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_en-US.xaml", UriKind.Relative);
                     break;
-                case "cs-CZ":
+                case Enum_String_Languages.cs_CZ:
                     setLg.Source = new Uri("Menu_Items/Group_Settings/Group_Settings_Panel/Group_Settings_Language_Resources/Group_Settings_Resource_dictionary_cs-CZ.xaml", UriKind.Relative);
                     break;
                 default:
@@ -296,8 +296,7 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
                     // holds this same instance as ItemsSource.
                     GroupControl.Clear();
 
-                    string[] paths = Directory.GetFiles(folderPath);
-                    CheckGroupsAndAdd(paths);
+                    CheckGroupsAndAdd(Directory.GetFiles(folderPath));
                 }
 
                 this.lvGroupSettingView.Items.Refresh();
@@ -343,7 +342,7 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
                         suff = item.Substring(index, item.Length - index);
                     }
 
-                    if (suff == ".group")
+                    if (suff == Enum_String_File_Suffix.Group_Suffix)
                     {
                         GroupConfig config = Group_Control_Setting.LoadGroups(new List<MasterLight>(), item);
                         if (config != null)
@@ -352,8 +351,8 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
                             // so "day.v2.group" gives "day".
                             string fileName = item.Split(new char[] { '\\' }).Last().Split(new char[] { '.' }).First();
 
-                            GroupConfig temp = new GroupConfig();
-                            temp.GroupConfigType = config.GroupConfigType;
+                            GroupConfig checkedGroup = new GroupConfig();
+                            checkedGroup.GroupConfigType = config.GroupConfigType;
 
                             foreach (var light in config.GroupLights)
                             {
@@ -361,16 +360,16 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
                                 // all fail is still added, but with an empty light list.
                                 if (Group_Control_Setting.CheckGroup(light, new List<MasterLight>(), fileName, item))
                                 {
-                                    temp.GroupLights.Add(light);
+                                    checkedGroup.GroupLights.Add(light);
                                 }
                             }
 
-                            if (temp != null)
+                            if (checkedGroup != null)
                             {
                                 // The position is the index the group will get when it is
                                 // appended.
                                 int pos = GroupControl.Count;
-                                MasterLight group = new MasterLight(fileName, item, pos, temp.GroupLights, false, temp.GroupConfigType);
+                                MasterLight group = new MasterLight(fileName, item, pos, checkedGroup.GroupLights, false, checkedGroup.GroupConfigType);
 
                                 if (group != null)
                                 {
@@ -416,8 +415,7 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
 
             if (folderShow.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                string path = folderShow.SelectedPath;
-                OpenPath(path);
+                OpenPath(folderShow.SelectedPath);
             }
         }
 
@@ -495,8 +493,7 @@ namespace GrowLight_SW_Multi.Menu_Items.Group_Settings.Group_Settings_Panel
                 if (mDataCon == null)
                     return;
 
-                int checkSlaveLights = mDataCon.SlaveLights.Count;
-                if (checkSlaveLights != 0)
+                if (mDataCon.SlaveLights.Count != 0)
                 {
                     rdefs[1].Height = GridLength.Auto;
                 }        

@@ -14,20 +14,20 @@ namespace GrowLight_SW_Multi.Groups.Config
         {
             try
             {
-                var v = LightChannelTypes_t.G_DEFAULT;
+                var groupType = LightChannelTypes_t.G_DEFAULT;
                 // Matching is exact and case-sensitive against the member names; a null, empty or
                 // unknown name falls through to G_DEFAULT.
-                foreach (var Cond in Enum.GetNames(typeof(LightChannelTypes_t)))
+                foreach (var name in Enum.GetNames(typeof(LightChannelTypes_t)))
                 {
-                    if (Cond == lightType)
+                    if (name == lightType)
                     {
-                        // Cond is already a valid member name, so this parse cannot fail for a
+                        // The name is already a valid member name, so this parse cannot fail for a
                         // matching name.
-                        v = (LightChannelTypes_t)Enum.Parse(typeof(LightChannelTypes_t), Cond);
+                        groupType = (LightChannelTypes_t)Enum.Parse(typeof(LightChannelTypes_t), name);
                         break;
                     }
                 }
-                return v;
+                return groupType;
             }
             catch (Exception ex)
             {
@@ -40,14 +40,14 @@ namespace GrowLight_SW_Multi.Groups.Config
         {
             try
             {
-                int getGroupValue = 0;
+                int groupValue = 0;
                 Type type = typeof(LightChannelTypes_t);
-                foreach (var cond in Enum.GetNames(typeof(LightChannelTypes_t)))
+                foreach (var name in Enum.GetNames(typeof(LightChannelTypes_t)))
                 {
 
-                    if (cond == lightType)
+                    if (name == lightType)
                     {
-                        var memInfo = type.GetField(cond);
+                        var memInfo = type.GetField(name);
                         // GetCustomAttribute returns null for a member with no Description; the
                         // cast then yields null and reading Description throws, which the catch
                         // turns into 0.
@@ -62,11 +62,11 @@ namespace GrowLight_SW_Multi.Groups.Config
                         if (!Int32.TryParse(des, out dResult))
                             dResult = 0;
 
-                        getGroupValue = dResult;
+                        groupValue = dResult;
                         break;
                     }
                 }
-                return getGroupValue;
+                return groupValue;
 
             }
             catch (Exception ex)
@@ -81,16 +81,16 @@ namespace GrowLight_SW_Multi.Groups.Config
             try
             {
 
-                int getGroupValue = 0;
+                int groupValue = 0;
                 Type type = typeof(LightChannelTypes_t);
-                foreach (var cond in Enum.GetNames(typeof(LightChannelTypes_t)))
+                foreach (var name in Enum.GetNames(typeof(LightChannelTypes_t)))
                 {
 
                     // The enum value is compared by its name, so a value with no named member
                     // never matches and returns 0.
-                    if (cond == lightType.ToString())
+                    if (name == lightType.ToString())
                     {
-                        var memInfo = type.GetField(cond);
+                        var memInfo = type.GetField(name);
                         var description = ((DescriptionAttribute)Attribute.GetCustomAttribute(memInfo, typeof(DescriptionAttribute))).Description;
                         var des = description.Split('_').ToList().Last();
 
@@ -99,12 +99,12 @@ namespace GrowLight_SW_Multi.Groups.Config
                         if (!Int32.TryParse(des, out dResult))
                             dResult = 0;
 
-                        getGroupValue = dResult;
+                        groupValue = dResult;
 
                         break;
                     }
                 }
-                return getGroupValue;
+                return groupValue;
 
             }
             catch (Exception ex)

@@ -44,7 +44,7 @@ namespace GrowLight_SW_Multi.Lights.Graph_Data
         public Graph_DaySetting()
         {
             DaySetting_Channel = new List<Graph_DaySetting_Channel_info>();
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Constants_Data.Int_Numbers.Number_Of_Channels; i++)
             {
                 DaySetting_Channel.Add(new Graph_DaySetting_Channel_info
                 {
@@ -136,7 +136,7 @@ namespace GrowLight_SW_Multi.Lights.Graph_Data
         /// </summary>
         public Graph_Offset_Channel_info()
         {
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Constants_Data.Int_Numbers.Number_Of_Channels; i++)
             {
                 PWM.Points.Add(new NAME_VALUE());
                 DAC.Points.Add(new NAME_VALUE());

@@ -483,7 +483,7 @@ namespace GrowLight_SW_Multi.Lights.Light_Data
             LED_Configuration = new List<string>();
             Power = new List<double>();
             // Default layout is 8 channels, each with a 32-space placeholder name and zero power.
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Constants_Data.Int_Numbers.Number_Of_Channels; i++)
             {
                 LED_Configuration.Add(new string(' ', 32));
                 Power.Add(0d);
@@ -510,7 +510,7 @@ namespace GrowLight_SW_Multi.Lights.Light_Data
         {
             // Default is 8 channels, indexed 0 to 7. The index is stored as a byte, so counts
             // above 256 would wrap.
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Constants_Data.Int_Numbers.Number_Of_Channels; i++)
             {
                 Channel.Add(new Channel_Data() { ChannelIndex = (byte)i });
             }

@@ -1,4 +1,5 @@
 using GrowLight_SW_Multi.Groups.Config;
+using GrowLight_SW_Multi.Lights.Files.Config_File;
 using GrowLight_SW_Multi.Lights.Light_Data;
 using System;
 using System.Collections.Generic;
@@ -31,14 +32,14 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
         public DaySetting_Item_Data()
         {
             this.ChannelDataSetting = new List<Channel_Data>();
-            this.ItemFlag = 1;
+            this.ItemFlag = (byte)file_lcf_v1_itemHeader_t.Item_Flag_Uses.Periodic_daily_event;
             this.TimeStamp = new System.DateTime(2000, 1, 1, 0, 0, 0);
         }
 
         public DaySetting_Item_Data(int number)
         {
             this.ChannelDataSetting = new List<Channel_Data>();
-            this.ItemFlag = 1;
+            this.ItemFlag = (byte)file_lcf_v1_itemHeader_t.Item_Flag_Uses.Periodic_daily_event;
             this.TimeStamp = new System.DateTime(2000, 1, 1, 0, 0, 0);
             this.Channels = number;
         }
@@ -46,7 +47,7 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
         public DaySetting_Item_Data(LightChannelTypes_t type)
         {
             this.ChannelDataSetting = new List<Channel_Data>();
-            this.ItemFlag = 1;
+            this.ItemFlag = (byte)file_lcf_v1_itemHeader_t.Item_Flag_Uses.Periodic_daily_event;
             this.TimeStamp = new System.DateTime(2000, 1, 1, 0, 0, 0);
             this.Type = type;
             // Channel count is derived from the light type, so Type and Channels stay consistent
@@ -65,7 +66,7 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
 
         public byte ItemFlag { get; set; }
 
-        public byte Ramp { get; set; } = 1;
+        public byte Ramp { get; set; } = (byte)Ramp_State_t.Ramp_Lin;
 
         public Time_HOD_MIN_SEC Time { get; set; } = new Time_HOD_MIN_SEC();
 
@@ -81,13 +82,13 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
             // to fill the list.
             set
             {
-                List<Channel_Data> empty = new List<Channel_Data>();
+                List<Channel_Data> defaultChannels = new List<Channel_Data>();
                 for (int i = 0; i < Constants_Data.Int_Numbers.Number_Of_Channels; i++)
                 {
-                    empty.Add(new Channel_Data((byte)i));
+                    defaultChannels.Add(new Channel_Data((byte)i));
                 }
 
-                _ChannelDataSetting = empty;
+                _ChannelDataSetting = defaultChannels;
             }
         }
 

@@ -146,7 +146,7 @@ namespace GrowLight_SW_Multi.Lights.ListAutomation_Data
         /// <summary>
         /// Defaults to 8 channels until a type or count is set.
         /// </summary>
-        public int Channels { get; set; } = 8;
+        public int Channels { get; set; } = Constants_Data.Int_Numbers.Number_Of_Channels;
         public LightChannelTypes_t Type { get; set; } = LightChannelTypes_t.G_DEFAULT;
     }
 }

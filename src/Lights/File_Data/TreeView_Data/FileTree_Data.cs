@@ -16,7 +16,7 @@ namespace GrowLight_SW_Multi.Lights.File_Data.TreeView_Data
     public class Files
     {
         public string Name { get; set; } = "";
-        public int NumberOfChannels = 8;
+        public int NumberOfChannels = Constants_Data.Int_Numbers.Number_Of_Channels;
 
         public List<fileItem> File { get; set; } = new List<fileItem>();
 

@@ -65,8 +65,7 @@ namespace GrowLight_SW_Multi.Utils
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Type myEnum = typeof(LightChannelTypes_t);
-            var names = Enum.GetNames(myEnum);
+            var names = Enum.GetNames(typeof(LightChannelTypes_t));
             List<string> strings = new List<string>();
 
             foreach (var item in names)

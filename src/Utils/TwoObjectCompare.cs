@@ -32,18 +32,18 @@ namespace GrowLight_SW_Multi.Utils
                     // and compare by reference.
                     if (property.PropertyType.Name.Equals("List`1"))
                     {
-                        dynamic count_income_member_for_e1 = property.GetValue(e1, null);
+                        dynamic list_e1 = property.GetValue(e1, null);
                         // A copy of e2's list, so removing its matched items leaves e2 as it was.
-                        dynamic count_income_member_for_e2 = new List<object>(((System.Collections.IEnumerable)property2.GetValue(e2, null)).Cast<object>());
+                        dynamic list_e2 = new List<object>(((System.Collections.IEnumerable)property2.GetValue(e2, null)).Cast<object>());
 
-                        int count_e1 = count_income_member_for_e1.Count;
-                        int count_e2 = count_income_member_for_e2.Count;
+                        int count_e1 = list_e1.Count;
+                        int count_e2 = list_e2.Count;
 
                         if (count_e1 == count_e2)
                         {
                             // member count of list property is equal
 
-                            int i1 = count_income_member_for_e1.Count - 1;
+                            int i1 = list_e1.Count - 1;
 
                             // Walks backwards because matched items are removed from the copy of
                             // e2's list during the loop.
@@ -52,19 +52,19 @@ namespace GrowLight_SW_Multi.Utils
                                 isFind = false;
 
 
-                                int i2 = count_income_member_for_e2.Count - 1;
+                                int i2 = list_e2.Count - 1;
                                 for (; i2 > -1; i2--)
                                 {
                                     
-                                    dynamic mbmr_e1 = ((dynamic)(count_income_member_for_e1))[i1];
-                                    dynamic mbmr_e2 = ((dynamic)(count_income_member_for_e2))[i2];
+                                    dynamic member_e1 = list_e1[i1];
+                                    dynamic member_e2 = list_e2[i2];
 
-                                    isFind = CompareObject.Compare(mbmr_e1, mbmr_e2);
+                                    isFind = CompareObject.Compare(member_e1, member_e2);
                                     if (isFind)
                                     {
                                         // Removing the match stops one e2 item from matching two
                                         // e1 items, e.g. [A,A] against [A,B] fails.
-                                        count_income_member_for_e2.Remove(mbmr_e2);
+                                        list_e2.Remove(member_e2);
                                         i2 = -1; //break;
                                         isFind = true;
                                     }

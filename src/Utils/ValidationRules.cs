@@ -55,8 +55,7 @@ namespace GrowLight_SW_Multi.Utils
             catch
             {
                 // Every failure gives the same localised message from application resources.
-                string myResourceString = (string)Application.Current.Resources["__ErrorNumber"];
-                return new ValidationResult(false, myResourceString);
+                return new ValidationResult(false, (string)Application.Current.Resources["__ErrorNumber"]);
             }
         }
 
@@ -78,8 +77,7 @@ namespace GrowLight_SW_Multi.Utils
             }
             catch
             {
-                string myResourceString = (string)Application.Current.Resources["__ErrorTime"];
-                return new ValidationResult(false, myResourceString);
+                return new ValidationResult(false, (string)Application.Current.Resources["__ErrorTime"]);
             }
         }
     }
@@ -116,8 +114,7 @@ namespace GrowLight_SW_Multi.Utils
             get { return _errorMessage; }
             set
             {
-                string errorMessage = value.Replace("\\n", Environment.NewLine);
-                _errorMessage = errorMessage;
+                _errorMessage = value.Replace("\\n", Environment.NewLine);
             }
         }
 
@@ -128,8 +125,7 @@ namespace GrowLight_SW_Multi.Utils
             // A MinimumLength or MaximumLength of -1 turns that bound off.
             if ((valueAsString.Length < MinimumLength) || ((MaximumLength > 0) && (valueAsString.Length > MaximumLength)))
             {
-                string myResourceString = ((string)Application.Current.Resources["__ErrorFormat"]).Replace("\\n", Environment.NewLine);
-                validationResult = new ValidationResult(false, myResourceString);
+                validationResult = new ValidationResult(false, ((string)Application.Current.Resources["__ErrorFormat"]).Replace("\\n", Environment.NewLine));
             }
             return validationResult;
         }
@@ -157,24 +153,23 @@ namespace GrowLight_SW_Multi.Utils
 
             // Expects fixed positions "HH:mm:ss"; text shorter than 8 characters makes Substring
             // throw, and a part that is not a number throws too, which the catch handles.
-            int hours_12 = 0, munute_12 = 0, second_12 = 0;
+            int hours = 0, minutes = 0, seconds = 0;
             string strValue = value.ToString();
 
             try
             {
-                if (!int.TryParse(strValue.Substring(0, 2), out hours_12) ||
-                    !int.TryParse(strValue.Substring(3, 2), out munute_12) ||
-                    !int.TryParse(strValue.Substring(6, 2), out second_12))
+                if (!int.TryParse(strValue.Substring(0, 2), out hours) ||
+                    !int.TryParse(strValue.Substring(3, 2), out minutes) ||
+                    !int.TryParse(strValue.Substring(6, 2), out seconds))
                 {
                     throw new FormatException();
                 }
 
                 // Only the time part counts; the date is fixed. Hours over 23 or minutes over 59
                 // make the constructor throw.
-                var date_temp = new DateTime(2000, 1, 1, hours_12, munute_12, second_12);
-                System.Convert.ToDateTime(date_temp.ToString("HH:mm:ss"));
+                System.Convert.ToDateTime(new DateTime(2000, 1, 1, hours, minutes, seconds).ToString("HH:mm:ss"));
 
-                return new DateTime(2000, 1, 1, hours_12, munute_12, second_12);
+                return new DateTime(2000, 1, 1, hours, minutes, seconds);
 
             }
             catch

@@ -54,8 +54,7 @@ namespace GrowLight_SW_Multi.Utils.Report
             writing = true;
             try
             {
-                string bugstring = CreateReport(bug);
-                File_Controls.WriteFile(Strings.LightDrop_Report_Directory, Strings.Light_ReportBug_file, bugstring);
+                File_Controls.WriteFile(Strings.LightDrop_Report_Directory, Strings.Light_ReportBug_file, CreateReport(bug));
             }
             catch
             {

@@ -10,15 +10,15 @@ namespace GrowLight_SW_Multi.Utils.Update
         /// </summary>
         public static List<Update> ReadUpdate()
         {
-            List<Update> bugsRead = null;
+            List<Update> updatesRead = null;
             try
             {
                 //Read resources
                 if (Resources.Report_Update != null)
                 {
-                    bugsRead = XML_WriterReader<List<Update>>.FromXml(Resources.Report_Update);
+                    updatesRead = XML_WriterReader<List<Update>>.FromXml(Resources.Report_Update);
                 }
-                return bugsRead;
+                return updatesRead;
             }
             catch
             {

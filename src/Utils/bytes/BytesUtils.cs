@@ -41,7 +41,7 @@ namespace GrowLight_SW_Multi.Utils.bytes
             {
                 // Reverses ParseByteArrayToString; input that fails to parse yields a 17-byte zero
                 // array instead of an exception.
-                return lightHwGUIDst.Split(System.Convert.ToChar("-")).Select(b => Convert.ToByte(b, 16)).ToArray();
+                return lightHwGUIDst.Split('-').Select(b => Convert.ToByte(b, 16)).ToArray();
             }
             catch { return new byte[17]; }
         }

@@ -145,12 +145,12 @@ namespace GrowLight_SW_Multi
                 RefreshGroupViews();
                 // As the tree's own delete does: every group is numbered by its place in the tree,
                 // and its lights follow it.
-                foreach (MasterLight light in GroupControl)
+                foreach (MasterLight otherGroup in GroupControl)
                 {
-                    light.GroupNumber = trvDevicesGroup.treeView.Items.IndexOf(light);
-                    foreach (SlaveLight slave in light.SlaveLights)
+                    otherGroup.GroupNumber = trvDevicesGroup.treeView.Items.IndexOf(otherGroup);
+                    foreach (SlaveLight slave in otherGroup.SlaveLights)
                     {
-                        slave.treeViewIndex = light.GroupNumber;
+                        slave.treeViewIndex = otherGroup.GroupNumber;
                     }
                 }
             }

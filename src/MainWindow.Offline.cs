@@ -48,7 +48,7 @@ namespace GrowLight_SW_Multi
         private UserControl_LightControl_Slider[] pwmOff;
         private UserControl_LightControl_Slider[] dacOff;
         private Label[] ledOff;
-        private Label[] ledDefOff;
+        private Label[] channelNumbersOff;
         private Label[] powerOff;
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace GrowLight_SW_Multi
                 DAC_control_4_off, DAC_control_5_off, DAC_control_6_off, DAC_control_7_off };
             ledOff = new[] { LightChannel_0_off, LightChannel_1_off, LightChannel_2_off, LightChannel_3_off,
                 LightChannel_4_off, LightChannel_5_off, LightChannel_6_off, LightChannel_7_off };
-            ledDefOff = new[] { LightChannel_0_def_off, LightChannel_1_def_off, LightChannel_2_def_off,
+            channelNumbersOff = new[] { LightChannel_0_def_off, LightChannel_1_def_off, LightChannel_2_def_off,
                 LightChannel_3_def_off, LightChannel_4_def_off, LightChannel_5_def_off, LightChannel_6_def_off,
                 LightChannel_7_def_off };
             powerOff = new[] { lbPowerChannel_0_off, lbPowerChannel_1_off, lbPowerChannel_2_off, lbPowerChannel_3_off,
@@ -88,7 +88,7 @@ namespace GrowLight_SW_Multi
                 for (int i = 0; i < pwmOff.Length; i++)
                 {
                     Visibility shown = i < channelsOff ? Visibility.Visible : Visibility.Collapsed;
-                    foreach (UIElement element in new UIElement[] { pwmOff[i], dacOff[i], ledOff[i], ledDefOff[i],
+                    foreach (UIElement element in new UIElement[] { pwmOff[i], dacOff[i], ledOff[i], channelNumbersOff[i],
                         powerOff[i] })
                         element.Visibility = shown;
                 }

@@ -244,7 +244,7 @@ namespace GrowLight_SW_Multi
             if (updater == null)
             {
                 updater = new Updater_Control(Resources);
-                pbUpdater.SetBinding(System.Windows.Controls.Primitives.RangeBase.ValueProperty, new Binding("ProgressPercent") { Source = updater });
+                pbUpdater.SetBinding(RangeBase.ValueProperty, new Binding("ProgressPercent") { Source = updater });
                 tbStatus.SetBinding(TextBlock.TextProperty, new Binding("ProgressText") { Source = updater });
             }
         }
@@ -571,14 +571,14 @@ namespace GrowLight_SW_Multi
             double value_dac, double max, out float current, List<double> channelPower,
             bool pwm_value, bool online)
         {
-            bool value = false;
+            bool over_budget = false;
             double sum = 0;
 
             // cal starts from the untouched budget because max itself is reduced in place further
             // down.
             double cal = max;
             double current_data_pwm = 0;
-            double max_value = 0;
+            double current_data_dac = 0;
 
             // Only channels 0 to 7 have controls, so for j of 8 or more the default case skips the
             // channel. A number of zero or less leaves sum at 0. channelPower needs an entry for
@@ -591,147 +591,147 @@ namespace GrowLight_SW_Multi
 
                         // Reset so that a channel never carries over the previous channel's
                         // readings.
-                        max_value = 0;
+                        current_data_dac = 0;
                         current_data_pwm = 0;
                         if (online)
                         {
                             current_data_pwm = PWM_control_0.TextBoxData.Percent_Number;
-                            max_value = DAC_control_0.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_0.TextBoxData.Percent_Number;
                         }
                         else
                         {
                             current_data_pwm = PWM_control_0_off.TextBoxData.Percent_Number;
-                            max_value = DAC_control_0_off.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_0_off.TextBoxData.Percent_Number;
                         }
                         // Both readings are percentages, so their product over 10000 is the
                         // fraction of the channel's full power. Example: duty 50, drive 80 and
                         // channelPower 20 give 50*80*20/10000 = 8.
-                        sum += (current_data_pwm * max_value) * channelPower[j] / 10000;
+                        sum += (current_data_pwm * current_data_dac) * channelPower[j] / 10000;
 
                         continue;
 
                     case 1:
 
-                        max_value = 0;
+                        current_data_dac = 0;
                         current_data_pwm = 0;
                         if (online)
                         {
                             current_data_pwm = PWM_control_1.TextBoxData.Percent_Number;
-                            max_value = DAC_control_1.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_1.TextBoxData.Percent_Number;
                         }
                         else
                         {
                             current_data_pwm = PWM_control_1_off.TextBoxData.Percent_Number;
-                            max_value = DAC_control_1_off.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_1_off.TextBoxData.Percent_Number;
                         }
-                        sum += (current_data_pwm * max_value) * channelPower[j] / 10000;
+                        sum += (current_data_pwm * current_data_dac) * channelPower[j] / 10000;
                         continue;
 
                     case 2:
 
-                        max_value = 0;
+                        current_data_dac = 0;
                         current_data_pwm = 0;
                         if (online)
                         {
                             current_data_pwm = PWM_control_2.TextBoxData.Percent_Number;
-                            max_value = DAC_control_2.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_2.TextBoxData.Percent_Number;
                         }
                         else
                         {
                             current_data_pwm = PWM_control_2_off.TextBoxData.Percent_Number;
-                            max_value = DAC_control_2_off.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_2_off.TextBoxData.Percent_Number;
                         }
-                        sum += (current_data_pwm * max_value) * channelPower[j] / 10000;
+                        sum += (current_data_pwm * current_data_dac) * channelPower[j] / 10000;
 
                         continue;
 
                     case 3:
 
-                        max_value = 0;
+                        current_data_dac = 0;
                         current_data_pwm = 0;
                         if (online)
                         {
                             current_data_pwm = PWM_control_3.TextBoxData.Percent_Number;
-                            max_value = DAC_control_3.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_3.TextBoxData.Percent_Number;
                         }
                         else
                         {
                             current_data_pwm = PWM_control_3_off.TextBoxData.Percent_Number;
-                            max_value = DAC_control_3_off.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_3_off.TextBoxData.Percent_Number;
                         }
-                        sum += (current_data_pwm * max_value) * channelPower[j] / 10000;
+                        sum += (current_data_pwm * current_data_dac) * channelPower[j] / 10000;
 
                         continue;
 
                     case 4:
 
-                        max_value = 0;
+                        current_data_dac = 0;
                         current_data_pwm = 0;
                         if (online)
                         {
                             current_data_pwm = PWM_control_4.TextBoxData.Percent_Number;
-                            max_value = DAC_control_4.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_4.TextBoxData.Percent_Number;
                         }
                         else
                         {
                             current_data_pwm = PWM_control_4_off.TextBoxData.Percent_Number;
-                            max_value = DAC_control_4_off.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_4_off.TextBoxData.Percent_Number;
                         }
-                        sum += (current_data_pwm * max_value) * channelPower[j] / 10000;
+                        sum += (current_data_pwm * current_data_dac) * channelPower[j] / 10000;
 
                         continue;
 
                     case 5:
 
-                        max_value = 0;
+                        current_data_dac = 0;
                         current_data_pwm = 0;
                         if (online)
                         {
                             current_data_pwm = PWM_control_5.TextBoxData.Percent_Number;
-                            max_value = DAC_control_5.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_5.TextBoxData.Percent_Number;
                         }
                         else
                         {
                             current_data_pwm = PWM_control_5_off.TextBoxData.Percent_Number;
-                            max_value = DAC_control_5_off.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_5_off.TextBoxData.Percent_Number;
                         }
-                        sum += (current_data_pwm * max_value) * channelPower[j] / 10000;
+                        sum += (current_data_pwm * current_data_dac) * channelPower[j] / 10000;
 
                         continue;
 
                     case 6:
 
-                        max_value = 0;
+                        current_data_dac = 0;
                         current_data_pwm = 0;
                         if (online)
                         {
                             current_data_pwm = PWM_control_6.TextBoxData.Percent_Number;
-                            max_value = DAC_control_6.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_6.TextBoxData.Percent_Number;
                         }
                         else
                         {
                             current_data_pwm = PWM_control_6_off.TextBoxData.Percent_Number;
-                            max_value = DAC_control_6_off.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_6_off.TextBoxData.Percent_Number;
                         }
-                        sum += (current_data_pwm * max_value) * channelPower[j] / 10000;
+                        sum += (current_data_pwm * current_data_dac) * channelPower[j] / 10000;
 
                         continue;
 
                     case 7:
 
-                        max_value = 0;
+                        current_data_dac = 0;
                         current_data_pwm = 0;
                         if (online)
                         {
                             current_data_pwm = PWM_control_7.TextBoxData.Percent_Number;
-                            max_value = DAC_control_7.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_7.TextBoxData.Percent_Number;
                         }
                         else
                         {
                             current_data_pwm = PWM_control_7_off.TextBoxData.Percent_Number;
-                            max_value = DAC_control_7_off.TextBoxData.Percent_Number;
+                            current_data_dac = DAC_control_7_off.TextBoxData.Percent_Number;
                         }
-                        sum += (current_data_pwm * max_value) * channelPower[j] / 10000;
+                        sum += (current_data_pwm * current_data_dac) * channelPower[j] / 10000;
 
                         continue;
 
@@ -747,17 +747,17 @@ namespace GrowLight_SW_Multi
             switch (index)
             {
                 case "0":
-                    max_value = 0;
+                    current_data_dac = 0;
                     current_data_pwm = 0;
                     if (online)
                     {
                         current_data_pwm = PWM_control_0.TextBoxData.Percent_Number;
-                        max_value = DAC_control_0.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_0.TextBoxData.Percent_Number;
                     }
                     else
                     {
                         current_data_pwm = PWM_control_0_off.TextBoxData.Percent_Number;
-                        max_value = DAC_control_0_off.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_0_off.TextBoxData.Percent_Number;
                     }
                     // Changing duty cycle, so the new share is value_pwm times the unchanged drive
                     // level.
@@ -766,9 +766,9 @@ namespace GrowLight_SW_Multi
                         // A drive level of zero is treated as 0.1 percent, so the proposed duty
                         // cycle still yields a nonzero share below. The loop above used the raw
                         // zero, so sum does not include this substitution.
-                        if(max_value == 0)
+                        if(current_data_dac == 0)
                         {
-                            max_value = 0.1;
+                            current_data_dac = 0.1;
                         }
 
                         // Example: budget 100, channels 0 and 1 each with channelPower 40. Channel
@@ -778,40 +778,40 @@ namespace GrowLight_SW_Multi
                         // 48.
                         if (current_data_pwm < value_pwm)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[0] / 10000) +
-                                    ((value_pwm * max_value) * channelPower[0] / 10000);
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[0] / 10000) +
+                                    ((value_pwm * current_data_dac) * channelPower[0] / 10000);
                         }
                         else
                         {
                             // max here is the budget minus the other channels and the new share,
                             // and this figure alone decides the returned flag.
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[0] / 10000) +
-                                    ((value_pwm * max_value) * channelPower[0] / 10000);
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[0] / 10000) +
+                                    ((value_pwm * current_data_dac) * channelPower[0] / 10000);
                         }
                         // cal always subtracts the new share, whatever the direction, which leaves
                         // the budget remaining after the change. With the numbers above that is
                         // 100 - 20 - 32 = 48. The float cast covers only the budget minus the
                         // other channels, rounding that part to single precision before the double
                         // subtraction.
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[0] / 10000))) -
-                            (value_pwm * max_value * channelPower[0] / 10000);
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[0] / 10000))) -
+                            (value_pwm * current_data_dac * channelPower[0] / 10000);
                     }
                     else
                     {
                         // Changing drive level, so the new share is value_dac times the unchanged
                         // duty cycle. There is no zero substitution in this branch, so a duty
                         // cycle of 0 gives a new share of 0.
-                        if (max_value < value_dac)
+                        if (current_data_dac < value_dac)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[0] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[0] / 10000) +
                                     (value_dac * current_data_pwm) * channelPower[0] / 10000;
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[0] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[0] / 10000) +
                                     (value_dac * current_data_pwm) * channelPower[0] / 10000;
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[0] / 10000))) -
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[0] / 10000))) -
                             (value_dac * current_data_pwm * channelPower[0] / 10000);
                     }
 
@@ -820,394 +820,394 @@ namespace GrowLight_SW_Multi
                     // -10.
                     if (max < 0)
                     {
-                        value = true;
+                        over_budget = true;
                     }
                     break;
 
                 // Cases "1" to "7" repeat case "0" with their own controls and their own
                 // channelPower entry.
                 case "1":
-                    max_value = 0;
+                    current_data_dac = 0;
                     current_data_pwm = 0;
                     if (online)
                     {
                         current_data_pwm = PWM_control_1.TextBoxData.Percent_Number;
-                        max_value = DAC_control_1.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_1.TextBoxData.Percent_Number;
                     }
                     else
                     {
                         current_data_pwm = PWM_control_1_off.TextBoxData.Percent_Number;
-                        max_value = DAC_control_1_off.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_1_off.TextBoxData.Percent_Number;
                     }
                     if (pwm_value)
                     {
-                        if (max_value == 0)
+                        if (current_data_dac == 0)
                         {
-                            max_value = 0.1;
+                            current_data_dac = 0.1;
                         }
 
                         if (current_data_pwm < value_pwm)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[1] / 10000) +
-                                    (value_pwm * max_value) * channelPower[1] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[1] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[1] / 10000;
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[1] / 10000) +
-                                    (value_pwm * max_value) * channelPower[1] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[1] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[1] / 10000;
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[1] / 10000))) -
-                            (value_pwm * max_value * channelPower[1] / 10000);
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[1] / 10000))) -
+                            (value_pwm * current_data_dac * channelPower[1] / 10000);
                     }
                     else
                     {
-                        if (max_value < value_dac)
+                        if (current_data_dac < value_dac)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[1] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[1] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[1] / 10000);
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[1] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[1] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[1] / 10000);
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[1] / 10000))) -
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[1] / 10000))) -
                             (value_dac * current_data_pwm * channelPower[1] / 10000);
                     }
 
                     if (max < 0)
                     {
-                        value = true;
+                        over_budget = true;
                     }
                     break;
 
                 case "2":
-                    max_value = 0;
+                    current_data_dac = 0;
                     current_data_pwm = 0;
                     if (online)
                     {
                         current_data_pwm = PWM_control_2.TextBoxData.Percent_Number;
-                        max_value = DAC_control_2.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_2.TextBoxData.Percent_Number;
                     }
                     else
                     {
                         current_data_pwm = PWM_control_2_off.TextBoxData.Percent_Number;
-                        max_value = DAC_control_2_off.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_2_off.TextBoxData.Percent_Number;
                     }
                     if (pwm_value)
                     {
-                        if (max_value == 0)
+                        if (current_data_dac == 0)
                         {
-                            max_value = 0.1;
+                            current_data_dac = 0.1;
                         }
 
                         if (current_data_pwm < value_pwm)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[2] / 10000) +
-                                    (value_pwm * max_value) * channelPower[2] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[2] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[2] / 10000;
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[2] / 10000) +
-                                    (value_pwm * max_value) * channelPower[2] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[2] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[2] / 10000;
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[2] / 10000))) -
-                            (value_pwm * max_value * channelPower[2] / 10000);
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[2] / 10000))) -
+                            (value_pwm * current_data_dac * channelPower[2] / 10000);
                     }
                     else
                     {
-                        if (max_value < value_dac)
+                        if (current_data_dac < value_dac)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[2] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[2] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[2] / 10000);
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[2] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[2] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[2] / 10000);
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[2] / 10000))) -
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[2] / 10000))) -
                             (value_dac * current_data_pwm * channelPower[2] / 10000);
                     }
 
                     if (max < 0)
                     {
-                        value = true;
+                        over_budget = true;
                     }
                     break;
 
                 case "3":
-                    max_value = 0;
+                    current_data_dac = 0;
                     current_data_pwm = 0;
                     if (online)
                     {
                         current_data_pwm = PWM_control_3.TextBoxData.Percent_Number;
-                        max_value = DAC_control_3.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_3.TextBoxData.Percent_Number;
                     }
                     else
                     {
                         current_data_pwm = PWM_control_3_off.TextBoxData.Percent_Number;
-                        max_value = DAC_control_3_off.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_3_off.TextBoxData.Percent_Number;
                     }
                     if (pwm_value)
                     {
-                        if (max_value == 0)
+                        if (current_data_dac == 0)
                         {
-                            max_value = 0.1;
+                            current_data_dac = 0.1;
                         }
 
                         if (current_data_pwm < value_pwm)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[3] / 10000) +
-                                    (value_pwm * max_value) * channelPower[3] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[3] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[3] / 10000;
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[3] / 10000) +
-                                    (value_pwm * max_value) * channelPower[3] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[3] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[3] / 10000;
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[3] / 10000))) - 
-                            (value_pwm * max_value * channelPower[3] / 10000);
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[3] / 10000))) - 
+                            (value_pwm * current_data_dac * channelPower[3] / 10000);
                     }
                     else
                     {
-                        if (max_value < value_dac)
+                        if (current_data_dac < value_dac)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[3] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[3] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[3] / 10000);
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[3] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[3] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[3] / 10000);
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[3] / 10000))) - 
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[3] / 10000))) - 
                             (value_dac * current_data_pwm * channelPower[3] / 10000);
                     }
 
                     if (max < 0)
                     {
-                        value = true;
+                        over_budget = true;
                     }
                     break;
 
                 case "4":
-                    max_value = 0;
+                    current_data_dac = 0;
                     current_data_pwm = 0;
                     if (online)
                     {
                         current_data_pwm = PWM_control_4.TextBoxData.Percent_Number;
-                        max_value = DAC_control_4.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_4.TextBoxData.Percent_Number;
                     }
                     else
                     {
                         current_data_pwm = PWM_control_4_off.TextBoxData.Percent_Number;
-                        max_value = DAC_control_4_off.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_4_off.TextBoxData.Percent_Number;
                     }
                     if (pwm_value)
                     {
-                        if (max_value == 0)
+                        if (current_data_dac == 0)
                         {
-                            max_value = 0.1;
+                            current_data_dac = 0.1;
                         }
 
                         if (current_data_pwm < value_pwm)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[4] / 10000) +
-                                    (value_pwm * max_value) * channelPower[4] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[4] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[4] / 10000;
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[4] / 10000) +
-                                    (value_pwm * max_value) * channelPower[4] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[4] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[4] / 10000;
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[4] / 10000))) -
-                            (value_pwm * max_value * channelPower[4] / 10000);
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[4] / 10000))) -
+                            (value_pwm * current_data_dac * channelPower[4] / 10000);
                     }
                     else
                     {
-                        if (max_value < value_dac)
+                        if (current_data_dac < value_dac)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[4] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[4] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[4] / 10000);
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[4] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[4] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[4] / 10000);
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[4] / 10000))) -
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[4] / 10000))) -
                             (value_dac * current_data_pwm * channelPower[4] / 10000);
                     }
 
                     if (max < 0)
                     {
-                        value = true;
+                        over_budget = true;
                     }
                     break;
 
                 case "5":
-                    max_value = 0;
+                    current_data_dac = 0;
                     current_data_pwm = 0;
                     if (online)
                     {
                         current_data_pwm = PWM_control_5.TextBoxData.Percent_Number;
-                        max_value = DAC_control_5.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_5.TextBoxData.Percent_Number;
                     }
                     else
                     {
                         current_data_pwm = PWM_control_5_off.TextBoxData.Percent_Number;
-                        max_value = DAC_control_5_off.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_5_off.TextBoxData.Percent_Number;
                     }
                     if (pwm_value)
                     {
-                        if (max_value == 0)
+                        if (current_data_dac == 0)
                         {
-                            max_value = 0.1;
+                            current_data_dac = 0.1;
                         }
 
                         if (current_data_pwm < value_pwm)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[5] / 10000) +
-                                    (value_pwm * max_value) * channelPower[5] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[5] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[5] / 10000;
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[5] / 10000) +
-                                    (value_pwm * max_value) * channelPower[5] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[5] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[5] / 10000;
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm    * max_value) * channelPower[5] / 10000))) -
-                            (value_pwm * max_value * channelPower[5] / 10000);
+                        cal = ((float)(cal - (sum - (current_data_pwm    * current_data_dac) * channelPower[5] / 10000))) -
+                            (value_pwm * current_data_dac * channelPower[5] / 10000);
                     }
                     else
                     {
-                        if (max_value < value_dac)
+                        if (current_data_dac < value_dac)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[5] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[5] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[5] / 10000);
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[5] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[5] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[5] / 10000);
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[5] / 10000))) -
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[5] / 10000))) -
                             (value_dac * current_data_pwm * channelPower[5] / 10000);
                     }
 
                     if (max < 0)
                     {
-                        value = true;
+                        over_budget = true;
                     }
                     break;
 
                 case "6":
-                    max_value = 0;
+                    current_data_dac = 0;
                     current_data_pwm = 0;
                     if (online)
                     {
                         current_data_pwm = PWM_control_6.TextBoxData.Percent_Number;
-                        max_value = DAC_control_6.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_6.TextBoxData.Percent_Number;
                     }
                     else
                     {
                         current_data_pwm = PWM_control_6_off.TextBoxData.Percent_Number;
-                        max_value = DAC_control_6_off.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_6_off.TextBoxData.Percent_Number;
                     }
                     if (pwm_value)
                     {
-                        if (max_value == 0)
+                        if (current_data_dac == 0)
                         {
-                            max_value = 0.1;
+                            current_data_dac = 0.1;
                         }
 
                         if (current_data_pwm < value_pwm)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[6] / 10000) +
-                                    ((value_pwm * max_value) * channelPower[6] / 10000);
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[6] / 10000) +
+                                    ((value_pwm * current_data_dac) * channelPower[6] / 10000);
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[6] / 10000) +
-                                    (value_pwm * max_value) * channelPower[6] / 10000;
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[6] / 10000) +
+                                    (value_pwm * current_data_dac) * channelPower[6] / 10000;
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[6] / 10000))) -
-                            (value_pwm * max_value * channelPower[6] / 10000);
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[6] / 10000))) -
+                            (value_pwm * current_data_dac * channelPower[6] / 10000);
                     }
                     else
                     {
-                        if (max_value < value_dac)
+                        if (current_data_dac < value_dac)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[6] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[6] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[6] / 10000);
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[6] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[6] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[6] / 10000);
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[6] / 10000))) -
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[6] / 10000))) -
                             (value_dac * current_data_pwm * channelPower[6] / 10000);
                     }
 
                     if (max < 0)
                     {
-                        value = true;
+                        over_budget = true;
                     }
                     break;
 
                 case "7":
-                    max_value = 0;
+                    current_data_dac = 0;
                     current_data_pwm = 0;
                     if (online)
                     {
                         current_data_pwm = PWM_control_7.TextBoxData.Percent_Number;
-                        max_value = DAC_control_7.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_7.TextBoxData.Percent_Number;
                     }
                     else
                     {
                         current_data_pwm = PWM_control_7_off.TextBoxData.Percent_Number;
-                        max_value = DAC_control_7_off.TextBoxData.Percent_Number;
+                        current_data_dac = DAC_control_7_off.TextBoxData.Percent_Number;
                     }
                     if (pwm_value)
                     {
-                        if (max_value == 0)
+                        if (current_data_dac == 0)
                         {
-                            max_value = 0.1;
+                            current_data_dac = 0.1;
                         }
 
                         if (current_data_pwm < value_pwm)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[7] / 10000) +
-                                    ((value_pwm * max_value) * channelPower[7] / 10000);
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[7] / 10000) +
+                                    ((value_pwm * current_data_dac) * channelPower[7] / 10000);
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[7] / 10000) +
-                                    ((value_pwm * max_value) * channelPower[7] / 10000);
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[7] / 10000) +
+                                    ((value_pwm * current_data_dac) * channelPower[7] / 10000);
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[7] / 10000))) -
-                            (value_pwm * max_value * channelPower[7] / 10000);
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[7] / 10000))) -
+                            (value_pwm * current_data_dac * channelPower[7] / 10000);
                     }
                     else
                     {
-                        if (max_value < value_dac)
+                        if (current_data_dac < value_dac)
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[7] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[7] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[7] / 10000);
                         }
                         else
                         {
-                            max -= (sum - (current_data_pwm * max_value) * channelPower[7] / 10000) +
+                            max -= (sum - (current_data_pwm * current_data_dac) * channelPower[7] / 10000) +
                                     ((value_dac * current_data_pwm) * channelPower[7] / 10000);
                         }
-                        cal = ((float)(cal - (sum - (current_data_pwm * max_value) * channelPower[7] / 10000))) -
+                        cal = ((float)(cal - (sum - (current_data_pwm * current_data_dac) * channelPower[7] / 10000))) -
                             (value_dac * current_data_pwm * channelPower[7] / 10000);
                     }
 
                     if (max < 0)
                     {
-                        value = true;
+                        over_budget = true;
                     }
                     break;
 
@@ -1220,16 +1220,16 @@ namespace GrowLight_SW_Multi
 
             // When over budget, current receives the negative max, which is the amount exceeded
             // with a minus sign. Otherwise it receives cal, the power still available.
-            if (value)
+            if (over_budget)
             {
-                current = (float)(max);
+                current = (float)max;
             }
             else
             {
                 current = (float)cal;
             }
 
-            return value;
+            return over_budget;
         }
 
         /// <summary>
@@ -1247,7 +1247,7 @@ namespace GrowLight_SW_Multi
                 return false;
             }
 
-            bool value = false;
+            bool over_budget = false;
             double sum = 0;
 
             double pwm_current = 0;
@@ -1320,20 +1320,20 @@ namespace GrowLight_SW_Multi
             // A negative max means the proposed setting exceeds the budget.
             if (max < 0)
             {
-                value = true;
+                over_budget = true;
             }
 
             // When over budget, current receives the negative max, otherwise the remaining cal.
-            if (value)
+            if (over_budget)
             {
-                current = (float)(max);
+                current = (float)max;
             }
             else
             {
                 current = (float)cal;
             }
 
-            return value;
+            return over_budget;
         }
         #endregion
     }
